@@ -1,0 +1,25 @@
+using System.Data;
+using PRINENOR.Utils;
+using PRINENOR.Modules.DevTemplate.Core.Config;
+
+namespace PRINENOR.Modules.DevTemplate.Core.DataAccess
+{
+	public class DBUtils
+	{
+		public static int ExecuteCount(string cmdText)
+        {
+            int count = (int)PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
+            return count;
+        }
+
+        public static DataSet ExecuteDataSet(string cmdText)
+        {
+            return PRINENOR.Utils.SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, cmdText);
+        }
+
+        public static int ExecuteNonQuery(string cmdText)
+        {
+            return PRINENOR.Utils.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, cmdText);
+        }
+	}
+}

@@ -1,0 +1,295 @@
+namespace PRINENOR.Modules.DevTemplate.表单页
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Globalization;
+    using System.Runtime.CompilerServices;
+    using System.Web.UI;
+    using System.Web.UI.HtmlControls;
+    using System.Web.UI.WebControls;
+    using PRINENOR.FX.WebBase;
+    using PRINENOR.Modules.DevTemplate.Core.Business;
+    using PRINENOR.Modules.DevTemplate.Core.Model;
+    using PRINENOR.Utils;
+    using PRINENOR.Controls;
+
+    public class employee_edit_ajax2 : PRINENOR.FX.WebBase.BasePage_Admin_Edit
+    {
+        public int flag;
+        private int employeeID;
+        public EmployeeInfo employeeInfo = new EmployeeInfo();
+        protected HtmlForm Form1;
+        protected HtmlTableRow trEditResult;
+        protected Literal litEditResult;
+        protected PRINENOR.Controls.TextBox txtName;
+        protected DropDownList ddlSex;
+        protected PRINENOR.Controls.TextBox txtAge;
+        protected PRINENOR.Controls.TextBox txtBirthDate;
+        protected PRINENOR.Controls.TextBox txtSalary;
+        protected PRINENOR.Controls.TextBox txtAddress;
+        protected PRINENOR.Controls.TextBox txtMobile;
+        protected PRINENOR.Controls.TextBox txtPhone;
+        protected PRINENOR.Controls.TextBox txtEmail;
+        protected DropDownList ddlDepartments;
+        protected System.Web.UI.WebControls.TextBox txtContactMan;
+        protected HiddenField txtContactMan_hiddenValue;
+        protected PRINENOR.Controls.TextBox txtRemark;
+        protected HiddenField hfKey;
+        protected PRINENOR.Controls.Hint Hint1;
+        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
+        private Employee employee = new Employee();
+
+        private bool Add(out string errorInfo)
+        {
+            errorInfo = string.Empty;
+            EmployeeInfo entity = new EmployeeInfo();
+            try
+            {
+                entity.Name = StringHelper.HtmlEncode(base.Request.Form["txtName"]);
+                entity.Sex = base.Request.Form["ddlSex"];
+                entity.Age = (base.Request.Form["txtAge"].Trim() == "") ? 0 : int.Parse(base.Request.Form["txtAge"].Trim());
+                entity.BirthDate = (base.Request.Form["txtBirthDate"].Trim() == "") ? DateHelper.NULL_DATE : DateTime.Parse(base.Request.Form["txtBirthDate"].Trim());
+                entity.Salary = (base.Request.Form["txtSalary"].Trim() == "") ? decimal.Zero : decimal.Parse(base.Request.Form["txtSalary"].Trim());
+                string str = base.Request.Form["province1"];
+                string str2 = base.Request.Form["city1"];
+                string str3 = base.Request.Form["zone1"];
+                if (!string.IsNullOrEmpty(str))
+                {
+                    entity.Province = str.Split(new char[] { '|' })[1];
+                }
+                if (!string.IsNullOrEmpty(str2))
+                {
+                    entity.City = str2.Split(new char[] { '|' })[1];
+                }
+                if (!string.IsNullOrEmpty(str3))
+                {
+                    entity.Area = str3.Split(new char[] { '|' })[0];
+                    entity.Area = str3.Split(new char[] { '|' })[1];
+                }
+                entity.Address = StringHelper.HtmlEncode(base.Request.Form["txtAddress"].Trim());
+                entity.Mobile = base.Request.Form["txtMobile"].Trim();
+                entity.Phone = base.Request.Form["txtPhone"].Trim();
+                entity.Email = base.Request.Form["txtEmail"].Trim();
+                entity.Department = base.Request.Form["ddlDepartments"].Trim();
+                entity.ContactMan = StringHelper.HtmlEncode(base.Request.Form["txtContactMan"].Trim());
+                entity.Remark = StringHelper.HtmlEncode(base.Request.Form["txtRemark"].Trim());
+                if (string.IsNullOrEmpty(entity.Name))
+                {
+                    errorInfo = "01|姓名不能为空!";
+                    return false;
+                }
+            }
+            catch (Exception exception)
+            {
+                errorInfo = "数据赋值及校验失败：" + exception.Message;
+                return false;
+            }
+            try
+            {
+                entity.Status = "1";
+                List<string> propNameList = null;
+                string str4 = null;
+                int identity = 0;
+                if (this.employee.Add(entity, out identity, out propNameList, new object[0]))
+                {
+                    return true;
+                }
+                if ((propNameList != null) && (propNameList.Count > 0))
+                {
+                    str4 = propNameList[0];
+                }
+                errorInfo = str4;
+                return false;
+            }
+            catch (Exception exception2)
+            {
+                errorInfo = "数据添加失败：" + exception2.Message;
+                return false;
+            }
+        }
+
+        private bool Update(out string errorInfo)
+        {
+            errorInfo = string.Empty;
+            string str = base.Request.Form["hfKey"];
+            string originalObjectKey = null;
+            EmployeeInfo entity = null;
+            try
+            {
+                entity = this.employee.GetEntity(int.Parse(str));
+            }
+            catch (Exception exception)
+            {
+                errorInfo = "获取源数据失败：" + exception.Message;
+                return false;
+            }
+            originalObjectKey = entity.Name;
+            try
+            {
+                entity.Name = StringHelper.HtmlEncode(base.Request.Form["txtName"]);
+                entity.Sex = base.Request.Form["ddlSex"];
+                entity.Age = (base.Request.Form["txtAge"].Trim() == "") ? 0 : int.Parse(base.Request.Form["txtAge"].Trim());
+                entity.BirthDate = (base.Request.Form["txtBirthDate"].Trim() == "") ? DateHelper.NULL_DATE : DateTime.Parse(base.Request.Form["txtBirthDate"].Trim());
+                entity.Salary = (base.Request.Form["txtSalary"].Trim() == "") ? decimal.Zero : decimal.Parse(base.Request.Form["txtSalary"].Trim());
+                string str2 = base.Request.Form["province1"];
+                string str3 = base.Request.Form["city1"];
+                string str4 = base.Request.Form["zone1"];
+                if (!string.IsNullOrEmpty(str2))
+                {
+                    entity.Province = str2.Split(new char[] { '|' })[1];
+                }
+                if (!string.IsNullOrEmpty(str3))
+                {
+                    entity.City = str3.Split(new char[] { '|' })[1];
+                }
+                if (!string.IsNullOrEmpty(str4))
+                {
+                    entity.Area = str4.Split(new char[] { '|' })[0];
+                    entity.Area = str4.Split(new char[] { '|' })[1];
+                }
+                entity.Address = StringHelper.HtmlEncode(base.Request.Form["txtAddress"].Trim());
+                entity.Mobile = base.Request.Form["txtMobile"].Trim();
+                entity.Phone = base.Request.Form["txtPhone"].Trim();
+                entity.Email = base.Request.Form["txtEmail"].Trim();
+                entity.Department = base.Request.Form["ddlDepartments"].Trim();
+                entity.ContactMan = StringHelper.HtmlEncode(base.Request.Form["txtContactMan"].Trim());
+                entity.Remark = StringHelper.HtmlEncode(base.Request.Form["txtRemark"].Trim());
+                if (string.IsNullOrEmpty(entity.Name))
+                {
+                    errorInfo = "01|姓名不能为空!";
+                    return false;
+                }
+            }
+            catch (Exception exception2)
+            {
+                errorInfo = "数据赋值及校验失败：" + exception2.Message;
+                return false;
+            }
+            try
+            {
+                List<string> propNameList = null;
+                string str5 = null;
+                if (this.employee.Update(entity, originalObjectKey, out propNameList, new object[0]))
+                {
+                    return true;
+                }
+                if ((propNameList != null) && (propNameList.Count > 0))
+                {
+                    str5 = propNameList[0];
+                }
+                errorInfo = str5;
+                return false;
+            }
+            catch (Exception exception3)
+            {
+                errorInfo = "数据更新失败：" + exception3.Message;
+                return false;
+            }
+        }
+
+        private void ResponseOk()
+        {
+            base.Response.Write("ok");
+            base.Response.End();
+        }
+
+        private void ResponseError(string errorInfo)
+        {
+            base.Response.Write(errorInfo);
+            base.Response.End();
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            string str = base.Request.QueryString["act"];
+            if (!string.IsNullOrEmpty(str))
+            {
+                str = str.ToLower();
+                bool flag = false;
+                string errorInfo = null;
+                string key = str;
+                if (key != null)
+                {
+                    if (!(key == "update"))
+                    {
+                        if (key == "add")
+                        {
+                            flag = this.Add(out errorInfo);
+                        }
+                    }
+                    else
+                    {
+                        flag = this.Update(out errorInfo);
+                    }
+                }
+                if (flag)
+                {
+                    this.ResponseOk();
+                }
+                else
+                {
+                    if ((str != "add") && (str != "update"))
+                    {
+                        errorInfo = "未知的参数值：act=" + base.Server.HtmlEncode(str);
+                    }
+                    this.ResponseError(errorInfo);
+                }
+            }
+            else
+            {
+                this.employeeID = base.context.GetIntFromQueryString("EmployeeID");
+                if ((this.employeeID != -1) && (this.employeeID > 0))
+                {
+                    this.flag = 1;
+                }
+                if (!base.Page.IsPostBack)
+                {
+                    DataTable dataList = new Department().GetDataList("", "DepartmentID ASC");
+                    this.ddlDepartments.DataSource = dataList;
+                    this.ddlDepartments.DataTextField = "DepartmentName";
+                    this.ddlDepartments.DataValueField = "DepartmentName";
+                    this.ddlDepartments.DataBind();
+                    if (this.flag == 1)
+                    {
+                        this.employeeInfo = this.employee.GetEntity(this.employeeID);
+                        if (this.employeeInfo.EmployeeID == 0)
+                        {
+                            base.Response.Write("该记录不存在或已经删除!");
+                            base.Response.End();
+                        }
+                        this.txtName.Text = StringHelper.HtmlDecode(this.employeeInfo.Name);
+                        try
+                        {
+                            this.ddlSex.ClearSelection();
+                            this.ddlSex.Items.FindByValue(this.employeeInfo.Sex.ToString()).Selected = true;
+                        }
+                        catch
+                        {
+                            this.ddlSex.SelectedIndex = -1;
+                        }
+                        this.txtAge.Text = this.employeeInfo.Age.ToString();
+                        this.txtBirthDate.Text = this.employeeInfo.BirthDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        this.txtSalary.Text = this.employeeInfo.Salary.ToString();
+                        this.txtAddress.Text = StringHelper.HtmlDecode(this.employeeInfo.Address);
+                        this.txtMobile.Text = this.employeeInfo.Mobile;
+                        this.txtPhone.Text = this.employeeInfo.Phone;
+                        this.txtEmail.Text = this.employeeInfo.Email;
+                        try
+                        {
+                            this.ddlDepartments.ClearSelection();
+                            this.ddlDepartments.Items.FindByValue(this.employeeInfo.Department.ToString()).Selected = true;
+                        }
+                        catch
+                        {
+                        }
+                        this.txtContactMan.Text = this.employeeInfo.ContactMan;
+                        this.txtRemark.Text = StringHelper.HtmlDecode(this.employeeInfo.Remark);
+                        this.hfKey.Value = this.employeeInfo.EmployeeID.ToString();
+                    }
+                }
+            }
+        }
+    }
+}
