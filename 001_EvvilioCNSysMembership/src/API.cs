@@ -392,7 +392,7 @@ namespace Evvilio.CN.SysMembership
 
         public class Passport
         {
-            public enum AuthType { Session = 1, Cookie = 2 }
+            public enum AuthType { Session = 1, Cookie = 2, OnlySession = Session, OnlyCookies = Cookie }
 
             public static void SaveAuthInfo(string userID)
             {

@@ -4,7 +4,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using Evvilio.CN.SysMembership.Components.Config;
-using Evvilio.CN.SysMembership.API;
+using static Evvilio.CN.SysMembership.API;
+using Privilege = Evvilio.CN.SysMembership.API.Privilege;
 using Evvilio.CN.SysMembership.Components;
 
 

@@ -264,6 +264,21 @@ namespace Evvilio.CN.SysMembership.Components.DAL
 			SqlHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.StoredProcedure,PROC_PRIVILEGESORT,parms);
 			return true;
 		}
+
+		/// <summary>
+		/// 将权限（连同其下级权限）转移到另一模块的指定上级权限下
+		/// </summary>
+		public bool MovePrivilegeBetweenModules(int privilegeID,int targetModuleID,int targetParentID)
+		{
+			parms=new SqlParameter[]
+					{
+						SqlHelper.MakeInParam("@PrivilegeID",SqlDbType.Int,4,privilegeID),
+						SqlHelper.MakeInParam("@TargetModuleID",SqlDbType.Int,4,targetModuleID),
+						SqlHelper.MakeInParam("@TargetParentID",SqlDbType.Int,4,targetParentID)
+					};
+
+			return SqlHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.StoredProcedure,PROC_MovePrivilegeBetweenModules,parms)>0;
+		}
         #endregion
     }
 }
