@@ -98,6 +98,8 @@ namespace Evvilio.CN.SysMembership.WebComponents
 					ref employeeNo,
 					ref userRoleString))
 				{
+					// The visitor is sent to the membership's sign-in page, which comes back here.
+					this.Response.Redirect("/Login.aspx?ReturnUrl=" + HttpUtility.UrlEncode(this.Request.RawUrl), false);
 					this.Response.Write("登录后才能访问该页面！");
 					// Response.End stops the request here, so nothing below runs for a visitor who
 					// is not signed in.

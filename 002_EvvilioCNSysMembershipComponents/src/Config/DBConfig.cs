@@ -83,8 +83,8 @@ namespace Evvilio.CN.SysMembership.Components.Config
             {
                 dbInfo = new DBConfigInfo();
 
-                // A leading "/" maps from the application root, whatever folder the page is in.
-                string configFilePath = HttpContext.Current.Server.MapPath("/jdingmember.config");
+                // A leading "~/" maps from the application root, whatever folder the page is in.
+                string configFilePath = HttpContext.Current.Server.MapPath("~/jdingmember.config");
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
