@@ -1,6 +1,4 @@
 using PRINENOR;
-using PRINENOR.Utils.Localization;
-using PRINENOR.DDD.Core; 
 
 namespace PRINENOR.Modules.DevTemplate.Core.Enums
 {

@@ -1,5 +1,4 @@
 using System;
-using PRINENOR.DDD.Core; 
 using PRINENOR.Modules.DevTemplate.Core.Enums;
 
 namespace PRINENOR.Modules.DevTemplate.Core.Model
