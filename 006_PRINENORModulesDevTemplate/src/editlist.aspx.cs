@@ -59,7 +59,7 @@ namespace PRINENOR.Modules.DevTemplate
                     Page = "1";
                 }	
                 IfSearch = false;
-                SqlCondition = "status="+((int)EmployeeStatus.NORMAL).ToString("d");
+                SqlCondition = "status="+((int)EmployeeStatus.OnJob).ToString("d");
                 string KeyWords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(KeyWords))
                 {

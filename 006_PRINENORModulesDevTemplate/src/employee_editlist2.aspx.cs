@@ -66,7 +66,7 @@ namespace PRINENOR.Modules.DevTemplate
                 LoadEmployeeStatusItems();
                 PageName = Request.CurrentExecutionFilePath + "?";
                 IfSearch = false;
-                SqlCondition = "status=" + ((int)EmployeeStatus.NORMAL).ToString("d");
+                SqlCondition = "status=" + ((int)EmployeeStatus.OnJob).ToString("d");
                 string keyWordsValue = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(keyWordsValue))
                 {

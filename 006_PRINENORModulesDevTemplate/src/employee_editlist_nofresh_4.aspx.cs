@@ -95,7 +95,7 @@ namespace PRINENOR.Modules.DevTemplate
 
 				#region Search Condition
 				IfSearch = false;
-				SqlCondition = " status=" + EmployeeStatus.Activated.ToString("d");
+				SqlCondition = " status=" + EmployeeStatus.OnJob.ToString("d");
 
 				#region keyword
 				var keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);

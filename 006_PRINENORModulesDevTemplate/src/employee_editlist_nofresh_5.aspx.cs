@@ -14,7 +14,6 @@ using PRINENOR.Controls.Pager;
 using PRINENOR.Modules.DevTemplate.Core;
 using PRINENOR.Modules.DevTemplate.Core.Enums;
 using PRINENOR.Modules.DevTemplate.Core.Business;
-using PRINENOR.Modules.DevTemplate.Core.Entity;
 
 namespace PRINENOR.Modules.DevTemplate
 {
@@ -90,7 +89,7 @@ namespace PRINENOR.Modules.DevTemplate
 
                 IfSearch = false;
                 //绑定查询条件
-                SqlCondition = "status=" + ((int)EmployeeStatus.Valid).ToString("d");
+                SqlCondition = "status=" + ((int)EmployeeStatus.OnJob).ToString("d");
                 #region 关键字
                 {
                     string keywordsVal = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);

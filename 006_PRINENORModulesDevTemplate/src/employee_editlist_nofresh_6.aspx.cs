@@ -14,7 +14,6 @@ using PRINENOR.Controls.Pager;
 using PRINENOR.Modules.DevTemplate.Core;
 using PRINENOR.Modules.DevTemplate.Core.Enums;
 using PRINENOR.Modules.DevTemplate.Core.Business;
-using PRINENOR.Modules.DevTemplate.Core.Entity;
 
 namespace PRINENOR.Modules.DevTemplate
 {
@@ -89,7 +88,7 @@ namespace PRINENOR.Modules.DevTemplate
 
                 IfSearch = false;
                 //绑定查询条件
-                SqlCondition = "status=" + ((int)EmployeeStatus.Valid).ToString("d");
+                SqlCondition = "status=" + ((int)EmployeeStatus.OnJob).ToString("d");
                 #region 关键字
                 {
                     string keywordsVal = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
@@ -188,7 +187,7 @@ namespace PRINENOR.Modules.DevTemplate
         private void BindData(int currPage)
         {
             // 适应两个版本的数据库，使与新建时的默认查询兼容
-            string sort = Config.DBConfig.DBVersion == Config.DBVersion.SQL2000 ? "cast(EmployeeID as int) DESC" : "EmployeeID DESC";
+            string sort = FX.Core.Config.DBConfig.DBVersion == FX.Core.Config.DBVersion.SQL2000 ? "cast(EmployeeID as int) DESC" : "EmployeeID DESC";
             DataTable dt = employeeObj.GetDataList(currPage, pageSize, SqlCondition, sort);
             int chkNum = dt.Rows.Count;
             this.chkNum = chkNum;

@@ -7,16 +7,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.ClientData;
-using PRINENOR.FX.Core.MessageBox;
-using PRINENOR.FX.FileUploadManagement;
-using PRINENOR.FX.ImageBuilder.ImageProcess;
-using PRINENOR.FX.ImageBuilder.WatermarkGenerator;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Integration;
-using PRINENOR.Utils.Serialization;
-using PRINENOR.Utils.Cache;
 
 using PRINENOR.Modules.DevTemplate.Core.Business;
 
@@ -75,7 +67,7 @@ namespace PRINENOR.Modules.DevTemplate
 
                 IfSearch = false;
                 //获取不同状态的员工，实现点击主页上的员工统计查询
-                SqlCondition = "status=" + ((int)PRINENOR.Modules.DevTemplate.Core.Enums.EmployeeStatus.Effective).
+                SqlCondition = "status=" + ((int)PRINENOR.Modules.DevTemplate.Core.Enums.EmployeeStatus.OnJob).
                     ToString("d");
 
                 string keyWords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);    //关键字检索

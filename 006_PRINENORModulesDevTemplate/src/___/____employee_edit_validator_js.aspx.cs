@@ -10,7 +10,6 @@ using System.Data;
 using VA.Utils;
 
 using VA.FX.WebBase;
-using VA.FX.WebBase.Common;
 
 using PRINENOR.Modules.DevTemplate.Core.Business;
 using PRINENOR.Modules.DevTemplate.Core.Model;

@@ -7,15 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.ClientData;
-using PRINENOR.FX.Core.MessageBox;
-using PRINENOR.FX.FileUploadManagement;
-using PRINENOR.FX.ImageBuilder.ImageProcess;
-using PRINENOR.FX.ImageBuilder.WatermarkGenerator;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Utils.Serialization;
-using PRINENOR.Utils.Cache;
-using PRINENOR.FX.Core.DataAccessManagement;
 
 using PRINENOR.Modules.DevTemplate.Core.Model;
 using PRINENOR.Modules.DevTemplate.Core.Business;

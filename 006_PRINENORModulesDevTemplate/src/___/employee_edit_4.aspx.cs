@@ -10,16 +10,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.ClientData;
-using PRINENOR.FX.Core.MessageBox;
-using PRINENOR.FX.FileUploadManagement;
-using PRINENOR.FX.ImageBuilder.ImageProcess;
-using PRINENOR.FX.ImageBuilder.WatermarkGenerator;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Serialization;
-using PRINENOR.Utils.Cache;
-using PRINENOR.FX.Core.DataAccessManagement;
 
 using PRINENOR.Modules.DevTemplate.Core;
 using PRINENOR.Modules.DevTemplate.Core.Model;
@@ -181,7 +173,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                 string strMsg = null;
                 if (flag == 0)
                 {
-                    employeeInfo.Status = PRINENOR.Modules.DevTemplate.Core.Enums.EmployeeStatus.Effective.ToString("d");  ///自动生成的纪录是正常状态的
+                    employeeInfo.Status = PRINENOR.Modules.DevTemplate.Core.Enums.EmployeeStatus.OnJob.ToString("d");  ///自动生成的纪录是正常状态的
                     int addedEmployeeID = 0;
                     if (employee.Add(employeeInfo, out addedEmployeeID, out messages))
                     {

@@ -89,7 +89,7 @@ namespace PRINENOR.Modules.DevTemplate.normallisttable
 
                 // The filter always starts from normal-status employees. Later parts are joined on
                 // with " AND".
-                SqlCondition = "status=" + ((int)EmployeeStatus.Normal).ToString("d");
+                SqlCondition = "status=" + ((int)EmployeeStatus.OnJob).ToString("d");
 
                 //process street search
                 string sr_kw = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);

@@ -66,7 +66,7 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
                 LoadEmployeeStatusItems();
                 PageName = Request.CurrentExecutionFilePath+"?";
                 IfSearch = false;
-                SqlCondition = "status="+((int)EmployeeStatus.NORMAL).ToString("d");
+                SqlCondition = "status="+((int)EmployeeStatus.OnJob).ToString("d");
                 string KeyWords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(KeyWords))
                 {

@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
 
                 // The filter starts from normal-status employees. Later clauses are joined with "
                 // AND".
-                SqlCondition = "status=" + ((int)EmployeeStatus.Normal).ToString("d");
+                SqlCondition = "status=" + ((int)EmployeeStatus.OnJob).ToString("d");
 
                 //process street search
                 string str_keywords = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
