@@ -102,11 +102,11 @@ namespace Evvilio.CN.SysMembership.Web
 
         protected void imgBtnCancel_Click(object sender, ImageClickEventArgs e)
         {
-            Response.Redirect("User/UserEditList.aspx");
+            Response.Redirect("UserEditList.aspx");
         }
         protected void imgBtnBack_Click(object sender, ImageClickEventArgs e)
         {
-            Response.Redirect("User/UserEditList.aspx");
+            Response.Redirect("UserEditList.aspx");
         }
     }
 }

@@ -216,7 +216,7 @@ namespace Evvilio.CN.SysMembership.Web
                         return;
                     }
 
-                    JsHelper.Alert_Redirect("保存成功！", "PrivilegeEditList.aspx?ModuleID=" + moduleID.ToString());
+                    JsHelper.Alert_Redirect("保存成功！", "PrivilegeList.aspx?ModuleID=" + moduleID.ToString());
                 }
                 else
                 {
@@ -231,7 +231,7 @@ namespace Evvilio.CN.SysMembership.Web
 
                     if (rbnOprOption.SelectedIndex == 0)
                     {
-                        JsHelper.Alert_Redirect("添加成功！", "PrivilegeEditList.aspx?ModuleID=" + moduleID.ToString());
+                        JsHelper.Alert_Redirect("添加成功！", "PrivilegeList.aspx?ModuleID=" + moduleID.ToString());
                     }
                     else
                     {
@@ -254,7 +254,7 @@ namespace Evvilio.CN.SysMembership.Web
         }
         protected void btnCancel_Click(object sender, EventArgs e)
         {
-            Response.Redirect("PrivilegeEditList.aspx?ModuleID=" + moduleID.ToString(), true);
+            Response.Redirect("PrivilegeList.aspx?ModuleID=" + moduleID.ToString(), true);
         }
         #endregion
 

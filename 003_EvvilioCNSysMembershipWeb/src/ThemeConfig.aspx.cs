@@ -106,7 +106,7 @@ namespace Evvilio.CN.SysMembership.Web
             {
                 #region 更新主题配置文件
                 // 更新主题配置文件
-                string configFile = this.Server.MapPath("Theme.Config");
+                string configFile = this.Server.MapPath("Theme.config");
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.Load(configFile);
 

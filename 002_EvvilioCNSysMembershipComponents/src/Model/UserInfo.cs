@@ -5,6 +5,7 @@ namespace Evvilio.CN.SysMembership.Components.Model
     /// <summary>
     /// 用户实体
     /// </summary>
+    [Serializable]
     public class UserInfo
     {
         public string UserID { get; set; }

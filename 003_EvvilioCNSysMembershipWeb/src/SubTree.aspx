@@ -1,0 +1,21 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SubTree.aspx.cs" Inherits="Evvilio.CN.SysMembership.Web.SubTree" %>
+<%@ Register TagPrefix="sm" Namespace="Evvilio.CN.SysMembership.Components.Controls" Assembly="Evvilio.CN.SysMembership.Components" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><asp:Literal ID="Literal1" runat="server" Text="页面及按钮权限" />
+<script type="text/javascript">
+// The node links that AspTreeView writes; the edit page is the mainFrame beside this tree.
+var query = "ModuleID=<%= moduleID %>&ParentID=<%= parentID %>";
+function edit(id) { parent.mainFrame.location = "SubPrivilegeEdit.aspx?" + query + "&PrivilegeID=" + id; }
+function del(id) {
+    if (confirm("确定删除该权限及其下级吗？"))
+        location = "DelPrivilege.aspx?PrivilegeID=" + id + "&ReturnURL=" + encodeURIComponent("SubTree.aspx?" + query.replace("&", "|"));
+}
+</script>
+</head>
+<body>
+<form id="form1" runat="server">
+    <sm:AspTreeView ID="aspTreeView1" runat="server" ShowDeleteButton="true" />
+</form>
+</body>
+</html>
