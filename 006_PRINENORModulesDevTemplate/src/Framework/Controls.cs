@@ -2,14 +2,75 @@
 // VA.Controls is the same set under the other name.
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace PRINENOR.Controls
 {
-    public class TextBox : System.Web.UI.WebControls.TextBox { }
+    /// <summary>
+    /// A text box that checks itself: Required and ValidationExpression (a regular expression the
+    /// whole text must match, when there is text) are checked in the browser before the form is sent,
+    /// and again on the server as one of the page's validators; ErrorMessage is what a failure shows.
+    /// </summary>
+    public class TextBox : System.Web.UI.WebControls.TextBox, IValidator
+    {
+        public bool Required { get; set; }
+        public string ValidationExpression { get; set; }
+        public string ErrorMessage { get; set; }
+        public bool IsValid { get; set; } = true;
 
-    public class ValidationSummary : System.Web.UI.WebControls.ValidationSummary { }
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            if (Required || !string.IsNullOrEmpty(ValidationExpression)) Page.Validators.Add(this);
+        }
+
+        public void Validate()
+        {
+            string text = Text.Trim();
+            IsValid = text.Length == 0 ? !Required
+                : string.IsNullOrEmpty(ValidationExpression) || Regex.IsMatch(text, "^(?:" + ValidationExpression + ")$");
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (!Required && string.IsNullOrEmpty(ValidationExpression)) return;
+            var script = Page.ClientScript;
+            script.RegisterArrayDeclaration("PRINENOR_Fields", string.Format("{{id:'{0}',required:{1},pattern:{2},message:{3}}}",
+                ClientID, Required ? "true" : "false", HttpUtility.JavaScriptStringEncode(ValidationExpression ?? "", true),
+                HttpUtility.JavaScriptStringEncode(ErrorMessage ?? "", true)));
+            script.RegisterClientScriptBlock(typeof(TextBox), "validate", @"
+function PRINENOR_Validate() {
+  var messages = [];
+  for (var i = 0; i < PRINENOR_Fields.length; i++) {
+    var f = PRINENOR_Fields[i], box = document.getElementById(f.id);
+    if (!box) continue;
+    var text = box.value.replace(/^\s+|\s+$/g, '');
+    if (text ? f.pattern && !new RegExp('^(?:' + f.pattern + ')$').test(text) : f.required) messages.push(f.message);
+  }
+  var summaries = document.querySelectorAll('.ValidationSummary');
+  for (var j = 0; j < summaries.length; j++) summaries[j].innerHTML = messages.join('<br />');
+  if (messages.length) alert(messages.join('\n'));
+  return messages.length == 0;
+}", true);
+            script.RegisterOnSubmitStatement(typeof(TextBox), "validate", "if (!PRINENOR_Validate()) return false;");
+        }
+    }
+
+    /// <summary>Shows the error messages of the page's validators that failed, and those the browser check finds.</summary>
+    public class ValidationSummary : WebControl
+    {
+        protected override void Render(HtmlTextWriter writer)
+        {
+            writer.Write("<div id=\"{0}\" class=\"ValidationSummary\" style=\"color:red\">", ClientID);
+            foreach (IValidator validator in Page.Validators)
+                if (!validator.IsValid) writer.Write(HttpUtility.HtmlEncode(validator.ErrorMessage) + "<br />");
+            writer.Write("</div>");
+        }
+    }
 
     /// <summary>A line of help text beside a form.</summary>
     public class Hint : Label { }
