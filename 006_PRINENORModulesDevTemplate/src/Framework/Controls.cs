@@ -100,7 +100,10 @@ function ObvaLinSmartDropDownList_Attach(boxId, valueId, listId, src) {
   box.onkeyup = function () {
     var x = new XMLHttpRequest();
     x.open('GET', src + (src.indexOf('?') < 0 ? '?' : '&') + 'keywords=' + encodeURIComponent(box.value));
-    x.onload = function () { list.innerHTML = x.responseText; list.style.display = x.responseText ? 'block' : 'none'; };
+    x.onload = function () {
+      var t = x.responseText, html = t.substring(t.indexOf('|') + 1, t.lastIndexOf('|'));
+      list.innerHTML = html; list.style.display = html ? 'block' : 'none';
+    };
     x.send();
   };
 }

@@ -253,6 +253,7 @@ namespace PRINENOR.Modules.DevTemplate.normallisttable
             {
                 foreach (string id in ids_arr)
                 {
+                    employeeObj.Delete(int.Parse(id), out _);
                 }
             }
 
