@@ -1,0 +1,68 @@
+using System;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>The dev-template employee pages, behind the membership sign-in.</summary>
+    public class DevTemplatePageTests
+    {
+        const string Fields = "ddlSex=男&txtAge=&txtBirthDate=&txtSalary=&txtAddress=&txtMobile=&txtPhone=&txtEmail=&ddlDepartments=行政部&txtContactMan=&txtRemark=";
+
+        static string[] Form(string name, params string[] more)
+        {
+            var list = new System.Collections.Generic.List<string> { "txtName", name };
+            foreach (string pair in Fields.Split('&')) list.AddRange(pair.Split(new[] { '=' }, 2));
+            list.AddRange(more);
+            return list.ToArray();
+        }
+
+        [Fact]
+        public void ADevTemplatePageSendsAVisitorToTheMembershipSignIn()
+        {
+            var site = new Site();
+            site.Get("/devtemplate/editlist.aspx");
+            Assert.Equal(HttpStatusCode.Found, site.Status);
+            Assert.StartsWith("/Login.aspx?ReturnUrl=%2fdevtemplate%2feditlist.aspx", site.Location);
+        }
+
+        [Fact]
+        public void AnEmployeeIsAddedEditedListedAndDeleted()
+        {
+            var site = new Site().SignIn();
+            string name = "员工" + DateTime.Now.Ticks % 100000000;
+            site.Get("/devtemplate/___/employee_edit_4.aspx");
+            site.Post("/devtemplate/___/employee_edit_4.aspx", Form(name, "btnSubmit", "保存"));
+            Assert.Contains("添加[" + name + "]成功！", site.Html);
+
+            site.Get("/devtemplate/___smartdropdownlist_datasrc/get_employees.aspx?keywords=" + Uri.EscapeDataString(name));
+            string id = Regex.Match(site.Html, @"^1\|.*?<td>(\d+)</td><td>" + name + "</td>").Groups[1].Value;
+            Assert.NotEqual("", id);
+
+            string edit = "/devtemplate/___/employee_edit_4.aspx?EmployeeID=" + id;
+            site.Get(edit);
+            Assert.Contains("value=\"" + name + "\"", site.Html);
+            site.Post(edit, Form(name + "改", "btnSubmit", "保存"));
+            Assert.Contains("修改[" + name + "改]成功！", site.Html);
+
+            site.Html = null;
+            site.Post("/devtemplate/editlist.aspx", "__CALLBACKID", "__Page", "__CALLBACKPARAM", "1");
+            Assert.Contains("<td>" + id + "</td><td>" + name + "改</td>", site.Html);
+
+            site.Get("/devtemplate/normallisttable/employee_editlist2.aspx");
+            site.Post("/devtemplate/normallisttable/employee_editlist2.aspx", "__EVENTTARGET", "lbnDelete", "ckb_dataItem", id);
+            Assert.DoesNotContain("value=\"" + id + "\"", site.Html);
+        }
+
+        [Fact]
+        public void TheFormEndpointAddsAndRefusesAnEmptyName()
+        {
+            var site = new Site().SignIn();
+            site.Html = "__VIEWSTATE";
+            Assert.Equal("ok", site.Post("/devtemplate/___/dataact.aspx?act=add", Form("员工" + DateTime.Now.Ticks % 100000000)));
+            site.Html = "__VIEWSTATE";
+            Assert.Equal("01|姓名不能为空!", site.Post("/devtemplate/___/dataact.aspx?act=add", Form("")));
+        }
+    }
+}
