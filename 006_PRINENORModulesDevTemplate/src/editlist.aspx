@@ -5,7 +5,6 @@
 <script type="text/javascript">
 // PageTo(n) (written by the pager) asks the page's callback handler for page n and shows it in "dataBar";
 // Act() sends the checked ids to ?act=...&ids=... and shows the answer.
-var currPage = 1;
 function initPage() { var all = document.getElementById("ckbAll"); if (all) all.checked = false; }
 function CheckAll(box) {
     var boxes = document.getElementsByName("ckb_dataItem");

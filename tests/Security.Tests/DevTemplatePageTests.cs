@@ -59,6 +59,7 @@ namespace Security.Tests
         public void TheFormEndpointAddsAndRefusesAnEmptyName()
         {
             var site = new Site().SignIn();
+            // A page state marker makes Post send only the given fields, as the edit pages' script does.
             site.Html = "__VIEWSTATE";
             Assert.Equal("ok", site.Post("/devtemplate/___/dataact.aspx?act=add", Form("员工" + DateTime.Now.Ticks % 100000000)));
             site.Html = "__VIEWSTATE";

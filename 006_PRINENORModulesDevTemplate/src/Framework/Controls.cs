@@ -20,11 +20,12 @@ namespace PRINENOR.Controls
         public string ValidationExpression { get; set; }
         public string ErrorMessage { get; set; }
         public bool IsValid { get; set; } = true;
+        bool Checked { get { return Required || !string.IsNullOrEmpty(ValidationExpression); } }
 
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
-            if (Required || !string.IsNullOrEmpty(ValidationExpression)) Page.Validators.Add(this);
+            if (Checked) Page.Validators.Add(this);
         }
 
         public void Validate()
@@ -37,7 +38,7 @@ namespace PRINENOR.Controls
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
-            if (!Required && string.IsNullOrEmpty(ValidationExpression)) return;
+            if (!Checked) return;
             var script = Page.ClientScript;
             script.RegisterArrayDeclaration("PRINENOR_Fields", string.Format("{{id:'{0}',required:{1},pattern:{2},message:{3}}}",
                 ClientID, Required ? "true" : "false", HttpUtility.JavaScriptStringEncode(ValidationExpression ?? "", true),

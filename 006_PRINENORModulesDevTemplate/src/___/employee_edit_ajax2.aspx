@@ -3,26 +3,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>员工信息</title>
-<script type="text/javascript">
-function Save(url) {
-    if (!PRINENOR_Validate()) return;
-    var data = [], form = document.forms[0];
-    for (var i = 0; i < form.elements.length; i++) {
-        var e = form.elements[i];
-        if (e.name && e.name.indexOf("__") != 0 && e.type != "button") data.push(encodeURIComponent(e.name) + "=" + encodeURIComponent(e.value));
-    }
-    var key = document.getElementById("hfKey").value;
-    var x = new XMLHttpRequest();
-    x.open("POST", url + "?act=" + (key ? "update" : "add"));
-    x.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
-    x.onload = function () { ShowResult(x.responseText.split("<!DOCTYPE")[0]); };
-    x.send(data.join("&"));
-}
-function ShowResult(text) {
-    document.getElementById("lblResult").innerHTML = text == "ok" ? "保存成功！" : "保存失败：" + text;
-    if (text == "ok" && !document.getElementById("hfKey").value) document.forms[0].reset();
-}
-</script>
+<script type="text/javascript" src="save.js"></script>
 </head>
 <body>
 <form id="Form1" runat="server">

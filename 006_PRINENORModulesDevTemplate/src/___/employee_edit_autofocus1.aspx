@@ -12,25 +12,8 @@ document.addEventListener("keydown", function (e) {
     for (var i = Array.prototype.indexOf.call(f.elements, t) + 1; i < f.elements.length; i++)
         if (f.elements[i].type != "hidden") { f.elements[i].focus(); break; }
 });
-function Save(url) {
-    if (!PRINENOR_Validate()) return;
-    var data = [], form = document.forms[0];
-    for (var i = 0; i < form.elements.length; i++) {
-        var e = form.elements[i];
-        if (e.name && e.name.indexOf("__") != 0 && e.type != "button") data.push(encodeURIComponent(e.name) + "=" + encodeURIComponent(e.value));
-    }
-    var key = document.getElementById("hfKey").value;
-    var x = new XMLHttpRequest();
-    x.open("POST", url + "?act=" + (key ? "update" : "add"));
-    x.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
-    x.onload = function () { ShowResult(x.responseText.split("<!DOCTYPE")[0]); };
-    x.send(data.join("&"));
-}
-function ShowResult(text) {
-    document.getElementById("lblResult").innerHTML = text == "ok" ? "保存成功！" : "保存失败：" + text;
-    if (text == "ok" && !document.getElementById("hfKey").value) document.forms[0].reset();
-}
 </script>
+<script type="text/javascript" src="save.js"></script>
 </head>
 <body>
 <form id="Form1" runat="server">
