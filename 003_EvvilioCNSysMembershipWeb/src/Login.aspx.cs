@@ -28,6 +28,14 @@ namespace Evvilio.CN.SysMembership.Web
                 lblMessage.Text = "用户名或密码错误！";
                 return;
             }
+            // Only a user in state 正常 signs in; 冻结 and 已关闭 are refused.
+            string userState;
+            API.User.GetUserState(userID, out userState);
+            if (userState != ((int)Components.User.UserAccountState.Normal).ToString())
+            {
+                lblMessage.Text = "该用户已被冻结或关闭，不能登录！";
+                return;
+            }
             API.Passport.SaveAuthInfo(userID);
 
             string returnUrl = Request.QueryString["ReturnUrl"];

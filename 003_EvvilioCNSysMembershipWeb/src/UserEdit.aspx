@@ -13,7 +13,7 @@
             <asp:DropDownList ID="ddlEmployees" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlEmployees_SelectedIndexChanged" /></td></tr>
         <tr><td>登录账号：</td><td><asp:TextBox ID="txtUserID" runat="server" MaxLength="50" />
             <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtUserID" ErrorMessage="请输入登录账号！" Text="*" /></td></tr>
-        <tr><td>登录密码：</td><td><asp:TextBox ID="txtPassword" runat="server" TextMode="Password" MaxLength="50" />
+        <tr><td>登录密码：</td><td><asp:TextBox ID="txtPassword" runat="server" MaxLength="50" />
             <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtPassword" ErrorMessage="请输入登录密码！" Text="*" /></td></tr>
         <tr><td>角色：</td><td><asp:CheckBoxList ID="cklRoles" runat="server" RepeatDirection="Horizontal" /></td></tr>
         <tr><td>可登录门店：</td><td>

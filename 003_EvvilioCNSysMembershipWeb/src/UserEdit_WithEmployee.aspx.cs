@@ -54,6 +54,7 @@ namespace Evvilio.CN.SysMembership.Web
                 // Roles must be bound before the user's existing roles are ticked below, or
                 // FindByValue would find nothing.
                 LoadRoles();
+                LoadEmployees();
                 if (flag == 1)//编辑
                 {
                     userInfo = Evvilio.CN.SysMembership.Components.User.GetUserInfo(userID);
@@ -67,6 +68,10 @@ namespace Evvilio.CN.SysMembership.Web
                         Response.End();
                     }
                     txtUserID.Text = userInfo.UserID;
+                    // The user's own employee is selected, so that saving keeps it.
+                    ListItem employee = ddLstEmployee.Items.FindByValue(userInfo.EmployeeNo);
+                    if (employee != null)
+                        employee.Selected = true;
                     // The stored password is never shown. The field is read-only in edit mode, so
                     // the placeholder is not saved back; updates leave Password untouched.
                     txtPassword.Text = "******";
@@ -112,6 +117,20 @@ namespace Evvilio.CN.SysMembership.Web
             cklRoles.DataTextField = "RoleName";
             cklRoles.DataValueField = "RoleID";
             cklRoles.DataBind();
+        }
+
+        /// <summary>
+        /// 加载可登录的员工
+        /// </summary>
+        private void LoadEmployees()
+        {
+            // Employee code '0000' is left out of the selectable employees, as on UserEdit.aspx.
+            DataTable dt = Employee.GetEmployeeDataList("Employee_Code<>'0000'", "Employee_Code ASC");
+            foreach (DataRow db in dt.Rows)
+            {
+                string employeeNo = db["Employee_Code"].ToString();
+                ddLstEmployee.Items.Add(new ListItem(employeeNo + "/" + db["Employee_Name"], employeeNo));
+            }
         }
 
         public void btnSubmit_Click(object sender, EventArgs e)

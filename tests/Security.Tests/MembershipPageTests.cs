@@ -65,15 +65,14 @@ namespace Security.Tests
     
 
         [Fact]
-        public void AUserIsAddedEditedHasItsPasswordChangedChangesItsOwnAndIsDeleted()
+        public void AUserIsAddedFrozenOutOfSignInHasItsPasswordChangedChangesItsOwnAndIsDeleted()
         {
             var site = new Site().SignIn();
             string role = Unique("店员");
             site.Get("/RoleEdit.aspx");
             site.Post("/RoleEdit.aspx", "txtRoleName", role, "txtRoleDesc", "", "btnSubmit", "保存");
             site.Get("/UserEdit.aspx");
-            string roleBox = Regex.Match(site.Html, @"name=""(cklRoles\$\d+)""[^>]*value=""(\d+)""[^>]*/><label[^>]*>" + role).Groups[1].Value;
-            string roleValue = Regex.Match(site.Html, @"name=""cklRoles\$\d+""[^>]*value=""(\d+)""[^>]*/><label[^>]*>" + role).Groups[1].Value;
+            string roleBox = RoleBox(site.Html, role).Groups[1].Value, roleValue = RoleBox(site.Html, role).Groups[2].Value;
             // The shop list posts back to fill the employees, and picking an employee posts back to fill the account.
             site.Post("/UserEdit.aspx", "__EVENTTARGET", "ddlShops", "ddlShops", "001");
             site.Post("/UserEdit.aspx", "__EVENTTARGET", "ddlEmployees", "ddlShops", "001", "ddlEmployees", "0001");
@@ -87,6 +86,7 @@ namespace Security.Tests
             site.Get("/UserEdit.aspx?UserID=" + user);
             site.Post("/UserEdit.aspx?UserID=" + user, "txtUserID", user, roleBox, roleValue, "rblShopPriv", "2", "rbnUserState", "2", "btnSubmit", "保存");
             Assert.Contains("保存成功！", site.Html);
+            Assert.Contains("该用户已被冻结或关闭，不能登录！", new Site().SignIn(user, "pw1").Html);
 
             site.Get("/ChangePassword.aspx?UserID=" + user);
             site.Post("/ChangePassword.aspx?UserID=" + user, "txtUserID", user, "txtNewPassword", "pw2", "txtReNewPassword", "pw2", "btnSubmit", "保存");
@@ -105,6 +105,31 @@ namespace Security.Tests
             site.Get("/UserDel.aspx?UserID=" + user);
             Assert.Equal("/UserEditList.aspx?Page=", site.Location);
             Assert.DoesNotContain(user, site.Get("/UserEditList.aspx"));
+        }
+
+        /// <summary>The role's check box on a user page: its name and value.</summary>
+        static Match RoleBox(string html, string role)
+        {
+            return Regex.Match(html, @"name=""(cklRoles\$\d+)""[^>]*value=""(\d+)""[^>]*/><label[^>]*>" + role);
+        }
+
+        [Fact]
+        public void AUserTiedToAnEmployeeIsListedAndKeepsTheEmployeeWhenEdited()
+        {
+            var site = new Site().SignIn();
+            string role = Unique("员"), user = Unique("e");
+            site.Get("/RoleEdit.aspx");
+            site.Post("/RoleEdit.aspx", "txtRoleName", role, "txtRoleDesc", "", "btnSubmit", "保存");
+            Match box = RoleBox(site.Get("/UserEdit_WithEmployee.aspx"), role);
+            site.Post("/UserEdit_WithEmployee.aspx", "txtUserID", user, "txtPassword", "pw", box.Groups[1].Value, box.Groups[2].Value, "ddLstEmployee", "0001", "btnSubmit", "保存");
+            Assert.Contains(user, site.Get("/UserEditList.aspx"));
+
+            site.Get("/UserEdit_WithEmployee.aspx?UserID=" + user);
+            Assert.Contains("<option selected=\"selected\" value=\"0001\">", site.Html);
+            site.Post("/UserEdit_WithEmployee.aspx?UserID=" + user, "txtUserID", user, "txtPassword", "******", box.Groups[1].Value, box.Groups[2].Value, "ddLstEmployee", "0001", "btnSubmit", "保存");
+            Assert.Contains("保存成功！", site.Html);
+            Assert.Contains(user, site.Get("/UserEditList.aspx"));
+            site.Get("/UserDel.aspx?UserID=" + user);
         }
 
         [Fact]

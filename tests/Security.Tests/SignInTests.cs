@@ -20,6 +20,16 @@ namespace Security.Tests
             Assert.Equal(HttpStatusCode.OK, site.Status);
         }
 
+        [Fact]
+        public void SigningOutSendsTheNextAdminPageToSignIn()
+        {
+            var site = new Site().SignIn();
+            site.Get("/Logout.aspx");
+            Assert.Equal("/Login.aspx", site.Location);
+            site.Get("/UserEditList.aspx");
+            Assert.StartsWith("/Login.aspx?ReturnUrl=", site.Location);
+        }
+
         [Theory]
         [InlineData("administrator", "wrong", "用户名或密码错误！")]
         [InlineData("administrator", "", "请输入用户名和密码！")]
