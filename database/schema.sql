@@ -2,7 +2,7 @@
 -- Blocks are split by GO lines. CREATE PROCEDURE / CREATE FUNCTION blocks are named SQL bodies that the
 -- SQL Server stand-in runs with the caller's parameters (SET @x = expr and RETURN expr may be used,
 -- {@Name} and {@Name:default} put a parameter's text into the SQL); every other block creates or fills
--- the database when it is new.
+-- the database when it is new. PageURL compares without case, as under SQL Server's default collation.
 
 CREATE TABLE EvvilioCN_SysMembership_Users (
   UserID VARCHAR(20) PRIMARY KEY, Password VARCHAR(50), Nickname VARCHAR(50), Email VARCHAR(50),
@@ -16,7 +16,7 @@ CREATE TABLE EvvilioCN_SysMembership_Modules (
   ModuleID INTEGER PRIMARY KEY AUTOINCREMENT, ModuleName VARCHAR(50), SortIndex INT, Icon VARCHAR(50));
 CREATE TABLE EvvilioCN_SysMembership_Privileges (
   PrivilegeID INTEGER PRIMARY KEY AUTOINCREMENT, ModuleID INT, ParentID INT, PrivilegePath VARCHAR(300),
-  PrivilegeDepth INT, IsLeaf INT, PrivilegeName VARCHAR(50), PrivilegeDesc VARCHAR(200), PageURL VARCHAR(300),
+  PrivilegeDepth INT, IsLeaf INT, PrivilegeName VARCHAR(50), PrivilegeDesc VARCHAR(200), PageURL VARCHAR(300) COLLATE NOCASE,
   BtnID VARCHAR(200), PrivilegeType INT, DefaultPageURL VARCHAR(300), Target VARCHAR(50), StateFlag INT,
   Icon VARCHAR(50), GroupNum INT, IsDevPriv INT, SortIndex INT);
 CREATE TABLE EvvilioCN_SysMembership_Role_R_Privilege (RoleID INT, ModuleID INT, PrivilegeID INT);
@@ -61,11 +61,14 @@ INSERT INTO EvvilioCN_SysMembership_Roles (RoleName, RoleDesc, SortIndex, StateF
 GO
 
 CREATE PROCEDURE EvvilioCN_SysMembership_AddPrivilege AS
+-- A button privilege (type 3) carries its page's URL, which UpdatePrivilege's cascade from a page keeps.
 SET @Path = IFNULL((SELECT PrivilegePath || PrivilegeID || ',' FROM EvvilioCN_SysMembership_Privileges WHERE PrivilegeID = @ParentID), '0,');
 SET @Depth = IFNULL((SELECT PrivilegeDepth + 1 FROM EvvilioCN_SysMembership_Privileges WHERE PrivilegeID = @ParentID), 1);
 INSERT INTO EvvilioCN_SysMembership_Privileges (ModuleID, ParentID, PrivilegePath, PrivilegeDepth, IsLeaf, PrivilegeName, PrivilegeDesc,
   PageURL, BtnID, PrivilegeType, DefaultPageURL, Target, StateFlag, Icon, GroupNum, IsDevPriv, SortIndex)
-  VALUES (@ModuleID, @ParentID, @Path, @Depth, 1, @PrivilegeName, @PrivilegeDesc, @PageURL, @BtnID, @PrivilegeType, @DefaultPageURL,
+  VALUES (@ModuleID, @ParentID, @Path, @Depth, 1, @PrivilegeName, @PrivilegeDesc,
+  CASE WHEN @PrivilegeType = 3 THEN (SELECT PageURL FROM EvvilioCN_SysMembership_Privileges WHERE PrivilegeID = @ParentID) ELSE @PageURL END,
+  @BtnID, @PrivilegeType, @DefaultPageURL,
   @Target, @StateFlag, @Icon, @GroupNum, @IsDevPriv,
   (SELECT IFNULL(MAX(SortIndex), 0) + 1 FROM EvvilioCN_SysMembership_Privileges WHERE ModuleID = @ModuleID AND ParentID = @ParentID));
 UPDATE EvvilioCN_SysMembership_Privileges SET IsLeaf = 0 WHERE PrivilegeID = @ParentID
@@ -75,7 +78,8 @@ CREATE PROCEDURE EvvilioCN_SysMembership_UpdatePrivilege AS
 SET @Path = IFNULL((SELECT PrivilegePath || PrivilegeID || ',' FROM EvvilioCN_SysMembership_Privileges WHERE PrivilegeID = @ParentID), '0,');
 SET @Depth = IFNULL((SELECT PrivilegeDepth + 1 FROM EvvilioCN_SysMembership_Privileges WHERE PrivilegeID = @ParentID), 1);
 UPDATE EvvilioCN_SysMembership_Privileges SET ModuleID = @ModuleID, ParentID = @ParentID, PrivilegePath = @Path, PrivilegeDepth = @Depth,
-  PrivilegeName = @PrivilegeName, PrivilegeDesc = @PrivilegeDesc, PageURL = @PageURL, BtnID = @BtnID, PrivilegeType = @PrivilegeType,
+  PrivilegeName = @PrivilegeName, PrivilegeDesc = @PrivilegeDesc, BtnID = @BtnID, PrivilegeType = @PrivilegeType,
+  PageURL = CASE WHEN @PrivilegeType = 3 THEN (SELECT PageURL FROM EvvilioCN_SysMembership_Privileges WHERE PrivilegeID = @ParentID) ELSE @PageURL END,
   DefaultPageURL = @DefaultPageURL, Target = @Target, StateFlag = @StateFlag, Icon = @Icon, GroupNum = @GroupNum, IsDevPriv = @IsDevPriv
   WHERE PrivilegeID = @PrivilegeID;
 UPDATE EvvilioCN_SysMembership_Privileges SET IsLeaf = 0 WHERE PrivilegeID = @ParentID

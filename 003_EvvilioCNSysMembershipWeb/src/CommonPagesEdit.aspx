@@ -21,10 +21,10 @@
     </sm:StateSafeDataGrid>
     <table id="Table1" runat="server">
         <tr><td>页面地址：</td><td><asp:TextBox ID="txtPageURL" runat="server" MaxLength="300" />
-            <asp:RequiredFieldValidator ID="rfvCommonPage" runat="server" ControlToValidate="txtPageURL" ErrorMessage="请输入页面地址！" Text="*" />
-            <asp:Button ID="btnSubmit" runat="server" Text="添加" OnClick="btnSubmit_Click" /></td></tr>
+            <asp:RequiredFieldValidator ID="rfvCommonPage" runat="server" ValidationGroup="add" ControlToValidate="txtPageURL" ErrorMessage="请输入页面地址！" Text="*" />
+            <asp:Button ID="btnSubmit" runat="server" Text="添加" OnClick="btnSubmit_Click" ValidationGroup="add" /></td></tr>
     </table>
-    <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+    <asp:ValidationSummary ID="ValidationSummary1" runat="server" ValidationGroup="add" />
 </form>
 </body>
 </html>

@@ -8,8 +8,9 @@
 function OnCheckEvent() {
     var box = window.event ? window.event.target || window.event.srcElement : null;
     if (!box || box.type != "checkbox") return;
-    var table = box.closest("table"), children = table ? table.nextElementSibling : null;
-    if (children && children.tagName == "DIV") {
+    // A node's sub-nodes stand in the element whose id is its box's name less "_cs" (TreeView1_cs_0_1 -> TreeView1_0_1).
+    var children = document.getElementById(box.name.replace("_cs_", "_"));
+    if (children) {
         var boxes = children.querySelectorAll("input[type=checkbox]");
         for (var i = 0; i < boxes.length; i++) boxes[i].checked = box.checked;
     }

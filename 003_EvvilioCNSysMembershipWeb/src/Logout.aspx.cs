@@ -10,7 +10,9 @@ namespace Evvilio.CN.SysMembership.Web
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            // The cookie holds the sign-in; the session holds the roles that button privileges read.
             API.Passport.Logout();
+            API.Passport.Logout(API.Passport.AuthType.Session);
             Response.Redirect("~/Login.aspx", false);
         }
     }

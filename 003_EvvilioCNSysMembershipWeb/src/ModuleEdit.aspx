@@ -29,11 +29,11 @@
     </sm:StateSafeDataGrid>
     <table>
         <tr><td>模块名称：</td><td><asp:TextBox ID="txtModuleName" runat="server" MaxLength="50" />
-            <asp:RequiredFieldValidator ID="rfvModuleName" runat="server" ControlToValidate="txtModuleName" ErrorMessage="请输入模块名称！" Text="*" /></td></tr>
+            <asp:RequiredFieldValidator ID="rfvModuleName" runat="server" ValidationGroup="add" ControlToValidate="txtModuleName" ErrorMessage="请输入模块名称！" Text="*" /></td></tr>
         <tr><td>图标：</td><td><asp:TextBox ID="txtIcon" runat="server" MaxLength="50" /></td></tr>
-        <tr><td></td><td><asp:Button ID="btnSubmit" runat="server" Text="添加" OnClick="btnSubmit_Click" /></td></tr>
+        <tr><td></td><td><asp:Button ID="btnSubmit" runat="server" Text="添加" OnClick="btnSubmit_Click" ValidationGroup="add" /></td></tr>
     </table>
-    <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+    <asp:ValidationSummary ID="ValidationSummary1" runat="server" ValidationGroup="add" />
 </form>
 </body>
 </html>

@@ -4,9 +4,9 @@
 <html>
 <head runat="server"><asp:Literal ID="Literal1" runat="server" Text="页面及按钮权限" />
 <script type="text/javascript">
-// The node links that AspTreeView writes; the edit page is the mainFrame beside this tree.
-var query = "ModuleID=<%= moduleID %>&ParentID=<%= parentID %>";
-function edit(id) { parent.mainFrame.location = "SubPrivilegeEdit.aspx?" + query + "&PrivilegeID=" + id; }
+// The node links that AspTreeView writes; the edit page is the mainFrame beside this tree, given the record's own parent.
+var query = "ModuleID=<%= moduleID %>&ParentID=<%= parentID %>", parents = {<%= parentIDs %>};
+function edit(id) { parent.mainFrame.location = "SubPrivilegeEdit.aspx?ModuleID=<%= moduleID %>&ParentID=" + parents[id] + "&PrivilegeID=" + id; }
 function del(id) {
     if (confirm("确定删除该权限及其下级吗？"))
         location = "DelPrivilege.aspx?PrivilegeID=" + id + "&ReturnURL=" + encodeURIComponent("SubTree.aspx?" + query.replace("&", "|"));

@@ -18,6 +18,8 @@ namespace Evvilio.CN.SysMembership.Web
     {
         public int moduleID;
         public int parentID;
+        /// <summary>Each shown privilege's own parent, as script object entries "id:parentID,".</summary>
+        public string parentIDs = "";
 
         protected HtmlForm form1;
         protected Components.Controls.AspTreeView aspTreeView1;
@@ -64,6 +66,7 @@ namespace Evvilio.CN.SysMembership.Web
                     DataRow dr = dataTable.Rows[i];
                     Components.Controls.AspTreeNode node = new Components.Controls.AspTreeNode();
                     node.Value = dr["PrivilegeID"].ToString();
+                    parentIDs += node.Value + ":" + dr["ParentID"] + ",";
                     node.Text = dr["PrivilegeName"].ToString();
                     node.Path = dr["PrivilegePath"].ToString();
 
@@ -103,6 +106,7 @@ namespace Evvilio.CN.SysMembership.Web
                     DataRow dr = dataTable.Rows[i];
                     Components.Controls.AspTreeNode node = new Components.Controls.AspTreeNode();
                     node.Value = dr["PrivilegeID"].ToString();
+                    parentIDs += node.Value + ":" + dr["ParentID"] + ",";
                     node.Text = dr["PrivilegeName"].ToString();
                     node.Path = dr["PrivilegePath"].ToString();
 

@@ -125,6 +125,11 @@ namespace Evvilio.CN.SysMembership.WebComponents
 			//页面登录判断
 			this.canAccessThisPage=true;
 			
+			// Button privileges are applied on every page but the common ones; the call leaves
+			// an administrator's buttons as they are.
+			if(!isCommonPage)
+				Privilege.ApplyBtnExecutePrivilege(userID,this);
+			
 			//Construct HTML Element
 			this.AppTheme=ThemeConfig.CurrentTheme;
 			

@@ -32,6 +32,17 @@ namespace Security.Tests
             return int.Parse(RowId(site.Html, name, "PrivilegeID"));
         }
 
+        /// <summary>Adds a page (type 2, given its URL) or button (type 3, given its id) privilege under parent on the page of the tree at root; gives its id as the tree's edit links know it.</summary>
+        static int AddSubPrivilege(Site site, int module, int root, int parent, string type, string name, string urlOrButton)
+        {
+            string edit = "/SubPrivilegeEdit.aspx?ModuleID=" + module + "&ParentID=" + root;
+            site.Get(edit);
+            site.Post(edit, "__EVENTTARGET", type == "2" ? "rbnPrivilegeType$0" : "rbnPrivilegeType$1", "rbnPrivilegeType", type);
+            site.Post(edit, "__EVENTTARGET", "", "rbnPrivilegeType", type, "ddlPrivilegeList", parent.ToString(), "txtPrivilegeName", name, "txtPrivilegeDesc", "",
+                type == "2" ? "txtPageURL" : "txtBtnID", urlOrButton, "ddlState", "1", "ddlPrivType", "0", "btnSubmit", "提交");
+            return int.Parse(Regex.Match(site.Get("/SubTree.aspx?ModuleID=" + module + "&ParentID=" + root), @"[{,](\d+):" + parent + ",").Groups[1].Value);
+        }
+
         [Fact]
         public void ARoleIsAddedEditedGrantedPrivilegesAndDeleted()
         {
@@ -171,17 +182,55 @@ namespace Security.Tests
             Assert.Contains("转移成功！", site.Html);
             Assert.Contains(first + "子", site.Get("/PrivilegeList.aspx?ModuleID=" + target));
 
-            site.Get("/SubPrivilegeEdit.aspx?ModuleID=" + module + "&ParentID=" + a);
-            site.Post("/SubPrivilegeEdit.aspx?ModuleID=" + module + "&ParentID=" + a, "__EVENTTARGET", "rbnPrivilegeType$0", "rbnPrivilegeType", "2");
-            site.Post("/SubPrivilegeEdit.aspx?ModuleID=" + module + "&ParentID=" + a, "__EVENTTARGET", "", "rbnPrivilegeType", "2", "ddlPrivilegeList", a.ToString(),
-                "txtPrivilegeName", first + "页", "txtPrivilegeDesc", "", "txtPageURL", "/RoleEditList.aspx", "ddlState", "1", "ddlPrivType", "0", "btnSubmit", "提交");
-            Assert.Contains(first + "页", site.Get("/SubTree.aspx?ModuleID=" + module + "&ParentID=" + a));
+            AddSubPrivilege(site, module, a, a, "2", first + "页", "/RoleEditList.aspx");
+            Assert.Contains(first + "页", site.Html);
 
             site.Get("/DelPrivilege.aspx?PrivilegeID=" + a + "&ReturnURL=" + Uri.EscapeDataString("PrivilegeList.aspx?ModuleID=" + module));
             Assert.Equal("/PrivilegeList.aspx?ModuleID=" + module, site.Location);
             string list = site.Get(site.Location);
             Assert.DoesNotContain(first, list);
             Assert.Contains(second + "改", list);
+        }
+
+        [Fact]
+        public void EditingAButtonPrivilegeKeepsItUnderItsPage()
+        {
+            var site = new Site().SignIn();
+            int module = AddModule(site, Unique("模块")), node = AddPrivilege(site, module, "0", Unique("节点"));
+            int page = AddSubPrivilege(site, module, node, node, "2", Unique("页"), "/RoleEdit.aspx");
+            int button = AddSubPrivilege(site, module, node, page, "3", Unique("钮"), "btnSubmit");
+            // The tree's edit(id) opens the edit page with the record's own parent.
+            string edit = "/SubPrivilegeEdit.aspx?ModuleID=" + module + "&ParentID=" + page + "&PrivilegeID=" + button;
+            Assert.Contains("," + button + ":" + page + ",", site.Get("/SubTree.aspx?ModuleID=" + module + "&ParentID=" + node));
+            site.Get(edit);
+            site.Post(edit, "rbnPrivilegeType", "3", "ddlPrivilegeList", page.ToString(), "txtPrivilegeName", "改名", "txtPrivilegeDesc", "", "txtBtnID", "btnSubmit",
+                "ddlState", "1", "ddlPrivType", "0", "btnSubmit", " 保存 ");
+            Assert.Contains("操作成功！", site.Html);
+            Assert.Contains("," + button + ":" + page + ",", site.Get("/SubTree.aspx?ModuleID=" + module + "&ParentID=" + node));
+        }
+
+        [Fact]
+        public void AGrantedButtonWorksForItsUserWhileThePageOthersAreRefused()
+        {
+            var site = new Site().SignIn();
+            int module = AddModule(site, Unique("模块")), node = AddPrivilege(site, module, "0", Unique("节点"));
+            AddSubPrivilege(site, module, node, AddSubPrivilege(site, module, node, node, "2", Unique("页"), "/RoleEdit.aspx"), "3", Unique("钮"), "btnSubmit");
+            string role = Unique("按钮"), user = Unique("b");
+            site.Get("/RoleEdit.aspx");
+            site.Post("/RoleEdit.aspx", "txtRoleName", role, "txtRoleDesc", "", "btnSubmit", "保存");
+            string grant = "/GrantPrivileges.aspx?RoleID=" + RowId(site.Get("/RoleEditList.aspx"), role, "RoleID") + "&ModuleID=" + module;
+            site.Get(grant);
+            site.Post(grant, "TreeView1_cs_0", "on", "TreeView1_cs_0_0", "on", "TreeView1_cs_0_0_0", "on", "btnSubmit", "保存");
+            Match box = RoleBox(site.Get("/UserEdit_WithEmployee.aspx"), role);
+            site.Post("/UserEdit_WithEmployee.aspx", "txtUserID", user, "txtPassword", "pw", box.Groups[1].Value, box.Groups[2].Value, "ddLstEmployee", "0001", "btnSubmit", "保存");
+
+            var clerk = new Site().SignIn(user, "pw");
+            clerk.Get("/RoleEdit.aspx");
+            Assert.Matches("name=\"btnCancel\"[^>]*您没有执行该操作的权限！", clerk.Html);
+            Assert.DoesNotMatch("name=\"btnSubmit\"[^>]*您没有执行该操作的权限！", clerk.Html);
+            clerk.Post("/RoleEdit.aspx", "txtRoleName", Unique("角色"), "txtRoleDesc", "", "btnSubmit", "保存");
+            Assert.Contains("添加成功!", clerk.Html);
+            site.Get("/UserDel.aspx?UserID=" + user);
         }
 
         /// <summary>The postback target of the edit/save link in the grid row of the given id.</summary>
