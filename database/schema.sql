@@ -41,8 +41,9 @@ INSERT INTO EvvilioCN_SysMembership_User_R_Role (UserID, RoleID) VALUES ('admini
 INSERT INTO EvvilioCN_SysMembership_CommonPages (PageURL) VALUES ('/changeselfpassword.aspx');
 INSERT INTO va_Shop_Dict (Shop_Code, Shop_Name, Status) VALUES ('000', '总部', '1'), ('001', '一号店', '1');
 INSERT INTO va_Departments (DepartmentName) VALUES ('行政部'), ('财务部'), ('销售部');
-INSERT INTO va_Employees (Name, Sex, Status, Department, Employee_Code, Employee_Name, Shop_Code)
-  VALUES ('管理员', '男', '1', '行政部', '0000', '管理员', '000'), ('张三', '男', '1', '销售部', '0001', '张三', '001');
+INSERT INTO va_Employees (Name, Sex, Age, BirthDate, Salary, Status, Department, Employee_Code, Employee_Name, Shop_Code)
+  VALUES ('管理员', '男', 30, '1996-01-01 00:00:00', 5000, '1', '行政部', '0000', '管理员', '000'),
+  ('张三', '男', 25, '2001-01-01 00:00:00', 3000, '1', '销售部', '0001', '张三', '001');
 GO
 
 CREATE FUNCTION EvvilioCN_SysMembership_GetUserRoles(@UserID) AS

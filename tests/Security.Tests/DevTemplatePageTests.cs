@@ -56,6 +56,42 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void TheSecondPageOfASearchIsTheSearchsOwnOnEachReloadList()
+        {
+            var site = new Site().SignIn();
+            string word = "搜" + DateTime.Now.Ticks % 100000000;
+            for (int i = 0; i < 11; i++)
+            {
+                site.Html = "__VIEWSTATE";
+                site.Post("/devtemplate/___/dataact.aspx?act=add", Form(word + i));
+            }
+            foreach (string list in new[] { "employee_editlist.aspx", "employee_editlist2.aspx", "normallisttable/employee_editlist2.aspx", "superlisttable/employee_editlist2.aspx" })
+            {
+                site.Get("/devtemplate/" + list + "?keywords=" + Uri.EscapeDataString(word) + "&searchfield=1&searchtype=1&status=");
+                site.Get(WebUtility.HtmlDecode(Regex.Match(site.Html, "<a href=\"([^\"]*)\">2</a>").Groups[1].Value));
+                Assert.Contains("共 11 条 第 2/2 页", site.Html);
+                Assert.Matches(word + @"\d", site.Html);
+            }
+        }
+
+        [Fact]
+        public void TheSeededEmployeesOpenForEditing()
+        {
+            var site = new Site().SignIn();
+            Assert.Contains("value=\"管理员\"", site.Get("/devtemplate/___/employee_edit_4.aspx?EmployeeID=1"));
+            Assert.Contains("value=\"张三\"", site.Get("/devtemplate/___/employee_edit_4.aspx?EmployeeID=2"));
+        }
+
+        [Fact]
+        public void JsonTest2WritesTheListAndItsFirstName()
+        {
+            var site = new Site().SignIn();
+            site.Get("/devtemplate/json/aspnet_json/json_test2.aspx");
+            site.Post("/devtemplate/json/aspnet_json/json_test2.aspx", "Button4", "序列化列表");
+            Assert.StartsWith("序列化后的字符串：[{\"UserName\":\"zhangsan\",\"UserSex\":\"male\"},{\"UserName\":\"lisi\",\"UserSex\":\"female\"}]UserName:zhangsan", site.Html);
+        }
+
+        [Fact]
         public void TheFormEndpointAddsAndRefusesAnEmptyName()
         {
             var site = new Site().SignIn();

@@ -152,15 +152,20 @@ namespace PRINENOR.Controls.Pager
         public int GetRdCnt(int recordCount) { return recordCount; }
 
         /// <summary>
-        /// pageName ends with "?" or "&amp;"; extra is appended to each link's query string. currPage is
-        /// brought within 1..page count.
+        /// pageName ends with "?" or "&amp;"; each link keeps the request's other query values (a search's
+        /// keywords, say), then extra. currPage is brought within 1..page count.
         /// </summary>
         public string ShowPageNavigation(ref int currPage, int recordCount, int pageSize, int navSize, string pageName, string extra = "")
         {
             int pageCount = Navigation.PageCount(recordCount, pageSize);
             currPage = Math.Max(1, Math.Min(currPage, pageCount));
+            var kept = new StringBuilder();
+            var query = HttpContext.Current == null ? new System.Collections.Specialized.NameValueCollection() : HttpContext.Current.Request.QueryString;
+            foreach (string key in query)
+                if (key != null && !key.Equals("Page", StringComparison.OrdinalIgnoreCase))
+                    kept.Append("&" + HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(query[key]));
             return Navigation.Html("pager_" + style, currPage, recordCount, pageCount, navSize,
-                n => "href=\"" + pageName + "Page=" + n + extra + "\"");
+                n => "href=\"" + pageName + "Page=" + n + kept + extra + "\"");
         }
     }
 

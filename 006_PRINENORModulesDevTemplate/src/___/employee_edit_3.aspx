@@ -3,6 +3,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>员工信息</title>
+<script type="text/javascript" src="region.js"></script>
 </head>
 <body>
 <form id="Form1" runat="server">

@@ -3,6 +3,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>员工信息</title>
+<script type="text/javascript" src="region.js"></script>
 <script type="text/javascript" src="save.js"></script>
 </head>
 <body>

@@ -3,9 +3,14 @@
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>员工信息</title>
+<script type="text/javascript" src="region.js"></script>
 <script type="text/javascript">
 // "Add" sends the form to the page's callback handler, which answers "ok" or the error text.
-function Callback(arg) { <%= ClientScript.GetCallbackEventReference(this, "arg", "ShowResult", "null") %>; }
+// The form data that the callback posts is collected again first, so that it holds what was typed since the page loaded.
+function Callback(arg) {
+    __theFormPostData = ""; __theFormPostCollection = []; WebForm_InitCallback();
+    <%= ClientScript.GetCallbackEventReference(this, "arg", "ShowResult", "null") %>;
+}
 function ShowResult(text) { document.getElementById("lblResult").innerHTML = text == "ok" ? "添加成功！" : "添加失败：" + (text || ""); }
 </script>
 </head>

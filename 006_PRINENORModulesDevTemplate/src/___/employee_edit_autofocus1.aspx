@@ -3,6 +3,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>员工信息</title>
+<script type="text/javascript" src="region.js"></script>
 <script type="text/javascript">
 // Enter in a text box moves to the next field instead of sending the form.
 document.addEventListener("keydown", function (e) {

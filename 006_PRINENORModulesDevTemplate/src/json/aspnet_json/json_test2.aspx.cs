@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.DevTemplate.json.aspnet_json
 
             Response.Write("序列化后的字符串：" + jsonstring.ToString());
 
-            UserInfo UserInfo2 = Jss.Deserialize<UserInfo>(jsonstring);
+            UserInfo UserInfo2 = Jss.Deserialize<List<UserInfo>>(jsonstring)[0];
             Response.Write("UserName:" + UserInfo2.UserName);
         }
         protected void Button5_Click(object sender, EventArgs e)
