@@ -94,7 +94,7 @@ namespace Evvilio.CN.SysMembership
                         context.Session["UserRoles"] = string.Join(",", userRoles);
                     }
                     else
-                        userRoles = context.Session["UserRoles"].ToString().Split(',');
+                        userRoles = HttpUtility.UrlDecode(context.Session["UserRoles"].ToString()).Split(',');
                 }
                 else if (authType == API.Passport.AuthType.Cookie)
                 {
@@ -444,6 +444,9 @@ namespace Evvilio.CN.SysMembership
                     string authTicket = string.Empty;
                     authTicket = SecurityHelper.Encrypt(ticket);
                     var cookie = new HttpCookie("Cyravel.com.SysMembership", authTicket);
+                    // 1900-01-01 (see SaveAuthInfo(userID)) leaves it a browser-session cookie.
+                    if (expireDateTime > new DateTime(1900, 1, 1))
+                        cookie.Expires = expireDateTime;
                     context.Response.Cookies.Add(cookie);
                 }
                 else
@@ -588,9 +591,9 @@ namespace Evvilio.CN.SysMembership
                 List<string> roles = new List<string>();
                 DataTable dt = User.GetUserRoles(userID);
 
-                if (dt.Rows.Count > 0)
+                foreach (DataRow row in dt.Rows)
                 {
-                    roles.Add(dt.Rows[0]["RoleName"].ToString());
+                    roles.Add(row["RoleName"].ToString());
                 }
                 return roles.ToArray();
             }

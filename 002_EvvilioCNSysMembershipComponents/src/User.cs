@@ -108,10 +108,10 @@ namespace Evvilio.CN.SysMembership.Components
             return dal.GetUserDataList_2015(shopCode, currPage, pageSize);
         }
 
-        public static int GetUserDataListCnt()
+        public static int GetUserDataListCnt(string shopCode)
         {
             DAL.User dal = new DAL.User();
-            return dal.GetUserDataListCnt();
+            return dal.GetUserDataListCnt(shopCode);
         }
 
         public static DataTable GetUserRoles(string userID)

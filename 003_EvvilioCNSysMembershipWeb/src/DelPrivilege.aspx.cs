@@ -19,6 +19,12 @@ namespace Evvilio.CN.SysMembership.Web
         int privilegeID;
         private void Page_Load(object sender, EventArgs e)
         {
+            // The trees post to this page; a plain GET deletes nothing.
+            if (Request.HttpMethod != "POST")
+            {
+                JsHelper.Alert_Back("请从权限树删除！");
+                Response.End();
+            }
             try
             {
                 privilegeID = int.Parse(Request.QueryString["PrivilegeID"]);

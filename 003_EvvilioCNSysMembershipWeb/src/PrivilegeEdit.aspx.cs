@@ -97,7 +97,13 @@ namespace Evvilio.CN.SysMembership.Web
                     ddlPrivilegeList.ClearSelection();
                     ddlPrivilegeList.Items.FindByValue(dr["ParentID"].ToString()).Selected = true;
                 }
-                catch { }
+                catch
+                {
+                    // A parent left out of the list (e.g. disabled) is added, so that a save keeps it.
+                    DataRow parentRow = Privilege.GetPrivilegeRow(int.Parse(dr["ParentID"].ToString()));
+                    ddlPrivilegeList.Items.Add(new ListItem(parentRow == null ? dr["ParentID"].ToString() : parentRow["PrivilegeName"].ToString(), dr["ParentID"].ToString()));
+                    ddlPrivilegeList.SelectedValue = dr["ParentID"].ToString();
+                }
 
                 txtPrivilegeName.Text = Server.HtmlDecode(dr["PrivilegeName"].ToString());
                 txtPrivilegeDesc.Text = Server.HtmlDecode(dr["PrivilegeDesc"].ToString());
@@ -211,7 +217,7 @@ namespace Evvilio.CN.SysMembership.Web
                     if (!Privilege.UpdatePrivilege(moduleID, privilegeID, parentID, privilegeName, privilegeDesc, pageURL, btnID,
                         Privilege.PrivilegeType.Menu, defaultPageURL, target, stateFlag, icon, groupNum, isDevPriv, ref errorInfo))
                     {
-                        this.lblResult.Text = "<font color='color'>操作失败！" + errorInfo;
+                        this.lblResult.Text = "<font color='red'>操作失败！" + errorInfo + "</font>";
                         btnCancel.Visible = false;
                         return;
                     }
@@ -224,7 +230,7 @@ namespace Evvilio.CN.SysMembership.Web
                     if (!Privilege.AddPrivilege(moduleID, parentID, privilegeName, privilegeDesc, pageURL, btnID,
                         Privilege.PrivilegeType.Menu, defaultPageURL, target, stateFlag, icon, groupNum, isDevPriv, ref errorInfo))
                     {
-                        this.lblResult.Text = "<font color='color'>操作失败！" + errorInfo;
+                        this.lblResult.Text = "<font color='red'>操作失败！" + errorInfo + "</font>";
                         btnCancel.Visible = false;
                         return;
                     }

@@ -2,7 +2,12 @@
 <%@ Register TagPrefix="sm" Namespace="Evvilio.CN.SysMembership.Components.Controls" Assembly="Evvilio.CN.SysMembership.Components" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><asp:Literal ID="Literal1" runat="server" Text="权限列表" /></head>
+<head runat="server"><asp:Literal ID="Literal1" runat="server" Text="权限列表" />
+<script type="text/javascript">
+// Deletes are posted: DelPrivilege.aspx deletes nothing on a plain GET.
+function postTo(url) { var f = document.createElement("form"); f.method = "post"; f.action = url; document.body.appendChild(f); f.submit(); return false; }
+</script>
+</head>
 <body>
 <form id="form1" runat="server">
     <sm:CurrLocation ID="CurrLocation1" runat="server" InnerText="权限列表" />
@@ -29,7 +34,7 @@
                         <a href="SubPrivilegeContainer.aspx?ModuleID=<%= moduleID %>&amp;ParentID=<%# Eval("PrivilegeID") %>">页面/按钮权限</a>
                         <a href="SortContainer.aspx?ModuleID=<%= moduleID %>&amp;PrivilegeID=<%# Eval("PrivilegeID") %>">排序</a>
                         <a href="Privilege1/PrivilegeMove.aspx?PrivilegeID=<%# Eval("PrivilegeID") %>">转移</a>
-                        <a href="DelPrivilege.aspx?PrivilegeID=<%# Eval("PrivilegeID") %>&amp;ReturnURL=<%= Server.UrlEncode("PrivilegeList.aspx?ModuleID=" + moduleID) %>" onclick="return confirm('确定删除该权限及其下级吗？');">删除</a>
+                        <a href="DelPrivilege.aspx?PrivilegeID=<%# Eval("PrivilegeID") %>&amp;ReturnURL=<%= Server.UrlEncode("PrivilegeList.aspx?ModuleID=" + moduleID) %>" onclick="return confirm('确定删除该权限及其下级吗？') &amp;&amp; postTo(this.href);">删除</a>
                     </td>
                 </tr>
             </ItemTemplate>

@@ -169,13 +169,11 @@ namespace Evvilio.CN.SysMembership.Web
 
             if (cnt > 0)
             {
-                // Merge adds a whole level of siblings before their children are loaded. Below the
-                // top level, a child row can therefore end up after a later sibling rather than
-                // directly under its own parent.
-                this.Privileges.Merge(dt);
-
+                // Each row is added just before its own children, so a child row comes directly
+                // under its parent at every level.
                 for (int i = 0; i < cnt; i++)
                 {
+                    this.Privileges.Rows.Add(dt.Rows[i].ItemArray);
                     int privilegeID = (int)dt.Rows[i]["PrivilegeID"];
                     LoadChildPrivileges(privilegeID);
                 }

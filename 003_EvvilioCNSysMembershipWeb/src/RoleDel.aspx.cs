@@ -33,6 +33,12 @@ namespace Evvilio.CN.SysMembership.Web
             }
             #endregion
 
+            // The list posts to this page; a plain GET deletes nothing.
+            if (Request.HttpMethod != "POST")
+            {
+                JsHelper.Alert_Back("请从角色列表删除！");
+                Response.End();
+            }
 
             // 删除
             try
@@ -51,7 +57,7 @@ namespace Evvilio.CN.SysMembership.Web
                 }
                 else
                 {
-                    Response.Redirect("RoleEditList.aspx?Page=" + Request.QueryString["Page"], true);
+                    Response.Redirect("RoleEditList.aspx?Page=" + Request.QueryString["Page"], false);
                 }
             }
             catch

@@ -2,7 +2,12 @@
 <%@ Register TagPrefix="sm" Namespace="Evvilio.CN.SysMembership.Components.Controls" Assembly="Evvilio.CN.SysMembership.Components" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><asp:Literal ID="Literal1" runat="server" Text="角色列表" /></head>
+<head runat="server"><asp:Literal ID="Literal1" runat="server" Text="角色列表" />
+<script type="text/javascript">
+// Deletes are posted: RoleDel.aspx deletes nothing on a plain GET.
+function postTo(url) { var f = document.createElement("form"); f.method = "post"; f.action = url; document.body.appendChild(f); f.submit(); return false; }
+</script>
+</head>
 <body>
 <form id="form1" runat="server">
     <sm:CurrLocation ID="CurrLocation1" runat="server" InnerText="角色列表" />
@@ -17,7 +22,7 @@
                     <td>
                         <a href="RoleEdit.aspx?RoleID=<%# Eval("RoleID") %>">编辑</a>
                         <asp:LinkButton ID="lBtnRole" runat="server" CommandArgument='<%# Eval("RoleID") %>' OnCommand="lBtnRole_Command" Text="权限" />
-                        <a href="RoleDel.aspx?RoleID=<%# Eval("RoleID") %>" onclick="return confirm('确定删除该角色吗？');">删除</a>
+                        <a href="RoleDel.aspx?RoleID=<%# Eval("RoleID") %>" onclick="return confirm('确定删除该角色吗？') &amp;&amp; postTo(this.href);">删除</a>
                     </td>
                 </tr>
             </ItemTemplate>

@@ -161,7 +161,7 @@ namespace Evvilio.CN.SysMembership.Web
                 { }
 
                 // DefaultPageURL and GroupNum have no input controls. They are kept in view state
-                // so an update can send the stored DefaultPageURL back unchanged.
+                // so an update can send the stored DefaultPageURL and GroupNum back unchanged.
                 this.ViewState["DefaultPageURL"] = myRow["DefaultPageURL"].ToString();
                 this.ViewState["GroupNum"] = myRow["GroupNum"];
 
@@ -268,8 +268,8 @@ namespace Evvilio.CN.SysMembership.Web
             string defaultPageURL = string.Empty;
 
             int state = int.Parse(ddlState.SelectedValue);
-            // Group number and order ID are always sent as "" and "1", whatever the stored record
-            // holds.
+            // These two go in the call's Icon and GroupNum places: a new privilege gets group "1",
+            // an update keeps the stored group (below).
             string groupNum = "";
             string orderID = "1";
 
@@ -281,6 +281,7 @@ namespace Evvilio.CN.SysMembership.Web
                 {
                     //修改
                     defaultPageURL = this.ViewState["DefaultPageURL"].ToString();
+                    orderID = this.ViewState["GroupNum"].ToString();
 
                     string strErr = string.Empty;
                     if (!Privilege.UpdatePrivilege(
@@ -299,7 +300,7 @@ namespace Evvilio.CN.SysMembership.Web
                         ref strErr
                         ))
                     {
-                        lblResult.Text = "<font color='color'>操作失败！" + strErr;
+                        lblResult.Text = "<font color='red'>操作失败！" + strErr + "</font>";
                         this.btnCancel.Visible = false;
                         return;
                     }
@@ -323,7 +324,7 @@ namespace Evvilio.CN.SysMembership.Web
                         ref strErr
                         ))
                     {
-                        lblResult.Text = "<font color='color'>操作失败！" + strErr;
+                        lblResult.Text = "<font color='red'>操作失败！" + strErr + "</font>";
                         this.btnCancel.Visible = false;
                         return;
                     }

@@ -10,9 +10,11 @@ function move(id) { window.open("Privilege1/PrivilegeMove.aspx?PrivilegeID=" + i
 function edit(id) { location = "PrivilegeEdit.aspx?ModuleID=" + moduleID + "&PrivilegeID=" + id; }
 function setChildPrivileges(id) { location = "SubPrivilegeContainer.aspx?ModuleID=" + moduleID + "&ParentID=" + id; }
 function sort(id) { location = "SortContainer.aspx?ModuleID=" + moduleID + "&PrivilegeID=" + id; }
+// Deletes are posted: DelPrivilege.aspx deletes nothing on a plain GET.
+function postTo(url) { var f = document.createElement("form"); f.method = "post"; f.action = url; document.body.appendChild(f); f.submit(); return false; }
 function del(id) {
     if (confirm("确定删除该权限及其下级吗？"))
-        location = "DelPrivilege.aspx?PrivilegeID=" + id + "&ReturnURL=" + encodeURIComponent("Tree.aspx?ModuleID=" + moduleID);
+        postTo("DelPrivilege.aspx?PrivilegeID=" + id + "&ReturnURL=" + encodeURIComponent("Tree.aspx?ModuleID=" + moduleID));
 }
 </script>
 </head>

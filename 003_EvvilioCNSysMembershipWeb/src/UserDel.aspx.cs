@@ -15,9 +15,15 @@ namespace Evvilio.CN.SysMembership.Web
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // The UserID to delete comes from the query string, so the delete happens on a plain
-            // GET of this page.
+            // The UserID to delete comes from the query string; the list posts to this page, and a
+            // plain GET deletes nothing.
             userID = Request.QueryString["UserID"];
+
+            if (Request.HttpMethod != "POST")
+            {
+                JsHelper.Alert_Back("请从操作员列表删除！");
+                Response.End();
+            }
 
             if (string.IsNullOrEmpty(userID))
             {
@@ -44,7 +50,7 @@ namespace Evvilio.CN.SysMembership.Web
                 {
                     // Returns to the list on the page the user came from; a missing Page parameter
                     // gives an empty value.
-                    Response.Redirect("UserEditList.aspx?Page=" + Request.QueryString["Page"], true);
+                    Response.Redirect("UserEditList.aspx?Page=" + Request.QueryString["Page"], false);
                 }
             }
             catch

@@ -137,13 +137,15 @@ namespace Evvilio.CN.SysMembership.Web
                     {
                         string shopsCode = dt2.Rows[0]["Shop_Code"].ToString();
                         ddlShops.ClearSelection();
-                        // Throws if the employee's shop code is not in the shop list, for example
-                        // shop '000', which LoadShops leaves out.
-                        ddlShops.Items.FindByValue(shopsCode).Selected = true;
+                        // A shop or employee left out of the lists (shop '000', employee '0000') is
+                        // not selected; the update keeps the employee number from ViewState.
+                        ListItem shopItem = ddlShops.Items.FindByValue(shopsCode);
+                        if (shopItem != null) shopItem.Selected = true;
 
                         LoadEmployees();
                         ddlEmployees.ClearSelection();
-                        ddlEmployees.Items.FindByValue(userInfo.EmployeeNo).Selected = true;
+                        ListItem employeeItem = ddlEmployees.Items.FindByValue(userInfo.EmployeeNo);
+                        if (employeeItem != null) employeeItem.Selected = true;
                     }
                     else
                     {

@@ -2,7 +2,12 @@
 <%@ Register TagPrefix="sm" Namespace="Evvilio.CN.SysMembership.Components.Controls" Assembly="Evvilio.CN.SysMembership.Components" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><asp:Literal ID="Literal1" runat="server" Text="操作员列表" /></head>
+<head runat="server"><asp:Literal ID="Literal1" runat="server" Text="操作员列表" />
+<script type="text/javascript">
+// Deletes are posted: UserDel.aspx deletes nothing on a plain GET.
+function postTo(url) { var f = document.createElement("form"); f.method = "post"; f.action = url; document.body.appendChild(f); f.submit(); return false; }
+</script>
+</head>
 <body>
 <form id="form1" runat="server">
     <sm:CurrLocation ID="CurrLocation1" runat="server" InnerText="操作员列表" />
@@ -22,7 +27,7 @@
                     <td>
                         <a href="UserEdit.aspx?UserID=<%# HttpUtility.UrlEncode(Eval("UserID").ToString()) %>">编辑</a>
                         <a href="ChangePassword.aspx?UserID=<%# HttpUtility.UrlEncode(Eval("UserID").ToString()) %>">修改密码</a>
-                        <a href="UserDel.aspx?UserID=<%# HttpUtility.UrlEncode(Eval("UserID").ToString()) %>">删除</a>
+                        <a href="UserDel.aspx?UserID=<%# HttpUtility.UrlEncode(Eval("UserID").ToString()) %>" onclick="return postTo(this.href);">删除</a>
                     </td>
                 </tr>
             </ItemTemplate>

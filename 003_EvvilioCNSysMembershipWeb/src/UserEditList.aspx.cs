@@ -86,24 +86,22 @@ namespace Evvilio.CN.SysMembership.Web
             string shopsCode = ddlShops.SelectedValue;
             DataTable dt = Components.User.GetUserDataList_2015(shopsCode, CurrPage, PageSize);
             int userNum = dt.Rows.Count;
+            rpUsers.DataSource = dt;
+            rpUsers.DataBind();
             if (userNum > 0)
             {
-                rpUsers.DataSource = dt;
-                rpUsers.DataBind();
                 lblHidden.Visible = false;
+                pagerBar.Visible = true;
             }
             else
             {
                 lblHidden.Visible = true;
                 lblHidden.Text = "<div class='noRecord'>没有操作员，<em><a href='UserEdit.aspx'>[添加操作员]</a></em></div>";
-                // Once hidden, the pager bar is never shown again in this code, even if a later
-                // shop selection returns rows.
                 pagerBar.Visible = false;
             }
 
-            // The total comes from a count that takes no shop code, so with a shop filter the page
-            // count and record total can exceed what the filtered list holds.
-            RecordCount = Components.User.GetUserDataListCnt();
+            // The total counts the selected shop's operators, like the list.
+            RecordCount = Components.User.GetUserDataListCnt(shopsCode);
             //计算页数
             PageCount = (RecordCount % PageSize == 0 ? RecordCount / PageSize : RecordCount / PageSize + 1);
             // Held at 1 when there are no records so Last never sets CurrPage to 0.
@@ -133,8 +131,8 @@ namespace Evvilio.CN.SysMembership.Web
 
         public void ddlShops_OnSelectedIndexChanged(object sender, EventArgs e)
         {
-            // Rebinds with the new shop but keeps CurrPage, so changing shop while on a later page
-            // can show that page of the new filter.
+            // The new shop's list starts on its first page.
+            CurrPage = 1;
             BindData();
         }
 

@@ -213,7 +213,7 @@ namespace Evvilio.CN.SysMembership.WebComponents
 					ltlCommonStyleSheets.Text=BasePageHelper.GetCommonStylesheetsMustbeLoaded(this.AppTheme);
 					
 					//将StyleSheet插入HEADER
-					this.Page.Header.Controls.AddAt(1,ltlCommonStyleSheets);
+					this.Page.Header.Controls.AddAt(Math.Min(1,this.Page.Header.Controls.Count),ltlCommonStyleSheets);
 				}
 				catch
 				{

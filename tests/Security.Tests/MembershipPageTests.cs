@@ -70,7 +70,10 @@ namespace Security.Tests
             Assert.Matches("<input name=\"TreeView1_cs_0\" type=\"checkbox\" checked=\"checked\" />", site.Get("/GrantPrivileges.aspx?RoleID=" + id + "&ModuleID=" + module));
 
             site.Get("/RoleDel.aspx?RoleID=" + id);
+            Assert.Contains(role, site.Get("/RoleEditList.aspx"));
+            Delete(site, "/RoleDel.aspx?RoleID=" + id);
             Assert.Equal("/RoleEditList.aspx?Page=", site.Location);
+            Assert.DoesNotContain("删除失败", site.Html);
             Assert.DoesNotContain(role, site.Get("/RoleEditList.aspx"));
         }
     
@@ -114,8 +117,59 @@ namespace Security.Tests
             Assert.Equal("/UserEditList.aspx", new Site().SignIn(user, "pw3").Location);
 
             site.Get("/UserDel.aspx?UserID=" + user);
+            Assert.Contains(user, site.Get("/UserEditList.aspx"));
+            Delete(site, "/UserDel.aspx?UserID=" + user);
             Assert.Equal("/UserEditList.aspx?Page=", site.Location);
+            Assert.DoesNotContain("删除失败", site.Html);
             Assert.DoesNotContain(user, site.Get("/UserEditList.aspx"));
+        }
+
+        [Fact]
+        public void TheUserListShowsTheChosenShopsOperatorsFromItsFirstPage()
+        {
+            var site = new Site().SignIn();
+            string shop = (DateTime.Now.Ticks % 100000000).ToString(), empty = shop + "x", employee = "e" + shop, role = Unique("店");
+            Site.Sql("INSERT INTO va_Shop_Dict (Shop_Code, Shop_Name, Status) VALUES ('" + shop + "', '店" + shop + "', '1'), ('" + empty + "', '空" + shop + "', '1')");
+            Site.Sql("INSERT INTO va_Employees (Name, Status, Department, Employee_Code, Employee_Name, Shop_Code) VALUES ('员" + shop + "', '1', '行政部', '" + employee + "', '员" + shop + "', '" + shop + "')");
+            site.Get("/RoleEdit.aspx");
+            site.Post("/RoleEdit.aspx", "txtRoleName", role, "txtRoleDesc", "", "btnSubmit", "保存");
+            var users = new System.Collections.Generic.List<string>();
+            // Eleven operators of the new shop (two pages) and one of shop 001.
+            for (int i = 0; i < 12; i++)
+            {
+                Match box = RoleBox(site.Get("/UserEdit_WithEmployee.aspx"), role);
+                users.Add(Unique("l") + i);
+                site.Post("/UserEdit_WithEmployee.aspx", "txtUserID", users[i], "txtPassword", "pw", box.Groups[1].Value, box.Groups[2].Value,
+                    "ddLstEmployee", i < 11 ? employee : "0001", "btnSubmit", "保存");
+            }
+            try
+            {
+                site.Get("/UserEditList.aspx");
+                site.Post("/UserEditList.aspx", "__EVENTTARGET", "lbnLast", "ddlShops", "");
+                site.Post("/UserEditList.aspx", "__EVENTTARGET", "ddlShops", "ddlShops", empty);
+                Assert.Contains("没有操作员", site.Html);
+                Assert.DoesNotContain("UserEdit.aspx?UserID=", site.Html);
+                site.Post("/UserEditList.aspx", "__EVENTTARGET", "ddlShops", "ddlShops", shop);
+                Assert.Contains("共 <b>11</b> 条记录，分 <b>2</b> 页显示，当前是第 <b>1</b> 页", site.Html);
+                Assert.Equal(10, Regex.Matches(site.Html, @"UserEdit\.aspx\?UserID=").Count);
+            }
+            finally
+            {
+                foreach (string user in users) Delete(site, "/UserDel.aspx?UserID=" + user);
+            }
+        }
+
+        /// <summary>The parent that the privilege edit page shows selected, as a browser posts it.</summary>
+        static string SelectedParent(string html)
+        {
+            return Regex.Match(html, "name=\"ddlPrivilegeList\".*?<option selected=\"selected\" value=\"(\\d+)\"", RegexOptions.Singleline).Groups[1].Value;
+        }
+
+        /// <summary>Posts to a delete page as the lists' and trees' delete links do (a form with no fields).</summary>
+        static void Delete(Site site, string path)
+        {
+            site.Html = "__VIEWSTATE";
+            site.Post(path);
         }
 
         /// <summary>The role's check box on a user page: its name and value.</summary>
@@ -140,7 +194,7 @@ namespace Security.Tests
             site.Post("/UserEdit_WithEmployee.aspx?UserID=" + user, "txtUserID", user, "txtPassword", "******", box.Groups[1].Value, box.Groups[2].Value, "ddLstEmployee", "0001", "btnSubmit", "保存");
             Assert.Contains("保存成功！", site.Html);
             Assert.Contains(user, site.Get("/UserEditList.aspx"));
-            site.Get("/UserDel.aspx?UserID=" + user);
+            Delete(site, "/UserDel.aspx?UserID=" + user);
         }
 
         [Fact]
@@ -158,8 +212,22 @@ namespace Security.Tests
             int a = AddPrivilege(site, module, "0", first);
             int b = AddPrivilege(site, module, "0", second);
             int child = AddPrivilege(site, module, a.ToString(), first + "子");
+            int grandchild = AddPrivilege(site, module, child.ToString(), first + "孙");
+            AddPrivilege(site, module, a.ToString(), first + "次");
             string tree = site.Get("/Tree.aspx?ModuleID=" + module);
             Assert.True(tree.IndexOf(first) < tree.IndexOf(first + "子") && tree.IndexOf(first + "子") < tree.IndexOf(second));
+            string list = site.Get("/PrivilegeList.aspx?ModuleID=" + module);
+            Assert.True(list.IndexOf(first + "孙") < list.IndexOf(first + "次"));
+
+            // A child keeps its parent when the parent is stopped (state 2) and the child is saved.
+            site.Get("/PrivilegeEdit.aspx?ModuleID=" + module + "&PrivilegeID=" + child);
+            site.Post("/PrivilegeEdit.aspx?ModuleID=" + module + "&PrivilegeID=" + child, "ddlPrivilegeList", a.ToString(), "txtPrivilegeName", first + "子",
+                "ddlState", "2", "ddlPrivType", "0", "ddlTarget", "", "btnSubmit", "保存");
+            site.Get("/PrivilegeEdit.aspx?ModuleID=" + module + "&PrivilegeID=" + grandchild);
+            site.Post("/PrivilegeEdit.aspx?ModuleID=" + module + "&PrivilegeID=" + grandchild, "ddlPrivilegeList", SelectedParent(site.Html), "txtPrivilegeName", first + "孙",
+                "ddlState", "1", "ddlPrivType", "0", "ddlTarget", "", "btnSubmit", "保存");
+            Assert.Contains("保存成功！", site.Html);
+            Assert.Equal(child.ToString(), SelectedParent(site.Get("/PrivilegeEdit.aspx?ModuleID=" + module + "&PrivilegeID=" + grandchild)));
 
             site.Get("/PrivilegeEdit.aspx?ModuleID=" + module + "&PrivilegeID=" + b);
             site.Post("/PrivilegeEdit.aspx?ModuleID=" + module + "&PrivilegeID=" + b, "ddlPrivilegeList", "0", "txtPrivilegeName", second + "改",
@@ -185,9 +253,9 @@ namespace Security.Tests
             AddSubPrivilege(site, module, a, a, "2", first + "页", "/RoleEditList.aspx");
             Assert.Contains(first + "页", site.Html);
 
-            site.Get("/DelPrivilege.aspx?PrivilegeID=" + a + "&ReturnURL=" + Uri.EscapeDataString("PrivilegeList.aspx?ModuleID=" + module));
+            Delete(site, "/DelPrivilege.aspx?PrivilegeID=" + a + "&ReturnURL=" + Uri.EscapeDataString("PrivilegeList.aspx?ModuleID=" + module));
             Assert.Equal("/PrivilegeList.aspx?ModuleID=" + module, site.Location);
-            string list = site.Get(site.Location);
+            list = site.Get(site.Location);
             Assert.DoesNotContain(first, list);
             Assert.Contains(second + "改", list);
         }
@@ -230,7 +298,7 @@ namespace Security.Tests
             Assert.DoesNotMatch("name=\"btnSubmit\"[^>]*您没有执行该操作的权限！", clerk.Html);
             clerk.Post("/RoleEdit.aspx", "txtRoleName", Unique("角色"), "txtRoleDesc", "", "btnSubmit", "保存");
             Assert.Contains("添加成功!", clerk.Html);
-            site.Get("/UserDel.aspx?UserID=" + user);
+            Delete(site, "/UserDel.aspx?UserID=" + user);
         }
 
         /// <summary>The postback target of the edit/save link in the grid row of the given id.</summary>

@@ -38,6 +38,16 @@ namespace Security.Tests
             return Read(client.PostAsync(Root + path, new FormUrlEncodedContent(fields)).Result);
         }
 
+        /// <summary>Runs SQL on the stand-in's database, for data that no page writes (shops, statuses).</summary>
+        public static void Sql(string text)
+        {
+            using (var connection = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["DevTemplate_ConnectionString"].ConnectionString))
+            {
+                connection.Open();
+                new System.Data.SqlClient.SqlCommand(text, connection).ExecuteNonQuery();
+            }
+        }
+
         public Site SignIn(string userID = "administrator", string password = "admin@123")
         {
             Html = null;

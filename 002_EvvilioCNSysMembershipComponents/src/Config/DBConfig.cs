@@ -75,11 +75,8 @@ namespace Evvilio.CN.SysMembership.Components.Config
             HttpContext context = HttpContext.Current;
             string cacheKey = "JalreRenMemberDBConfig_SysMembership";
 
-            if (context.Cache[cacheKey] != null)
-            {
-                dbInfo = (DBConfigInfo)context.Cache[cacheKey];
-            }
-            else
+            dbInfo = (DBConfigInfo)context.Cache[cacheKey];
+            if (dbInfo == null)
             {
                 dbInfo = new DBConfigInfo();
 

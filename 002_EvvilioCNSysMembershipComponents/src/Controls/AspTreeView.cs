@@ -232,13 +232,8 @@ namespace Evvilio.CN.SysMembership.Components.Controls
                 output.WriteLine("<div id=\"" + HttpUtility.HtmlAttributeEncode(blockId) + "\" style=\"display:block;border:solid 0px red;padding:0px;\">");
             }
 
-            // When there is a single child, this depth is recorded so that lower rows draw blank
-            // space instead of a vertical line at this column. The list is shared across the whole
-            // traversal and never has entries removed.
-            if (Nodes.Count == 1)
-            {
-                flags.Add(depth);
-            }
+            // While the last child's rows are drawn, this depth is recorded so that they draw blank
+            // space instead of a vertical line at this column; it is removed again after them.
 
             if (Nodes.Count > 1)
             {
@@ -260,8 +255,14 @@ namespace Evvilio.CN.SysMembership.Components.Controls
 
                 int nextDepth = depth + 1;
 
+                if (last)
+                {
+                    flags.Add(depth);
+                }
+
                 Nodes[i].Render(output, ctrlUniqueID, last, nextDepth, flags, hasBrotherNodes, showSubPrivilegesOperation, showDeleteButton, showCheckBox);
             }
+            flags.Remove(depth);
 
             if (!IsLeaf)
             {
@@ -411,6 +412,9 @@ namespace Evvilio.CN.SysMembership.Components.Controls
             if (Nodes == null)
             {
                 Nodes = new AspTreeNodeCollection();
+                // Set before view state tracking starts, so it is marked dirty to be saved with
+                // the nodes added later.
+                ViewState.SetItemDirty("AspTreeNodeCollection", true);
             }
             // The root is never displayed, because it renders at depth -1; its Value "0" still
             // appears in its div id.
@@ -468,8 +472,8 @@ namespace Evvilio.CN.SysMembership.Components.Controls
                 //决定是否绘制转角
                 if (i + 1 == depth)
                 {
-                    // Leaves use their position among siblings, while groups use hasBrotherNodes,
-                    // so a group with sole-child status still gets an lcorner.
+                    // Leaves and groups both use their position among siblings: the last one (or a
+                    // sole child) gets an lcorner.
                     if (isLeaf)
                     {
                         if (isLastOneOfGroup)
@@ -483,7 +487,7 @@ namespace Evvilio.CN.SysMembership.Components.Controls
                     }
                     else
                     {
-                        if (hasBrotherNodes)
+                        if (!isLastOneOfGroup)
                         {
                             img = "cross.gif";
                         }

@@ -86,9 +86,10 @@ namespace Evvilio.CN.SysMembership.Components.Controls
                 {
                     return string.Empty;
                 }
-                // A bare number gets "px" added, so "30" becomes "30px". Any other unit gets "px"
-                // too, so "2em" becomes "2empx".
-                if (!val.ToString().ToLower().EndsWith("px"))
+                // A bare number gets "px" added, so "30" becomes "30px"; "2em", "50%" or "" stay
+                // as they are.
+                double number;
+                if (double.TryParse(val.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number))
                 {
                     return val.ToString() + "px";
                 }

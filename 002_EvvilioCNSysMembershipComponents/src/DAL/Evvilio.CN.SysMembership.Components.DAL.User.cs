@@ -276,7 +276,7 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 Model.UserInfo userInfo = new Model.UserInfo();
                 this.parms = new System.Data.SqlClient.SqlParameter[] { DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID) };
                 this.cmdText = "SELECT * FROM " + Config.DBConfig.Tbfix + "Users WHERE UserID=@UserID";
-                System.Data.SqlClient.SqlDataReader reader = DBUtility.SqlHelper.ExecuteReader(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms);
+                using (System.Data.SqlClient.SqlDataReader reader = DBUtility.SqlHelper.ExecuteReader(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms))
                 if (reader.Read())
                 {
                     userInfo.UserID = reader["UserID"].ToString();
@@ -292,7 +292,6 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                     userInfo.EmployeeNo = reader["EmployeeNo"].ToString();
                     userInfo.ShopPriv = reader["ShopPriv"].ToString();
                 }
-                reader.Close();
                 return userInfo;
             }
             catch (System.Exception ex)
@@ -382,16 +381,18 @@ namespace Evvilio.CN.SysMembership.Components.DAL
             }
         }
 
-        public int GetUserDataListCnt()
+        public int GetUserDataListCnt(string shopCode)
         {
             try
             {
+                this.parms = new System.Data.SqlClient.SqlParameter[] { DBUtility.SqlHelper.MakeInParam("@ShopCode", System.Data.SqlDbType.VarChar, 50, shopCode ?? string.Empty) };
                 this.cmdText = "SELECT COUNT(*) FROM (" +
                     "    SELECT UserID,dbo." + Config.DBConfig.FNfix + "GetUserRoles(UserID) AS Role " + 
-                    "FROM        (SELECT u.UserID,role.RoleName,role.RoleID FROM " + Config.DBConfig.Tbfix + "Users u," + Config.DBConfig.Tbfix + "User_R_Role r," + Config.DBConfig.Tbfix + "Roles role WHERE u.UserID=r.UserID and r.RoleID=role.RoleID) AS t" +
+                    "FROM        (SELECT u.UserID,role.RoleName,role.RoleID FROM " + Config.DBConfig.Tbfix + "Users u," + Config.DBConfig.Tbfix + "User_R_Role r," + Config.DBConfig.Tbfix + "Roles role WHERE u.UserID=r.UserID and r.RoleID=role.RoleID" +
+                    (string.IsNullOrEmpty(shopCode) ? "" : " AND u.EmployeeNo IN (SELECT Employee_Code FROM va_Employees WHERE Shop_Code=@ShopCode)") + ") AS t" +
                     "     WHERE UserID<>'administrator' GROUP BY UserID " +
                     ") AS T";
-                return (int)DBUtility.SqlHelper.ExecuteScalar(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText);
+                return (int)DBUtility.SqlHelper.ExecuteScalar(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms);
             }
             catch (System.Exception ex)
             {
@@ -493,7 +494,7 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
 
                 System.Data.DataTable roleTable = this.GetUserRoles(userID);
-                if (roleTable.Rows.Count > 0) roles.Add(roleTable.Rows[0]["RoleName"].ToString().ToLower());
+                foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
                 if (roles.Contains("administrators".ToLower()))
                 {                    
                     this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.ModuleID,p.Icon,p.GroupNum,p.IsDevPriv " +
@@ -536,7 +537,7 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
 
                 System.Data.DataTable roleTable = this.GetUserRoles(userID);
-                if (roleTable.Rows.Count > 0) roles.Add(roleTable.Rows[0]["RoleName"].ToString().ToLower());
+                foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
                 if (roles.Contains("administrators".ToLower()))
                 {
                     this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.ModuleID,p.Icon,p.GroupNum,p.IsDevPriv " +
@@ -621,7 +622,7 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
 
                 System.Data.DataTable roleTable = this.GetUserRoles(userID);
-                if (roleTable.Rows.Count > 0) roles.Add(roleTable.Rows[0]["RoleName"].ToString().ToLower());
+                foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
                 if (roles.Contains("administrators".ToLower()))
                 {
                     this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.DefaultPageURL,p.ModuleID,p.Target,p.Icon,p.GroupNum,p.IsDevPriv,p.SortIndex " +
@@ -657,7 +658,7 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
 
                 System.Data.DataTable roleTable = this.GetUserRoles(userID);
-                if (roleTable.Rows.Count > 0) roles.Add(roleTable.Rows[0]["RoleName"].ToString().ToLower());
+                foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
                 if (roles.Contains("administrators".ToLower()))
                 {
                     this.cmdText = "SELECT Shop_Code,Shop_Name from va_Shop_Dict Where Status='1' ORDER BY Shop_Code ASC";                    
@@ -685,6 +686,10 @@ UNION
 SELECT sd.Shop_code,sd.Shop_Name,e.Employee_Code FROM va_Employees e INNER JOIN va_Shop_Dict sd ON e.Shop_Code=sd.Shop_Code  Where sd.Status='1'
 ) AS T WHERE Employee_Code=@EmployeeNo Order By Shop_Code ASC";
                 }
+                else
+                {
+                    return new System.Data.DataTable();
+                }
                 try
                 {
                     return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
@@ -710,7 +715,7 @@ SELECT sd.Shop_code,sd.Shop_Name,e.Employee_Code FROM va_Employees e INNER JOIN 
             System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
 
             System.Data.DataTable roleTable = this.GetUserRoles(userID);
-            if (roleTable.Rows.Count > 0) roles.Add(roleTable.Rows[0]["RoleName"].ToString().ToLower());
+            foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
             if (roles.Contains("administrators".ToLower()))
             {
                 this.cmdText = "SELECT ModuleID,ModuleName,Icon FROM " + Config.DBConfig.Tbfix + "Modules ORDER BY SortIndex ASC";
