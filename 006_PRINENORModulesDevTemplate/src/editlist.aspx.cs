@@ -66,7 +66,7 @@ namespace PRINENOR.Modules.DevTemplate
                     SqlCondition += " AND";
                     txtKeyWords.Text = KeyWords;
                     string keyWordsLiteral = KeyWords.Replace("'", "''");
-                    string searchField = "";
+                    string searchField = "Name";
                     //搜索字段：（1：员工姓名，2：员工地址）
                     string ddlSearchFieldValue = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
                     if (!string.IsNullOrEmpty(ddlSearchFieldValue))
@@ -86,7 +86,7 @@ namespace PRINENOR.Modules.DevTemplate
                     string ddlSearchTypeValue = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
                     if (!string.IsNullOrEmpty(ddlSearchTypeValue))
                     {
-                        if (ddlSearchTypeValue == "1")
+                        if (ddlSearchTypeValue != "2")
                         {
                             SqlCondition = SqlCondition + " LIKE '%" + keyWordsLiteral + "%'";
                         }
@@ -119,7 +119,8 @@ namespace PRINENOR.Modules.DevTemplate
                 int status = context.GetIntFromQueryString("status");
                 if (status != -1)
                 {
-                    SqlCondition = SqlCondition + " AND Status=" + status.ToString();
+                    // The chosen status takes the place of the default one.
+                    SqlCondition = SqlCondition.Replace("status="+((int)EmployeeStatus.OnJob).ToString("d"), "Status=" + status.ToString());
                     IfSearch = true;
                     try
                     {

@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.DevTemplate
                     SqlCondition += " AND";
                     txtKeyWords.Text = keyWordsValue;
                     string keyWordsLiteral = keyWordsValue.Replace("'", "''");
-                    string fieldName = "";
+                    string fieldName = "Name";
                     //搜索字段：（1：员工姓名，2：员工地址）
                     string fieldValue = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
                     if (!string.IsNullOrEmpty(fieldValue))
@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.DevTemplate
                     SqlCondition = SqlCondition + " " + fieldName;
                     //搜索类型：（1：模糊搜索，2：精确搜索）
                     string typeValue = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
-                    if (string.IsNullOrEmpty(typeValue) || typeValue == "1")
+                    if (typeValue != "2")
                     {
                         SqlCondition = SqlCondition + " LIKE '%" + keyWordsLiteral + "%'";
                     }
@@ -112,7 +112,8 @@ namespace PRINENOR.Modules.DevTemplate
                 int statusValue = context.GetIntFromQueryString("status");
                 if (statusValue != -1)
                 {
-                    SqlCondition = SqlCondition + " AND Status=" + statusValue.ToString();
+                    // The chosen status takes the place of the default one.
+                    SqlCondition = SqlCondition.Replace("status=" + ((int)EmployeeStatus.OnJob).ToString("d"), "Status=" + statusValue.ToString());
                     IfSearch = true;
                     try
                     {
@@ -182,7 +183,8 @@ namespace PRINENOR.Modules.DevTemplate
 
         protected void ddlEmpmloyeeStatus_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.txtKeyWords.Text = this.ddlEmpmloyeeStatus.SelectedItem.Text;
+            // The list is searched again with the chosen status.
+            btnSearch_Click(sender, e);
         }
         #endregion
 

@@ -104,7 +104,7 @@ namespace PRINENOR.Modules.DevTemplate
 					SqlCondition += " AND";
 					txtKeyWords.Text = keywords;
 					var sqlKeywords = keywords.Replace("'", "''");
-					var searchField = "";
+					var searchField = "Name";
 					var QueryString_SearchField = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
 					if (!String.IsNullOrEmpty(QueryString_SearchField))
 					{
@@ -121,7 +121,7 @@ namespace PRINENOR.Modules.DevTemplate
 					var searchType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
 					if (!String.IsNullOrEmpty(searchType))
 					{
-						if (searchType == "1")
+						if (searchType != "2")
 						{
 							SqlCondition += " LIKE '%" + sqlKeywords + "%'";
 						}
@@ -158,7 +158,8 @@ namespace PRINENOR.Modules.DevTemplate
 				var QueryString_EmployeeStatus = context.GetIntFromQueryString("status"); //员工状态
 				if (QueryString_EmployeeStatus != -1)
 				{
-					SqlCondition = SqlCondition + " AND Status=" + QueryString_EmployeeStatus;
+					// The chosen status takes the place of the default one.
+					SqlCondition = SqlCondition.Replace(" status=" + EmployeeStatus.OnJob.ToString("d"), " Status=" + QueryString_EmployeeStatus);
 					IfSearch = true;
 					try
 					{
@@ -307,7 +308,8 @@ namespace PRINENOR.Modules.DevTemplate
 
         protected void ddlEmpmloyeeStatus_SelectedIndexChanged(object sender, EventArgs e)
         {
-            txtKeyWords.Text = ddlEmpmloyeeStatus.SelectedItem.Text;
+            // The list is searched again with the chosen status.
+            btnSearch_Click(sender, e);
         }
         public void LoadEmployeeStatusItems()
         {

@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.DevTemplate
                         txtKeyWords.Text = keywordsVal;
 
                         //查询字段
-                        string akSearchField = "";
+                        string akSearchField = "Name";
                         string searchfield = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
                         if (!string.IsNullOrEmpty(searchfield))
                         {
@@ -118,7 +118,7 @@ namespace PRINENOR.Modules.DevTemplate
                         string keywordsLiteral = keywordsVal.Replace("'", "''");
                         if (!string.IsNullOrEmpty(searchtypeVal))
                         {
-                            if (searchtypeVal == "1")
+                            if (searchtypeVal != "2")
                             {
                                 SqlCondition += " LIKE '%" + keywordsLiteral + "%'";
                             }
@@ -161,7 +161,8 @@ namespace PRINENOR.Modules.DevTemplate
                     int statusVal = context.GetIntFromQueryString("status");
                     if (statusVal != -1)
                     {
-                        SqlCondition += " AND Status=" + statusVal;
+                        // The chosen status takes the place of the default one.
+                        SqlCondition = SqlCondition.Replace("status=" + ((int)EmployeeStatus.OnJob).ToString("d"), "Status=" + statusVal);
 
                         IfSearch = true;
 
@@ -283,7 +284,8 @@ namespace PRINENOR.Modules.DevTemplate
 
         protected void ddlEmpmloyeeStatus_SelectedIndexChanged(object sender, EventArgs e)
         {
-            txtKeyWords.Text = this.ddlEmpmloyeeStatus.SelectedItem.Text;
+            // The list is searched again with the chosen status.
+            btnSearch_Click(sender, e);
         }
         #endregion
 

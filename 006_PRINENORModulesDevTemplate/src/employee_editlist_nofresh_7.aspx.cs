@@ -77,7 +77,7 @@ namespace PRINENOR.Modules.DevTemplate
                     txtKeyWords.Text = keyWords;//这样输入框会保持搜索条件
                     string keyWordsLiteral = keyWords.Replace("'", "''");
 
-                    string fieldStr = ""; //根据查询字段显示不同的字段值
+                    string fieldStr = "Name"; //根据查询字段显示不同的字段值
                     string searchField = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
                     if (!string.IsNullOrEmpty(searchField))
                     {
@@ -95,7 +95,7 @@ namespace PRINENOR.Modules.DevTemplate
                     string searchType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);//精确查找还是模糊查找
                     if (!string.IsNullOrEmpty(searchType))
                     {
-                        if (searchType == "1")
+                        if (searchType != "2")
                         {
                             SqlCondition = SqlCondition + " LIKE '%" + keyWordsLiteral + "%'";
                         }
@@ -134,7 +134,8 @@ namespace PRINENOR.Modules.DevTemplate
                 int empStatus = context.GetIntFromQueryString("status");
                 if (empStatus != -1)
                 {
-                    SqlCondition = SqlCondition + " AND" + " Status=" + empStatus;
+                    // The chosen status takes the place of the default one.
+                    SqlCondition = SqlCondition.Replace("status=" + ((int)PRINENOR.Modules.DevTemplate.Core.Enums.EmployeeStatus.OnJob).ToString("d"), "Status=" + empStatus);
 
                     IfSearch = true;
 
@@ -271,7 +272,8 @@ namespace PRINENOR.Modules.DevTemplate
 
         protected void ddlEmpmloyeeStatus_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.txtKeyWords.Text = this.ddlEmpmloyeeStatus.SelectedItem.Text;
+            // The list is searched again with the chosen status.
+            btnSearch_Click(sender, e);
         }
 
         #endregion

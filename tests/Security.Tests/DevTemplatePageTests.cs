@@ -75,6 +75,65 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void ALeftEmployeeIsListedUnderThatStatus()
+        {
+            var site = new Site().SignIn();
+            string name = "离职" + DateTime.Now.Ticks % 100000000;
+            site.Html = "__VIEWSTATE";
+            site.Post("/devtemplate/___/dataact.aspx?act=add", Form(name));
+            Site.Sql("UPDATE va_Employees SET Status='0' WHERE Name='" + name + "'");
+            foreach (string list in new[] { "employee_editlist.aspx", "employee_editlist2.aspx", "normallisttable/employee_editlist2.aspx", "superlisttable/employee_editlist2.aspx" })
+                Assert.Contains(name, site.Get("/devtemplate/" + list + "?status=0"));
+            // These lists fill themselves by a callback after the page loads.
+            foreach (string list in new[] { "editlist.aspx", "employee_editlist_nofresh_2.aspx", "employee_editlist_nofresh_3.aspx", "employee_editlist_nofresh_4.aspx",
+                "employee_editlist_nofresh_5.aspx", "employee_editlist_nofresh_6.aspx", "employee_editlist_nofresh_7.aspx",
+                "superlisttable/employee_editlist_nofresh.aspx", "superlisttable/employee_editlist_nofresh2.aspx" })
+            {
+                site.Get("/devtemplate/" + list + "?status=0");
+                site.Post("/devtemplate/" + list, "__CALLBACKID", "__Page", "__CALLBACKPARAM", list == "editlist.aspx" ? "1" : "PageTo|list|1");
+                Assert.Contains(name, site.Html);
+            }
+
+            // Choosing the status in the list's drop-down searches with it.
+            site.Get("/devtemplate/employee_editlist2.aspx");
+            site.Post("/devtemplate/employee_editlist2.aspx", "__EVENTTARGET", "ddlEmpmloyeeStatus", "ddlEmpmloyeeStatus", "0", "txtKeyWords", "", "ddlSearchField", "1", "ddlSearchType", "1");
+            Assert.Contains(name, site.Get(site.Location));
+        }
+
+        static readonly string[] EditPages = { "____employee_edit_validator_js.aspx", "employee_edit_3.aspx", "employee_edit_4.aspx", "employee_edit_ajax1.aspx",
+            "employee_edit_ajax2.aspx", "employee_edit_ajax3.aspx", "employee_edit_autofocus1.aspx", "employee_edit_validator_aspnet.aspx" };
+
+        [Fact]
+        public void EachEditPageShowsTheStoredContactAndDepartmentAndRefusesAnAgeThatIsNoNumber()
+        {
+            var site = new Site().SignIn();
+            string name = "联系" + DateTime.Now.Ticks % 100000000;
+            site.Get("/devtemplate/___/employee_edit_4.aspx");
+            site.Post("/devtemplate/___/employee_edit_4.aspx", Form(name, "txtContactMan", "A&B", "btnSubmit", "保存"));
+            // A department that has left the list since the employee was saved.
+            Site.Sql("UPDATE va_Employees SET Department='旧部门' WHERE Name='" + name + "'");
+            site.Get("/devtemplate/___smartdropdownlist_datasrc/get_employees.aspx?keywords=" + Uri.EscapeDataString(name));
+            string id = Regex.Match(site.Html, @"<td>(\d+)</td><td>" + name + "</td>").Groups[1].Value;
+            foreach (string page in EditPages)
+            {
+                site.Get("/devtemplate/___/" + page + "?EmployeeID=" + id);
+                Assert.Matches("name=\"txtContactMan\"[^>]*value=\"A&amp;B\"|value=\"A&amp;B\"[^>]*name=\"txtContactMan\"", site.Html);
+                Assert.Contains("<option selected=\"selected\" value=\"旧部门\">", site.Html);
+            }
+
+            foreach (string page in new[] { "____employee_edit_validator_js.aspx", "employee_edit_3.aspx", "employee_edit_4.aspx", "employee_edit_validator_aspnet.aspx", "employee_edit_ajax3.aspx" })
+            {
+                site.Get("/devtemplate/___/" + page);
+                site.Post("/devtemplate/___/" + page, Form(name + "龄", "txtAge", "abc", "btnSubmit", "保存"));
+                Assert.Equal(HttpStatusCode.OK, site.Status);
+                Assert.Contains("失败：", site.Html);
+            }
+            site.Get("/devtemplate/___/employee_edit_ajax3.aspx");
+            site.Post("/devtemplate/___/employee_edit_ajax3.aspx", Form(name + "龄", "txtAge", "abc", "__CALLBACKID", "__Page", "__CALLBACKPARAM", "Add"));
+            Assert.StartsWith("0|", site.Html);
+        }
+
+        [Fact]
         public void TheSeededEmployeesOpenForEditing()
         {
             var site = new Site().SignIn();

@@ -104,10 +104,13 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     }
                     catch
                     {
+                        // A department no longer in the list is added, so that a save keeps it.
+                        ddlDepartments.Items.Add(employeeInfo.Department.ToString());
+                        ddlDepartments.SelectedValue = employeeInfo.Department.ToString();
 
                     }
 
-                    txtContactMan.Text = employeeInfo.ContactMan;
+                    txtContactMan.Text = StringHelper.HtmlDecode(employeeInfo.ContactMan);
                     txtRemark.Text = StringHelper.HtmlDecode(employeeInfo.Remark);
                     // The loaded entity is kept in view state, so the update starts from the
                     // stored record and keeps fields the form does not show. EmployeeInfo must be
@@ -140,13 +143,21 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             employeeInfo.Sex = ddlSex.SelectedValue;
 
             // An empty field becomes 0 or NULL_DATE. Text that does not parse throws
-            // FormatException, which the outer catch shows as an error message. DateTime.Parse
-            // uses the current culture.
-            employeeInfo.Age = txtAge.Text.Trim() == "" ? 0 : int.Parse(txtAge.Text.Trim());
-            employeeInfo.BirthDate = txtBirthDate.Text.Trim() == ""
-                                         ? DateHelper.NULL_DATE
-                                         : DateTime.Parse(txtBirthDate.Text.Trim());
-            employeeInfo.Salary = txtSalary.Text.Trim() == "" ? 0 : decimal.Parse(txtSalary.Text.Trim());
+            // FormatException, which is shown as an error message. DateTime.Parse uses the
+            // current culture.
+            try
+            {
+                employeeInfo.Age = txtAge.Text.Trim() == "" ? 0 : int.Parse(txtAge.Text.Trim());
+                employeeInfo.BirthDate = txtBirthDate.Text.Trim() == ""
+                                             ? DateHelper.NULL_DATE
+                                             : DateTime.Parse(txtBirthDate.Text.Trim());
+                employeeInfo.Salary = txtSalary.Text.Trim() == "" ? 0 : decimal.Parse(txtSalary.Text.Trim());
+            }
+            catch (FormatException ex)
+            {
+                ShowMsg(GetErrorMsg(flag, ex.Message));
+                return;
+            }
 
             // 地区
             string province = Request.Form["province1"];

@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             bool result = false;
             string errorInfo = null;
 
-            // Any other act falls through with result false and errorInfo null.
+            // Any other act falls through with result false and is reported as unknown below.
             switch (act)
             {
                 case "add":
@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                 return;
             }
 
-            if (String.IsNullOrEmpty(act))
+            if (act != "add" && act != "update")
             {
                 errorInfo = "未知的参数值：act=" + act;
             }

@@ -32,8 +32,8 @@ namespace PRINENOR.Modules.DevTemplate.表单页
 			///enter事件
 			///对手机用户输入方便
 
-			txtAge.Attributes.Add("onkeyup","if(event.keyCode==13) {document.getElementById('txtBornDate').focus();return false;}");
-			txtBornDate.Attributes.Add("onkeyup","if(event.keyCode==13) {document.getElementById('txtEmail').focus();return false;}");
+			txtAge.Attributes.Add("onkeydown","if(event.keyCode==13) {document.getElementById('txtBornDate').focus();return false;}");
+			txtBornDate.Attributes.Add("onkeydown","if(event.keyCode==13) {document.getElementById('txtEmail').focus();return false;}");
 		}
 	}
 }

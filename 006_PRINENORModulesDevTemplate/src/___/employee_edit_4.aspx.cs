@@ -110,8 +110,11 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     }
                     catch
                     {
+                        // A department no longer in the list is added, so that a save keeps it.
+                        ddlDepartments.Items.Add(employeeInfo.Department.ToString());
+                        ddlDepartments.SelectedValue = employeeInfo.Department.ToString();
                     }
-                    txtContactMan.Text = employeeInfo.ContactMan;
+                    txtContactMan.Text = StringHelper.HtmlDecode(employeeInfo.ContactMan);
                     txtRemark.Text = StringHelper.HtmlDecode(employeeInfo.Remark);
                     //传其他值，以便编辑时保存
                     ViewState["EmployeeInfo"] = employeeInfo;
@@ -139,9 +142,17 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             }
             employeeInfo.Name = StringHelper.HtmlEncode(txtName.Text.Trim());
             employeeInfo.Sex = ddlSex.SelectedValue;
-            employeeInfo.Age = txtAge.Text.Trim() == "" ? 0 : int.Parse(txtAge.Text.Trim());
-            employeeInfo.BirthDate = txtBirthDate.Text.Trim() == "" ? DateHelper.NULL_DATE : DateTime.Parse(txtBirthDate.Text.Trim());
-            employeeInfo.Salary = txtSalary.Text.Trim() == "" ? 0 : decimal.Parse(txtSalary.Text.Trim());
+            try
+            {
+                employeeInfo.Age = txtAge.Text.Trim() == "" ? 0 : int.Parse(txtAge.Text.Trim());
+                employeeInfo.BirthDate = txtBirthDate.Text.Trim() == "" ? DateHelper.NULL_DATE : DateTime.Parse(txtBirthDate.Text.Trim());
+                employeeInfo.Salary = txtSalary.Text.Trim() == "" ? 0 : decimal.Parse(txtSalary.Text.Trim());
+            }
+            catch (FormatException ex)
+            {
+                ShowMsg(base.GetErrorMsg(flag, ex.Message));
+                return;
+            }
 
             string provinceName = Request.Form["province1"];
             string cityName = Request.Form["city1"];

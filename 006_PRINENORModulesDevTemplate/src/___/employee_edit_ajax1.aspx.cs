@@ -94,8 +94,11 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     }
                     catch
                     {
+                        // A department no longer in the list is added, so that a save keeps it.
+                        this.ddlDepartments.Items.Add(employeeInfo.Department.ToString());
+                        this.ddlDepartments.SelectedValue = employeeInfo.Department.ToString();
                     }
-                    this.txtContactMan.Text = employeeInfo.ContactMan;
+                    this.txtContactMan.Text = StringHelper.HtmlDecode(employeeInfo.ContactMan);
                     this.txtRemark.Text = StringHelper.HtmlDecode(employeeInfo.Remark);
 
                     // hfKey carries the record id to the save, which reads it back as the key to

@@ -81,8 +81,11 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     }
                     catch
                     {
+                        // A department no longer in the list is added, so that a save keeps it.
+                        this.ddlDepartments.Items.Add(employeeInfo.Department.ToString());
+                        this.ddlDepartments.SelectedValue = employeeInfo.Department.ToString();
                     }
-                    this.txtContactMan.Text = employeeInfo.ContactMan;
+                    this.txtContactMan.Text = StringHelper.HtmlDecode(employeeInfo.ContactMan);
                     this.txtRemark.Text = StringHelper.HtmlDecode(employeeInfo.Remark);
                     // The loaded entity goes into ViewState, so the postback save updates this
                     // same object and keeps fields the form does not show. The entity must
@@ -112,11 +115,19 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             }
             employeeInfo.Name = StringHelper.HtmlEncode(this.txtName.Text.Trim());
             employeeInfo.Sex = this.ddlSex.SelectedValue;
-            // A blank value becomes 0 and a blank date becomes NULL_DATE; parsing happens before
-            // the try below.
-            employeeInfo.Age = this.txtAge.Text.Trim() == "" ? 0 : int.Parse(this.txtAge.Text.Trim());
-            employeeInfo.BirthDate = this.txtBirthDate.Text.Trim() == "" ? DateHelper.NULL_DATE : DateTime.Parse(this.txtBirthDate.Text.Trim());
-            employeeInfo.Salary = this.txtSalary.Text.Trim() == "" ? 0M : decimal.Parse(this.txtSalary.Text.Trim());
+            // A blank value becomes 0 and a blank date becomes NULL_DATE; text that does not parse
+            // is shown as an error message.
+            try
+            {
+                employeeInfo.Age = this.txtAge.Text.Trim() == "" ? 0 : int.Parse(this.txtAge.Text.Trim());
+                employeeInfo.BirthDate = this.txtBirthDate.Text.Trim() == "" ? DateHelper.NULL_DATE : DateTime.Parse(this.txtBirthDate.Text.Trim());
+                employeeInfo.Salary = this.txtSalary.Text.Trim() == "" ? 0M : decimal.Parse(this.txtSalary.Text.Trim());
+            }
+            catch (FormatException ex)
+            {
+                ShowMsg(GetErrorMsg(flag, ex.Message));
+                return;
+            }
 
             //以下为省市区三级联动下拉菜单的操作代码
             string province = Request.Form["province1"];
@@ -245,11 +256,19 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                 // controls.
                 employeeInfo.Name = StringHelper.HtmlEncode(Request.Form["txtName"]);
                 employeeInfo.Sex = this.ddlSex.SelectedValue;
-                employeeInfo.Age = this.txtAge.Text.Trim() == "" ? 0 : int.Parse(this.txtAge.Text.Trim());
+                try
+                {
+                    employeeInfo.Age = this.txtAge.Text.Trim() == "" ? 0 : int.Parse(this.txtAge.Text.Trim());
 
-                employeeInfo.BirthDate = this.txtBirthDate.Text.Trim() == "" ? DateHelper.NULL_DATE : DateTime.Parse(this.txtBirthDate.Text.Trim());
+                    employeeInfo.BirthDate = this.txtBirthDate.Text.Trim() == "" ? DateHelper.NULL_DATE : DateTime.Parse(this.txtBirthDate.Text.Trim());
 
-                employeeInfo.Salary = this.txtSalary.Text.Trim() == "" ? 0M : decimal.Parse(this.txtSalary.Text.Trim());
+                    employeeInfo.Salary = this.txtSalary.Text.Trim() == "" ? 0M : decimal.Parse(this.txtSalary.Text.Trim());
+                }
+                catch (FormatException ex)
+                {
+                    result = ex.Message;
+                    return;
+                }
 
                 //以下为省市区三级联动下拉菜单的操作代码
                 string province = Request.Form["province1"];

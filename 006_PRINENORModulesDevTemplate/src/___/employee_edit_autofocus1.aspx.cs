@@ -101,8 +101,11 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     }
                     catch
                     {
+                        // A department no longer in the list is added, so that a save keeps it.
+                        this.ddlDepartments.Items.Add(this.employeeInfo.Department.ToString());
+                        this.ddlDepartments.SelectedValue = this.employeeInfo.Department.ToString();
                     }
-                    this.txtContactMan.Text = this.employeeInfo.ContactMan;
+                    this.txtContactMan.Text = StringHelper.HtmlDecode(this.employeeInfo.ContactMan);
                     this.txtRemark.Text = StringHelper.HtmlDecode(this.employeeInfo.Remark);
                     this.hfKey.Value = this.employeeInfo.EmployeeID.ToString();
                 }

@@ -59,9 +59,17 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             }
             this.employeeInfo.Name = StringHelper.HtmlEncode(this.txtName.Text.Trim());
             this.employeeInfo.Sex = this.ddlSex.SelectedValue;
-            this.employeeInfo.Age = (this.txtAge.Text.Trim() == "") ? 0 : int.Parse(this.txtAge.Text.Trim());
-            this.employeeInfo.BirthDate = (this.txtBirthDate.Text.Trim() == "") ? DateHelper.NULL_DATE : DateTime.Parse(this.txtBirthDate.Text.Trim());
-            this.employeeInfo.Salary = (this.txtSalary.Text.Trim() == "") ? decimal.Zero : decimal.Parse(this.txtSalary.Text.Trim());
+            try
+            {
+                this.employeeInfo.Age = (this.txtAge.Text.Trim() == "") ? 0 : int.Parse(this.txtAge.Text.Trim());
+                this.employeeInfo.BirthDate = (this.txtBirthDate.Text.Trim() == "") ? DateHelper.NULL_DATE : DateTime.Parse(this.txtBirthDate.Text.Trim());
+                this.employeeInfo.Salary = (this.txtSalary.Text.Trim() == "") ? decimal.Zero : decimal.Parse(this.txtSalary.Text.Trim());
+            }
+            catch (FormatException ex)
+            {
+                this.ShowMsg(base.GetErrorMsg(this.flag, ex.Message));
+                return;
+            }
             string str2 = base.Request.Form["province1"];
             string str3 = base.Request.Form["city1"];
             string str4 = base.Request.Form["zone1"];
@@ -189,8 +197,11 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     }
                     catch
                     {
+                        // A department no longer in the list is added, so that a save keeps it.
+                        this.ddlDepartments.Items.Add(this.employeeInfo.Department.ToString());
+                        this.ddlDepartments.SelectedValue = this.employeeInfo.Department.ToString();
                     }
-                    this.txtContactMan.Text = this.employeeInfo.ContactMan;
+                    this.txtContactMan.Text = StringHelper.HtmlDecode(this.employeeInfo.ContactMan);
                     this.txtRemark.Text = StringHelper.HtmlDecode(this.employeeInfo.Remark);
                     this.ViewState["EmployeeInfo"] = this.employeeInfo;
                 }

@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.DevTemplate.normallisttable
                     // this clause.
                     this.SqlCondition = this.SqlCondition + " AND";
                     this.txtKeyWords.Text = sr_kw;
-                    string sr_fd = "";
+                    string sr_fd = "Name";
                     string sr_field = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
                     if (!string.IsNullOrEmpty(sr_field))
                     {
@@ -123,7 +123,7 @@ namespace PRINENOR.Modules.DevTemplate.normallisttable
                     {
                         // "1" gives a contains match and "2" an exact match. Any other non-empty
                         // value appends no operator.
-                        if (sr_type == "1")
+                        if (sr_type != "2")
                         {
                             SqlCondition = SqlCondition + " LIKE '%" + sr_literal + "%'";
                         }
@@ -159,9 +159,9 @@ namespace PRINENOR.Modules.DevTemplate.normallisttable
                 int target_status = context.GetIntFromQueryString("status");
                 if (target_status != -1)
                 {
-                    // The status filter is appended after the keyword clause, for example
-                    // "status=0 AND Name LIKE '%x%' AND Status=2".
-                    SqlCondition = SqlCondition + " AND Status=" + target_status;
+                    // The chosen status takes the place of the default one, for example
+                    // "Status=2 AND Name LIKE '%x%'".
+                    SqlCondition = SqlCondition.Replace("status=" + ((int)EmployeeStatus.OnJob).ToString("d"), "Status=" + target_status);
                     IfSearch = true;
                     try
                     {
@@ -282,8 +282,8 @@ namespace PRINENOR.Modules.DevTemplate.normallisttable
         #region 员工状态查询
         protected void ddlEmpmloyeeStatus_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Copies the selected status text into the keyword box.
-            txtKeyWords.Text = ddlEmpmloyeeStatus.SelectedItem.Text;
+            // The list is searched again with the chosen status.
+            btnSearch_Click(sender, e);
         }
 
         public void LoadEmployeeStatusItems()

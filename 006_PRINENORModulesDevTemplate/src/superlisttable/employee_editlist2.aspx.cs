@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
                     SqlCondition += " AND";
                     txtKeyWords.Text = KeyWords;
                     string keyWordsLiteral = KeyWords.Replace("'", "''");
-                    string searchField = "";
+                    string searchField = "Name";
                     //搜索字段：（1：员工姓名，2：员工地址）
                     string ddlSearchFieldValue = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
                     if (!string.IsNullOrEmpty(ddlSearchFieldValue))
@@ -93,7 +93,7 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
                     string ddlSearchTypeValue = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
                     if (!string.IsNullOrEmpty(ddlSearchTypeValue))
                     {
-                        if (ddlSearchTypeValue == "1")
+                        if (ddlSearchTypeValue != "2")
                         {
                             SqlCondition = SqlCondition + " LIKE '%" + keyWordsLiteral + "%'";
                         }
@@ -125,7 +125,8 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
                 int status = context.GetIntFromQueryString("status");
                 if (status != -1)
                 {
-                    SqlCondition = SqlCondition + " AND Status=" + status.ToString();
+                    // The chosen status takes the place of the default one.
+                    SqlCondition = SqlCondition.Replace("status="+((int)EmployeeStatus.OnJob).ToString("d"), "Status=" + status.ToString());
                     IfSearch = true;
                     try
                     {
@@ -204,7 +205,8 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
 
         protected void ddlEmpmloyeeStatus_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.txtKeyWords.Text = this.ddlEmpmloyeeStatus.SelectedItem.Text;
+            // The list is searched again with the chosen status.
+            btnSearch_Click(sender, e);
         }
         #endregion
 

@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
                 {
                     this.SqlCondition = this.SqlCondition + " AND";
                     this.txtKeyWords.Text = str_keywords;
-                    string str_searchField = "";
+                    string str_searchField = "Name";
                     string query_searchfield = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
                     if (!string.IsNullOrEmpty(query_searchfield))
                     {
@@ -103,7 +103,7 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
                     {
                         // "1" gives a contains match and "2" an exact match. Without a type the
                         // default is contains.
-                        if (str_searchType == "1")
+                        if (str_searchType != "2")
                         {
                             SqlCondition = SqlCondition + " LIKE '%" + str_literal + "%'";
                         }
@@ -138,8 +138,8 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
                 int target_status = context.GetIntFromQueryString("status");
                 if (target_status != -1)
                 {
-                    // The status clause goes after any keyword clause.
-                    SqlCondition = SqlCondition + " AND Status=" + target_status;
+                    // The chosen status takes the place of the default one.
+                    SqlCondition = SqlCondition.Replace("status=" + ((int)EmployeeStatus.OnJob).ToString("d"), "Status=" + target_status);
                     IfSearch = true;
                     try
                     {
@@ -282,7 +282,8 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
         /// </summary>
         protected void ddlEmpmloyeeStatus_SelectedIndexChanged(object sender, EventArgs e)
         {
-            txtKeyWords.Text = ddlEmpmloyeeStatus.SelectedItem.Text;
+            // The list is searched again with the chosen status.
+            btnSearch_Click(sender, e);
         }
 
         public void LoadEmployeeStatusItems()
