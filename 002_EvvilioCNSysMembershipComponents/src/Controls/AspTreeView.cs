@@ -123,7 +123,6 @@ namespace Evvilio.CN.SysMembership.Components.Controls
             bool isLastOneOfGroup,
             int depth,            
             List<int> flags,
-            bool hasBrotherNodes,
             bool showSubPrivilegesOperation,
             bool showDeleteButton,
             bool showCheckBox
@@ -132,9 +131,9 @@ namespace Evvilio.CN.SysMembership.Components.Controls
             bool isRootNode = depth == -1;
             if (!isRootNode) //非根节点
             {
-                // The caller must build flags and hasBrotherNodes in parent-first order, because
-                // GetSpace uses them to pick indent images.
-                string space = AspTreeHelper.GetSpace(depth, isLastOneOfGroup, IsLeaf, flags, hasBrotherNodes);
+                // The caller must build flags in parent-first order, because GetSpace uses them to
+                // pick indent images.
+                string space = AspTreeHelper.GetSpace(depth, isLastOneOfGroup, flags);
                 string nodeText = HttpUtility.HtmlEncode(Text);
                 // Value ends up inside a JavaScript string in an HTML attribute, so it is
                 // JS-escaped first and then attribute-encoded.
@@ -232,18 +231,6 @@ namespace Evvilio.CN.SysMembership.Components.Controls
                 output.WriteLine("<div id=\"" + HttpUtility.HtmlAttributeEncode(blockId) + "\" style=\"display:block;border:solid 0px red;padding:0px;\">");
             }
 
-            // While the last child's rows are drawn, this depth is recorded so that they draw blank
-            // space instead of a vertical line at this column; it is removed again after them.
-
-            if (Nodes.Count > 1)
-            {
-                hasBrotherNodes = true;
-            }
-            else
-            {
-                hasBrotherNodes = false;
-            }
-
             for (int i = 0; i < Nodes.Count; i++)
             {
                 bool last = false;
@@ -255,12 +242,14 @@ namespace Evvilio.CN.SysMembership.Components.Controls
 
                 int nextDepth = depth + 1;
 
+                // While the last child's rows are drawn, this depth is recorded so that they draw
+                // blank space instead of a vertical line at this column; it is removed after them.
                 if (last)
                 {
                     flags.Add(depth);
                 }
 
-                Nodes[i].Render(output, ctrlUniqueID, last, nextDepth, flags, hasBrotherNodes, showSubPrivilegesOperation, showDeleteButton, showCheckBox);
+                Nodes[i].Render(output, ctrlUniqueID, last, nextDepth, flags, showSubPrivilegesOperation, showDeleteButton, showCheckBox);
             }
             flags.Remove(depth);
 
@@ -445,13 +434,11 @@ namespace Evvilio.CN.SysMembership.Components.Controls
             //根结点的层级
             int rootDepth = -1;
             List<int> listInt = new List<int>();
-            //第一个根节点不属于兄弟节点
-            bool hasBrotherNodes = false;
             //是否是兄弟节点的最后一个
             bool lastOneOfGroup = true;
             
             //进入递归
-            rootNode.Render(output, this.ClientID, lastOneOfGroup, rootDepth, listInt,hasBrotherNodes, ShowSubPrivilegesOperation, ShowDeleteButton, ShowCheckBox);
+            rootNode.Render(output, this.ClientID, lastOneOfGroup, rootDepth, listInt, ShowSubPrivilegesOperation, ShowDeleteButton, ShowCheckBox);
         }
     }
 
@@ -461,7 +448,7 @@ namespace Evvilio.CN.SysMembership.Components.Controls
         /// Builds one 20px cell per level. The last cell is a corner or cross connector; the
         /// earlier cells are a line, or blank where flags holds that level.
         /// </summary>
-        public static string GetSpace(int depth, bool isLastOneOfGroup, bool isLeaf, List<int> flags, bool hasBrotherNodes)
+        public static string GetSpace(int depth, bool isLastOneOfGroup, List<int> flags)
         {
             string spaceHTML = string.Empty;
 
@@ -472,29 +459,15 @@ namespace Evvilio.CN.SysMembership.Components.Controls
                 //决定是否绘制转角
                 if (i + 1 == depth)
                 {
-                    // Leaves and groups both use their position among siblings: the last one (or a
-                    // sole child) gets an lcorner.
-                    if (isLeaf)
+                    // Leaves and groups alike: the last one among its siblings (or a sole child) gets
+                    // an lcorner.
+                    if (isLastOneOfGroup)
                     {
-                        if (isLastOneOfGroup)
-                        {
-                            img = "lcorner.gif";
-                        }
-                        else
-                        {
-                            img = "cross.gif";
-                        }
+                        img = "lcorner.gif";
                     }
                     else
                     {
-                        if (!isLastOneOfGroup)
-                        {
-                            img = "cross.gif";
-                        }
-                        else
-                        {
-                            img = "lcorner.gif";
-                        }
+                        img = "cross.gif";
                     }
                 }
                 else
