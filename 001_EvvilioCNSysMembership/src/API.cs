@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using System.Globalization;
 using Evvilio.CN.SysMembership.Components;
-using Evvilio.CN.SysMembership;
 using System.Web;
 using Evvilio.CN.SysMembership.Components.Utils;
 
@@ -38,7 +37,7 @@ namespace Evvilio.CN.SysMembership
                  后面的内容变化为：/ERP/Security/Privilege/Default.aspx，这样将这种情况和部署在根目录下的情况即：/ERP/Security/Privilege/Default.aspx
                  统一起来。
                 */
-                string currRequestPageURL = HttpContext.Current.Request.RawUrl.ToString().ToLower();
+                string currRequestPageURL = HttpContext.Current.Request.RawUrl.ToLower();
                 string appPath = HttpContext.Current.Request.ApplicationPath;
                 /*移除应用程序部署路径部分*/
                 if (appPath != "/" && currRequestPageURL.Length > 0)
@@ -254,7 +253,7 @@ namespace Evvilio.CN.SysMembership
                             {
                                 DataRow row_ = oprs.Rows[i];
                                 string btnID_ = row_["BtnID"].ToString().ToLower();
-                                if (btn.ID.ToString().ToLower().Equals(btnID_))
+                                if (btn.ID.ToLower().Equals(btnID_))
                                 {
                                     hasOpr_ = true;
                                     break;
@@ -287,7 +286,7 @@ namespace Evvilio.CN.SysMembership
                             {
                                 DataRow row_ = oprs.Rows[i];
                                 string btnID_ = row_["BtnID"].ToString().ToLower();
-                                if (ib.ID.ToString().ToLower().Equals(btnID_))
+                                if (ib.ID.ToLower().Equals(btnID_))
                                 {
                                     hasOpr_ = true;
                                     break;
@@ -441,8 +440,7 @@ namespace Evvilio.CN.SysMembership
                     string loginDateTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                     string userRoleString = HttpUtility.UrlEncode(string.Join(",", roleArray));
                     string ticket = userID + "|" + employeeNO + "|" + userRoleString + "|" + clientIP + "|" + loginDateTime;
-                    string authTicket = string.Empty;
-                    authTicket = SecurityHelper.Encrypt(ticket);
+                    string authTicket = SecurityHelper.Encrypt(ticket);
                     var cookie = new HttpCookie("Cyravel.com.SysMembership", authTicket);
                     // 1900-01-01 (see SaveAuthInfo(userID)) leaves it a browser-session cookie.
                     if (expireDateTime > new DateTime(1900, 1, 1))
@@ -561,9 +559,7 @@ namespace Evvilio.CN.SysMembership
         {
             public static string GetUserEmployeeNo(string userID)
             {
-                string empNo = string.Empty;
-                empNo = SysMembership.Components.User.GetUserInfo(userID).EmployeeNo;
-                return empNo;
+                return SysMembership.Components.User.GetUserInfo(userID).EmployeeNo;
             }
 
             public static bool CheckUserIDAndPassword(string userID, string password)
