@@ -8,8 +8,7 @@ namespace PRINENOR.Modules.DevTemplate.Core.DataAccess
 	{
 		public static int ExecuteCount(string cmdText)
         {
-            int count = (int)PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
-            return count;
+            return (int)PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
         }
 
         public static DataSet ExecuteDataSet(string cmdText)

@@ -9,25 +9,25 @@ namespace PRINENOR.Modules.DevTemplate.Core.Enums
         /// </summary>
         public static string Convert_EmployeeStatus_ToText(string value)
         {
-            EmployeeStatus status = (EmployeeStatus)Enum.Parse(typeof(EmployeeStatus), value.ToString(), true);
+            EmployeeStatus status = (EmployeeStatus)Enum.Parse(typeof(EmployeeStatus), value, true);
 
             switch (status)
             {
                 case EmployeeStatus.OnJob: return "在职";
                 case EmployeeStatus.OffJob: return "已离职";
-                default: return value.ToString();
+                default: return value;
             }
         }
 
         public static string Convert_EmployeeStatus_ToText(string value, bool showColor)
         {
-            EmployeeStatus status = (EmployeeStatus)Enum.Parse(typeof(EmployeeStatus), value.ToString(), true);
+            EmployeeStatus status = (EmployeeStatus)Enum.Parse(typeof(EmployeeStatus), value, true);
 
             switch (status)
             {
                 case EmployeeStatus.OnJob: return "<font color='green'>在职</font>";
                 case EmployeeStatus.OffJob: return "<font color='dddddd'>已离职</font>";
-                default: return value.ToString();
+                default: return value;
             }
         }
     }
