@@ -22,7 +22,7 @@ namespace Evvilio.CN.SysMembership.Components
             }
 
             DAL.Role dal = new DAL.Role();
-            if (dal.RoleNameExsists(roleName))
+            if (dal.RoleNameExists(roleName))
             {
                 msg = "角色名[" + roleName + "]已经存在，请另换一个！";
                 return false;
@@ -81,7 +81,7 @@ namespace Evvilio.CN.SysMembership.Components
             DAL.Role dal = new DAL.Role();
             if (!roleName.Equals(oldRoleName))
             {
-                if (dal.RoleNameExsists(roleName))
+                if (dal.RoleNameExists(roleName))
                 {
                     msg = "角色名[" + roleName + "]已经存在！";
                     return false;
@@ -128,11 +128,11 @@ namespace Evvilio.CN.SysMembership.Components
         /// </summary>
         /// <param name="roleID"></param>
         /// <param name="moduleID"></param>
-        /// <param name="privilegIDs"></param>
+        /// <param name="privilegeIDs"></param>
         /// <returns></returns>
-        public static bool GranPrivileges(int roleID, int moduleID, List<string> privilegIDs)
+        public static bool GrantPrivileges(int roleID, int moduleID, List<string> privilegeIDs)
         {
-            return (new DAL.Role()).GranPrivileges(roleID, moduleID, privilegIDs);
+            return (new DAL.Role()).GrantPrivileges(roleID, moduleID, privilegeIDs);
         }
 
         public static List<string> GetPrivilegeIDsOfRole(int roleID)
@@ -161,10 +161,10 @@ namespace Evvilio.CN.SysMembership.Components
             return strList;
         }
 
-        public static bool UpdateDataPrivs(int roleID, string hasGlobaDataPrivs)
+        public static bool UpdateDataPrivs(int roleID, string hasGlobalDataPrivs)
         {
             DAL.Role dal = new DAL.Role();
-            return dal.UpdateDataPrivs(roleID, hasGlobaDataPrivs);
+            return dal.UpdateDataPrivs(roleID, hasGlobalDataPrivs);
         }
     }
 }

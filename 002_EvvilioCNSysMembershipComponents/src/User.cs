@@ -164,8 +164,7 @@ namespace Evvilio.CN.SysMembership.Components
 
             newPassword = FormsAuthentication.HashPasswordForStoringInConfigFile(newPassword, "Md5");
 
-            DAL.User dal1 = new DAL.User();
-            if (!dal1.ChangePassword(userID, newPassword))
+            if (!dal.ChangePassword(userID, newPassword))
             {
                 msg = "修改密码失败！";
                 return false;

@@ -218,7 +218,7 @@ namespace Evvilio.CN.SysMembership.Web
             }
             try
             {
-                if (Role.GranPrivileges(roleID, ModuleID, privilegeIDs))
+                if (Role.GrantPrivileges(roleID, ModuleID, privilegeIDs))
                 {
                     string hasGlobalDataPrivs = ckbDataPriv.Checked ? "1" : "0";
                     if (Role.UpdateDataPrivs(roleID, hasGlobalDataPrivs))

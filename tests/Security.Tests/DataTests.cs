@@ -21,7 +21,7 @@ namespace Security.Tests
                 var roles = new Role();
                 roles.AddRole(n, "测试角色", 1);
                 DataTable rows = roles.GetRoleDataList("WHERE RoleName='" + n + "'");
-                return rows.Rows.Count + "|" + rows.Rows[0]["RoleDesc"] + "|" + roles.RoleNameExsists(n);
+                return rows.Rows.Count + "|" + rows.Rows[0]["RoleDesc"] + "|" + roles.RoleNameExists(n);
             }, name);
             Assert.Equal("1|测试角色|True", read);
         }
@@ -41,9 +41,9 @@ namespace Security.Tests
                 var roles = new Role();
                 roles.AddRole(n, "", 1);
                 int role = Id(roles.GetRoleDataList("WHERE RoleName='" + n + "'"), "RoleID");
-                bool first = roles.GranPrivileges(role, 1, new List<string> { parent.ToString() });
+                bool first = roles.GrantPrivileges(role, 1, new List<string> { parent.ToString() });
                 // The second grant fails on its bad id, so its delete of the first grant is rolled back.
-                bool second = roles.GranPrivileges(role, 1, new List<string> { child.ToString(), "x" });
+                bool second = roles.GrantPrivileges(role, 1, new List<string> { child.ToString(), "x" });
                 string granted = string.Join(",", roles.GetPrivilegeIDsOfRole(role, 1).Rows.Cast<DataRow>().Select(r => r["PrivilegeID"]));
                 return string.Join("|", parent + "," + child, ancestors, first, second, granted);
             }, "p" + DateTime.Now.Ticks);

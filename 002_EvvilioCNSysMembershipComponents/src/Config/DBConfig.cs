@@ -123,7 +123,7 @@ namespace Evvilio.CN.SysMembership.Components.Config
 
                     if (n == "dbconnectionstring")
                     {
-                        dbInfo.ConnnectionString=v;
+                        dbInfo.ConnectionString=v;
                     }
                 }
 
@@ -135,7 +135,7 @@ namespace Evvilio.CN.SysMembership.Components.Config
             }
 
             DBVersion = dbInfo.DBVersion;
-            connectionString = dbInfo.ConnnectionString;
+            connectionString = dbInfo.ConnectionString;
             }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace Evvilio.CN.SysMembership.Components.Config
         {
             public string DBVersion { get; set; }
 
-            public string ConnnectionString { get; set; }
+            public string ConnectionString { get; set; }
         }
     }
 }

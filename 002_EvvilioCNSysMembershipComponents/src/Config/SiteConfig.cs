@@ -10,10 +10,10 @@ namespace Evvilio.CN.SysMembership.Components.Config
     /// </summary>
     public class SiteConfig
     {
-        //系统名称
+        //系统简称
         protected string simpleWebSiteName;
 
-        //系统简称
+        //系统说明
         protected string webSiteDescription;
 
         //系统关键字

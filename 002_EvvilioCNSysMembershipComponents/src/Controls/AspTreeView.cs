@@ -223,10 +223,10 @@ namespace Evvilio.CN.SysMembership.Components.Controls
             if (!IsLeaf)
             {
                 //当前节点表示一个组（文件夹） 开始
-                string Path04Attr = string.IsNullOrEmpty(Path) ? "" : Path.Replace(",", "_") + "_";
+                string subPath = string.IsNullOrEmpty(Path) ? "" : Path.Replace(",", "_") + "_";
                 // The div id is built from the path and Value, so client script can find it to
                 // show or hide this group.
-                string blockId = ctrlUniqueID + "_" + Path04Attr + Value;
+                string blockId = ctrlUniqueID + "_" + subPath + Value;
 
                 output.WriteLine("<div id=\"" + HttpUtility.HtmlAttributeEncode(blockId) + "\" style=\"display:block;border:solid 0px red;padding:0px;\">");
             }

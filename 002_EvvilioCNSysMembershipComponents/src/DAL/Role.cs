@@ -155,9 +155,9 @@ namespace Evvilio.CN.SysMembership.Components.DAL
         /// </summary>
         /// <param name="roleID">角色</param>
         /// <param name="moduleID">模块</param>
-        /// <param name="privilegIDs">授予的权限</param>
+        /// <param name="privilegeIDs">授予的权限</param>
         /// <returns></returns>
-        public bool GranPrivileges(int roleID, int moduleID, List<string> privilegIDs)
+        public bool GrantPrivileges(int roleID, int moduleID, List<string> privilegeIDs)
         {
             SqlConnection connection = new SqlConnection(DBConfig.ConnectionString);
             connection.Open();
@@ -176,11 +176,11 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 cmd.CommandType = CommandType.Text;
                 cmd.Transaction = trans;
                 cmd.Connection = trans.Connection;
-                for (int i = 0; i < privilegIDs.Count; i++)
+                for (int i = 0; i < privilegeIDs.Count; i++)
                 {
                     try
                     {
-                        object privilegeID = privilegIDs[i];
+                        object privilegeID = privilegeIDs[i];
                         cmd.Parameters.Add(SqlHelper.MakeInParam("@RoleID", SqlDbType.Int, 4, roleID));
                         cmd.Parameters.Add(SqlHelper.MakeInParam("@ModuleID", SqlDbType.Int, 4, moduleID));
                         cmd.Parameters.Add(SqlHelper.MakeInParam("@PrivilegeID", SqlDbType.Int, 4, privilegeID));
@@ -209,7 +209,7 @@ namespace Evvilio.CN.SysMembership.Components.DAL
             {
                 if (trans != null)
                     trans.Rollback();                
-                throw new Exception("DAL.Privilege.GranPrivileges : " + ex.Message);
+                throw new Exception("DAL.Privilege.GrantPrivileges : " + ex.Message);
             }
             finally
             {
@@ -264,7 +264,7 @@ namespace Evvilio.CN.SysMembership.Components.DAL
         /// </summary>
         /// <param name="roleName"></param>
         /// <returns></returns>
-        public bool RoleNameExsists(string roleName)
+        public bool RoleNameExists(string roleName)
         {
             parms = new SqlParameter[] {
                 SqlHelper.MakeInParam("@RoleName", SqlDbType.VarChar,50,roleName) };
@@ -275,12 +275,12 @@ namespace Evvilio.CN.SysMembership.Components.DAL
             return false;
         }
 
-        public bool UpdateDataPrivs(int roleID, string hasGlobaDataPrivs)
+        public bool UpdateDataPrivs(int roleID, string hasGlobalDataPrivs)
         {
             bool flag = true;
             parms = new SqlParameter[]{
 				SqlHelper.MakeInParam("@RoleID", SqlDbType.Int, 4, roleID),
-                SqlHelper.MakeInParam("@HasGlobalDataPrivs", SqlDbType.VarChar, 1, hasGlobaDataPrivs)
+                SqlHelper.MakeInParam("@HasGlobalDataPrivs", SqlDbType.VarChar, 1, hasGlobalDataPrivs)
                 };
                 
             cmdText = SQL_UPDATE_DATAPRIVS;

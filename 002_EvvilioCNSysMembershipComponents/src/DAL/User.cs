@@ -1,9 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+
 namespace Evvilio.CN.SysMembership.Components.DAL
 {
     public class User
     {
         private string cmdText;
-        private System.Data.SqlClient.SqlParameter[] parms;
+        private SqlParameter[] parms;
         private string SQL_INSERT_ALL = "INSERT INTO " + Config.DBConfig.Tbfix + "Users(Password,Nickname,Email,CreateTime,Remark,LastLoginTime,LastLoginIP,LoginCount,State,EmployeeNo,ShopPriv,UserID)VALUES(@Password,@Nickname,@Email,@CreateTime,@Remark,@LastLoginTime,@LastLoginIP,@LoginCount,@State,@EmployeeNo,@ShopPriv,@UserID)";
         private string SQL_UPDATE_ALL = "UPDATE " + Config.DBConfig.Tbfix + "Users SET Password=@Password,Nickname=@Nickname,Email=@Email,CreateTime=@CreateTime,Remark=@Remark,LastLoginTime=@LastLoginTime,LastLoginIP=@LastLoginIP,LoginCount=@LoginCount,State=@State,ShopPriv=@ShopPriv EmployeeNo=@EmployeeNo where UserID=@UserID";
         private string SQL_DELETE = "DELETE FROM " + Config.DBConfig.Tbfix + "Users where UserID=@UserID";
@@ -12,9 +17,9 @@ namespace Evvilio.CN.SysMembership.Components.DAL
 
         public bool AddUser(Model.UserInfo userInfo, string[] roleIDArray, string[] shopCodeArray)
         {
-            System.Data.SqlClient.SqlConnection cn = new System.Data.SqlClient.SqlConnection(Config.DBConfig.ConnectionString);
+            SqlConnection cn = new SqlConnection(Config.DBConfig.ConnectionString);
             cn.Open();
-            System.Data.SqlClient.SqlTransaction tran = cn.BeginTransaction();
+            SqlTransaction tran = cn.BeginTransaction();
             try
             {
                 bool result = true;
@@ -23,11 +28,11 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 bool isInsertShopSuccess = true;
                 this.parms = this.GetParameters(userInfo);
                 this.cmdText = this.SQL_INSERT_ALL;
-                isInsertSuccess = DBUtility.SqlHelper.ExecuteNonQuery(tran, System.Data.CommandType.Text, this.cmdText, this.parms) > 0;
-                System.Data.SqlClient.SqlCommand myCommand = new System.Data.SqlClient.SqlCommand();
+                isInsertSuccess = DBUtility.SqlHelper.ExecuteNonQuery(tran, CommandType.Text, this.cmdText, this.parms) > 0;
+                SqlCommand myCommand = new SqlCommand();
                 myCommand.Connection = cn;
                 myCommand.Transaction = tran;
-                myCommand.CommandType = System.Data.CommandType.Text;
+                myCommand.CommandType = CommandType.Text;
                 for (int i = 0; i < roleIDArray.Length; i++)
                 {
                     try
@@ -83,9 +88,9 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 }
                 return result;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.AddUser : " + ex.Message);
+                throw new Exception("DAL.User.AddUser : " + ex.Message);
             }
             finally
             {
@@ -95,9 +100,9 @@ namespace Evvilio.CN.SysMembership.Components.DAL
 
         public bool UpdateUser(Model.UserInfo userInfo, string[] roleIDArray, string[] shopCodeArray)
         {
-            System.Data.SqlClient.SqlConnection cn = new System.Data.SqlClient.SqlConnection(Config.DBConfig.ConnectionString);
+            SqlConnection cn = new SqlConnection(Config.DBConfig.ConnectionString);
             cn.Open();
-            System.Data.SqlClient.SqlTransaction tran = cn.BeginTransaction();
+            SqlTransaction tran = cn.BeginTransaction();
             try
             {
                 bool result = true;
@@ -106,11 +111,11 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 bool isUpdateShopSuccuess = true;
                 this.parms = this.GetParameters(userInfo);
                 this.cmdText = "UPDATE " + Config.DBConfig.Tbfix + "Users SET Password=@Password,Nickname=@Nickname,Email=@Email,CreateTime=@CreateTime,Remark=@Remark,LastLoginTime=@LastLoginTime,LastLoginIP=@LastLoginIP,LoginCount=@LoginCount,State=@State,ShopPriv=@ShopPriv,EmployeeNo=@EmployeeNo where UserID=@UserID";
-                isUpdateSuccess = DBUtility.SqlHelper.ExecuteNonQuery(tran, System.Data.CommandType.Text, this.cmdText, this.parms) > 0;
-                System.Data.SqlClient.SqlCommand myCommand = new System.Data.SqlClient.SqlCommand();
+                isUpdateSuccess = DBUtility.SqlHelper.ExecuteNonQuery(tran, CommandType.Text, this.cmdText, this.parms) > 0;
+                SqlCommand myCommand = new SqlCommand();
                 myCommand.Connection = cn;
                 myCommand.Transaction = tran;
-                myCommand.CommandType = System.Data.CommandType.Text;
+                myCommand.CommandType = CommandType.Text;
                 this.cmdText = "DELETE FROM " + Config.DBConfig.Tbfix + "User_R_Role WHERE UserID=@UserID";
                 myCommand.CommandText = this.cmdText;
                 myCommand.Parameters.Clear();
@@ -178,13 +183,13 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 }
                 return result;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 if (tran != null)
                 {
                     tran.Rollback();
                 }
-                throw new System.Exception("DAL.User.UpdateUser : " + ex.Message);
+                throw new Exception("DAL.User.UpdateUser : " + ex.Message);
             }
             finally
             {
@@ -194,16 +199,16 @@ namespace Evvilio.CN.SysMembership.Components.DAL
 
         public bool UpdateUser(Model.UserInfo userInfo)
         {
-            System.Data.SqlClient.SqlConnection cn = new System.Data.SqlClient.SqlConnection(Config.DBConfig.ConnectionString);
+            SqlConnection cn = new SqlConnection(Config.DBConfig.ConnectionString);
             cn.Open();
-            System.Data.SqlClient.SqlTransaction tran = cn.BeginTransaction();
+            SqlTransaction tran = cn.BeginTransaction();
             try
             {
                 bool result = true;
                 bool isUpdateSuccess = true;
                 this.parms = this.GetParameters(userInfo);
                 this.cmdText = "UPDATE " + Config.DBConfig.Tbfix + "Users SET Password=@Password,Nickname=@Nickname,Email=@Email,CreateTime=@CreateTime,Remark=@Remark,LastLoginTime=@LastLoginTime,LastLoginIP=@LastLoginIP,LoginCount=@LoginCount,State=@State,EmployeeNo=@EmployeeNo where UserID=@UserID";
-                isUpdateSuccess = DBUtility.SqlHelper.ExecuteNonQuery(tran, System.Data.CommandType.Text, this.cmdText, this.parms) > 0;
+                isUpdateSuccess = DBUtility.SqlHelper.ExecuteNonQuery(tran, CommandType.Text, this.cmdText, this.parms) > 0;
                 if (!isUpdateSuccess)
                 {
                     result = false;
@@ -218,10 +223,10 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 }
                 return result;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 tran.Rollback();
-                throw new System.Exception("DAL.User.UpdateUser : " + ex.Message);
+                throw new Exception("DAL.User.UpdateUser : " + ex.Message);
             }
             finally
             {
@@ -231,19 +236,19 @@ namespace Evvilio.CN.SysMembership.Components.DAL
 
         public bool DeleteUser(string userID)
         {
-            System.Data.SqlClient.SqlConnection cn = new System.Data.SqlClient.SqlConnection(Config.DBConfig.ConnectionString);
+            SqlConnection cn = new SqlConnection(Config.DBConfig.ConnectionString);
             cn.Open();
-            System.Data.SqlClient.SqlTransaction tran = cn.BeginTransaction();            
+            SqlTransaction tran = cn.BeginTransaction();            
             try
             {
                 bool result = true;
                 bool isDeleteSuccess = true;                
-                this.parms = new System.Data.SqlClient.SqlParameter[]
-				{DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID)};
+                this.parms = new SqlParameter[]
+				{DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID)};
                 this.cmdText = "DELETE FROM " + Config.DBConfig.Tbfix + "Users where UserID=@UserID";
-                isDeleteSuccess = DBUtility.SqlHelper.ExecuteNonQuery(tran, System.Data.CommandType.Text, this.cmdText, this.parms) > 0;
+                isDeleteSuccess = DBUtility.SqlHelper.ExecuteNonQuery(tran, CommandType.Text, this.cmdText, this.parms) > 0;
                 this.cmdText = "DELETE FROM " + Config.DBConfig.Tbfix + "User_R_Role WHERE UserID=@UserID";
-                DBUtility.SqlHelper.ExecuteNonQuery(tran, System.Data.CommandType.Text, this.cmdText, this.parms);
+                DBUtility.SqlHelper.ExecuteNonQuery(tran, CommandType.Text, this.cmdText, this.parms);
                 if (!isDeleteSuccess)
                 {
                     result = false;
@@ -258,10 +263,10 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 }
                 return result;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 tran.Rollback();
-                throw new System.Exception("DAL.User.DeleteUser : " + ex.Message);
+                throw new Exception("DAL.User.DeleteUser : " + ex.Message);
             }
             finally
             {
@@ -274,18 +279,18 @@ namespace Evvilio.CN.SysMembership.Components.DAL
             try
             {
                 Model.UserInfo userInfo = new Model.UserInfo();
-                this.parms = new System.Data.SqlClient.SqlParameter[] { DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID) };
+                this.parms = new SqlParameter[] { DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID) };
                 this.cmdText = "SELECT * FROM " + Config.DBConfig.Tbfix + "Users WHERE UserID=@UserID";
-                using (System.Data.SqlClient.SqlDataReader reader = DBUtility.SqlHelper.ExecuteReader(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms))
+                using (SqlDataReader reader = DBUtility.SqlHelper.ExecuteReader(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms))
                 if (reader.Read())
                 {
                     userInfo.UserID = reader["UserID"].ToString();
                     userInfo.Password = reader["Password"].ToString();
                     userInfo.Nickname = reader["Nickname"].ToString();
                     userInfo.Email = reader["Email"].ToString();
-                    userInfo.CreateTime = System.DateTime.Parse(reader["CreateTime"].ToString());
+                    userInfo.CreateTime = DateTime.Parse(reader["CreateTime"].ToString());
                     userInfo.Remark = reader["Remark"].ToString();
-                    userInfo.LastLoginTime = System.DateTime.Parse(reader["LastLoginTime"].ToString());
+                    userInfo.LastLoginTime = DateTime.Parse(reader["LastLoginTime"].ToString());
                     userInfo.LastLoginIP = reader["LastLoginIP"].ToString();
                     userInfo.LoginCount = (int)reader["LoginCount"];
                     userInfo.State = (byte)reader["State"];
@@ -294,9 +299,9 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 }
                 return userInfo;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserInfo : " + ex.Message);
+                throw new Exception("DAL.User.GetUserInfo : " + ex.Message);
             }
         }
 
@@ -305,36 +310,36 @@ namespace Evvilio.CN.SysMembership.Components.DAL
             try
             {
                 bool result = false;
-                this.parms = new System.Data.SqlClient.SqlParameter[]
-				{DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID)};
+                this.parms = new SqlParameter[]
+				{DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID)};
                 this.cmdText = "SELECT COUNT(UserID) FROM " + Config.DBConfig.Tbfix + "Users WHERE UserID=@UserID";
-                int amount = (int)DBUtility.SqlHelper.ExecuteScalar(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms);
+                int amount = (int)DBUtility.SqlHelper.ExecuteScalar(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms);
                 if (amount > 0)
                 {
                     result = true;
                 }
                 return result;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.UserExists : " + ex.Message);
+                throw new Exception("DAL.User.UserExists : " + ex.Message);
             }
         }
 
-        public System.Data.DataTable GetUserDataList()
+        public DataTable GetUserDataList()
         {
             try
             {
                 this.cmdText = "SELECT UserID,dbo." + Config.DBConfig.FNfix + "GetUserRoles(UserID) AS Role " + "FROM (SELECT u.UserID,role.RoleName,role.RoleID FROM " + Config.DBConfig.Tbfix + "Users u," + Config.DBConfig.Tbfix + "User_R_Role r," + Config.DBConfig.Tbfix + "Roles role WHERE u.UserID=r.UserID and r.RoleID=role.RoleID) AS t WHERE UserID<>'administrator' GROUP BY UserID";
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText).Tables[0];
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserDataList : " + ex.Message);
+                throw new Exception("DAL.User.GetUserDataList : " + ex.Message);
             }
         }
 
-        public System.Data.DataTable GetUserDataList(string sqlFilter)
+        public DataTable GetUserDataList(string sqlFilter)
         {
             try
             {
@@ -343,28 +348,28 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 {
                     this.cmdText += " WHERE " + sqlFilter;
                 }
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText).Tables[0];
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserDataList : " + ex.Message);
+                throw new Exception("DAL.User.GetUserDataList : " + ex.Message);
             }
         }
 
-        public System.Data.DataTable GetUserDataList(int currPage, int pageSize)
+        public DataTable GetUserDataList(int currPage, int pageSize)
         {
             try
             {
                 this.cmdText = "SELECT UserID,dbo." + Config.DBConfig.FNfix + "GetUserRoles(UserID) AS Role " + "FROM (SELECT u.UserID,role.RoleName,role.RoleID FROM " + Config.DBConfig.Tbfix + "Users u," + Config.DBConfig.Tbfix + "User_R_Role r," + Config.DBConfig.Tbfix + "Roles role WHERE u.UserID=r.UserID and r.RoleID=role.RoleID) AS t WHERE UserID<>'administrator' GROUP BY UserID";
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, (currPage - 1) * pageSize, pageSize).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, (currPage - 1) * pageSize, pageSize).Tables[0];
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserDataList : " + ex.Message);
+                throw new Exception("DAL.User.GetUserDataList : " + ex.Message);
             }
         }
 
-        public System.Data.DataTable GetUserDataList_2015(string shopCode, int currPage, int pageSize)
+        public DataTable GetUserDataList_2015(string shopCode, int currPage, int pageSize)
         {
             try
             {
@@ -373,11 +378,11 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 {
                     this.cmdText += " AND e.Shop_Code='" + shopCode.Replace("'", "''") + "'";
                 }
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, (currPage - 1) * pageSize, pageSize).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, (currPage - 1) * pageSize, pageSize).Tables[0];
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserDataList_2015 : " + ex.Message);
+                throw new Exception("DAL.User.GetUserDataList_2015 : " + ex.Message);
             }
         }
 
@@ -385,41 +390,41 @@ namespace Evvilio.CN.SysMembership.Components.DAL
         {
             try
             {
-                this.parms = new System.Data.SqlClient.SqlParameter[] { DBUtility.SqlHelper.MakeInParam("@ShopCode", System.Data.SqlDbType.VarChar, 50, shopCode ?? string.Empty) };
+                this.parms = new SqlParameter[] { DBUtility.SqlHelper.MakeInParam("@ShopCode", SqlDbType.VarChar, 50, shopCode ?? string.Empty) };
                 this.cmdText = "SELECT COUNT(*) FROM (" +
                     "    SELECT UserID,dbo." + Config.DBConfig.FNfix + "GetUserRoles(UserID) AS Role " + 
                     "FROM        (SELECT u.UserID,role.RoleName,role.RoleID FROM " + Config.DBConfig.Tbfix + "Users u," + Config.DBConfig.Tbfix + "User_R_Role r," + Config.DBConfig.Tbfix + "Roles role WHERE u.UserID=r.UserID and r.RoleID=role.RoleID" +
                     (string.IsNullOrEmpty(shopCode) ? "" : " AND u.EmployeeNo IN (SELECT Employee_Code FROM va_Employees WHERE Shop_Code=@ShopCode)") + ") AS t" +
                     "     WHERE UserID<>'administrator' GROUP BY UserID " +
                     ") AS T";
-                return (int)DBUtility.SqlHelper.ExecuteScalar(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms);
+                return (int)DBUtility.SqlHelper.ExecuteScalar(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms);
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserDataListCnt : " + ex.Message);
+                throw new Exception("DAL.User.GetUserDataListCnt : " + ex.Message);
             }
         }
 
-        private System.Data.SqlClient.SqlParameter[] GetParameters(Model.UserInfo userInfo)
+        private SqlParameter[] GetParameters(Model.UserInfo userInfo)
         {
-            System.Data.SqlClient.SqlParameter[] prams = new System.Data.SqlClient.SqlParameter[]
-			{DBUtility.SqlHelper.MakeInParam("@Password", System.Data.SqlDbType.VarChar, 50, userInfo.Password),DBUtility.SqlHelper.MakeInParam("@Nickname", System.Data.SqlDbType.VarChar, 50, userInfo.Nickname),DBUtility.SqlHelper.MakeInParam("@Email", System.Data.SqlDbType.VarChar, 50, userInfo.Email),DBUtility.SqlHelper.MakeInParam("@CreateTime", System.Data.SqlDbType.DateTime, 8, userInfo.CreateTime),DBUtility.SqlHelper.MakeInParam("@Remark", System.Data.SqlDbType.VarChar, 500, userInfo.Remark),DBUtility.SqlHelper.MakeInParam("@LastLoginTime", System.Data.SqlDbType.DateTime, 8, userInfo.LastLoginTime),DBUtility.SqlHelper.MakeInParam("@LastLoginIP", System.Data.SqlDbType.VarChar, 20, userInfo.LastLoginIP),DBUtility.SqlHelper.MakeInParam("@LoginCount", System.Data.SqlDbType.Int, 4, userInfo.LoginCount),DBUtility.SqlHelper.MakeInParam("@State", System.Data.SqlDbType.TinyInt, 1, userInfo.State),DBUtility.SqlHelper.MakeInParam("@EmployeeNo", System.Data.SqlDbType.VarChar, 50, userInfo.EmployeeNo),DBUtility.SqlHelper.MakeInParam("@ShopPriv", System.Data.SqlDbType.VarChar, 1, userInfo.ShopPriv),DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 20, userInfo.UserID)
+            SqlParameter[] prams = new SqlParameter[]
+			{DBUtility.SqlHelper.MakeInParam("@Password", SqlDbType.VarChar, 50, userInfo.Password),DBUtility.SqlHelper.MakeInParam("@Nickname", SqlDbType.VarChar, 50, userInfo.Nickname),DBUtility.SqlHelper.MakeInParam("@Email", SqlDbType.VarChar, 50, userInfo.Email),DBUtility.SqlHelper.MakeInParam("@CreateTime", SqlDbType.DateTime, 8, userInfo.CreateTime),DBUtility.SqlHelper.MakeInParam("@Remark", SqlDbType.VarChar, 500, userInfo.Remark),DBUtility.SqlHelper.MakeInParam("@LastLoginTime", SqlDbType.DateTime, 8, userInfo.LastLoginTime),DBUtility.SqlHelper.MakeInParam("@LastLoginIP", SqlDbType.VarChar, 20, userInfo.LastLoginIP),DBUtility.SqlHelper.MakeInParam("@LoginCount", SqlDbType.Int, 4, userInfo.LoginCount),DBUtility.SqlHelper.MakeInParam("@State", SqlDbType.TinyInt, 1, userInfo.State),DBUtility.SqlHelper.MakeInParam("@EmployeeNo", SqlDbType.VarChar, 50, userInfo.EmployeeNo),DBUtility.SqlHelper.MakeInParam("@ShopPriv", SqlDbType.VarChar, 1, userInfo.ShopPriv),DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 20, userInfo.UserID)
 			};
             return prams;
         }
 
-        public System.Data.DataTable GetUserRoles(string userID)
+        public DataTable GetUserRoles(string userID)
         {
             try
             {
-                this.parms = new System.Data.SqlClient.SqlParameter[]
-				{DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID)};
+                this.parms = new SqlParameter[]
+				{DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID)};
                 this.cmdText = "SELECT u.UserID,r.RoleID,r.RoleName,r.RoleDesc FROM " + Config.DBConfig.Tbfix + "User_R_Role u," + Config.DBConfig.Tbfix + "Roles r WHERE u.RoleID=r.RoleID AND UserID=@UserID";
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserRoles : " + ex.Message);
+                throw new Exception("DAL.User.GetUserRoles : " + ex.Message);
             }
         }
 
@@ -427,36 +432,36 @@ namespace Evvilio.CN.SysMembership.Components.DAL
         {
             try
             {
-                this.parms = new System.Data.SqlClient.SqlParameter[]
-				{DBUtility.SqlHelper.MakeInParam("@NewPassword", System.Data.SqlDbType.VarChar, 50, newPassword),DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID)
+                this.parms = new SqlParameter[]
+				{DBUtility.SqlHelper.MakeInParam("@NewPassword", SqlDbType.VarChar, 50, newPassword),DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID)
 				};
                 this.cmdText = "UPDATE " + Config.DBConfig.Tbfix + "Users SET Password=@NewPassword WHERE UserID = @UserID";
-                int line = DBUtility.SqlHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms);
+                int line = DBUtility.SqlHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms);
                 if (line == 0)
                 {
                     return false;
                 }
                 return true;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.ChangePassword : " + ex.Message);
+                throw new Exception("DAL.User.ChangePassword : " + ex.Message);
             }
         }
 
         public bool UpdateUserState(string userID, byte state)
         {
-            System.Data.SqlClient.SqlConnection cn = new System.Data.SqlClient.SqlConnection(Config.DBConfig.ConnectionString);
+            SqlConnection cn = new SqlConnection(Config.DBConfig.ConnectionString);
             cn.Open();
-            System.Data.SqlClient.SqlTransaction tran = cn.BeginTransaction();
+            SqlTransaction tran = cn.BeginTransaction();
             try
             {
                 bool result = true;
-                this.parms = new System.Data.SqlClient.SqlParameter[]
-				{DBUtility.SqlHelper.MakeInParam("@State", System.Data.SqlDbType.TinyInt, 1, state),DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID)
+                this.parms = new SqlParameter[]
+				{DBUtility.SqlHelper.MakeInParam("@State", SqlDbType.TinyInt, 1, state),DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID)
 				};
                 this.cmdText = "UPDATE " + Config.DBConfig.Tbfix + "Users SET [State]=@State WHERE UserID = @UserID";
-                int line = DBUtility.SqlHelper.ExecuteNonQuery(tran, System.Data.CommandType.Text, this.cmdText, this.parms);
+                int line = DBUtility.SqlHelper.ExecuteNonQuery(tran, CommandType.Text, this.cmdText, this.parms);
                 if (line == 0)
                 {
                     result = false;
@@ -471,10 +476,10 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 }
                 return result;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 tran.Rollback();
-                throw new System.Exception("DAL.User.UpdateUserState : " + ex.Message);
+                throw new Exception("DAL.User.UpdateUserState : " + ex.Message);
             }
             finally
             {
@@ -482,7 +487,7 @@ namespace Evvilio.CN.SysMembership.Components.DAL
             }
         }
 
-        public System.Data.DataTable GetUserAllPrivileges(string userID, byte privilegeStateFlag_Normal)
+        public DataTable GetUserAllPrivileges(string userID, byte privilegeStateFlag_Normal)
         {
             try
             {                
@@ -491,41 +496,41 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 string tableRoles = Config.DBConfig.Tbfix + "Roles";
                 string tableRoleRPrivilege = Config.DBConfig.Tbfix + "Role_R_Privilege";
                 string tablePrivileges = Config.DBConfig.Tbfix + "Privileges";
-                System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
+                List<string> roles = new List<string>();
 
-                System.Data.DataTable roleTable = this.GetUserRoles(userID);
-                foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
+                DataTable roleTable = this.GetUserRoles(userID);
+                foreach (DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
                 if (roles.Contains("administrators".ToLower()))
                 {                    
                     this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.ModuleID,p.Icon,p.GroupNum,p.IsDevPriv " +
                         "FROM " + tablePrivileges + " p " +
                         "WHERE p.StateFlag=" + privilegeStateFlag_Normal.ToString("d");
-                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText).Tables[0];
+                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText).Tables[0];
                 }
 
-                this.parms = new System.Data.SqlClient.SqlParameter[]
+                this.parms = new SqlParameter[]
 				{
-					DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID)
+					DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID)
 				};
                 this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.Icon,rp.ModuleID,p.GroupNum " +
                     "FROM " + tableUsers + " u," + tableUserRRole + " ur," + tableRoles + " r," + tableRoleRPrivilege + " rp," + tablePrivileges + " p " + 
                     "WHERE u.UserID=ur.UserID AND ur.RoleID=r.RoleID AND r.RoleID=rp.RoleID AND rp.PrivilegeID=p.PrivilegeID AND u.UserID=@UserID AND p.StateFlag=" + privilegeStateFlag_Normal.ToString("d") + " AND IsDevPriv<>'1'";
                 try
                 {
-                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
                 }
-                catch (System.Exception ex)
+                catch (Exception ex)
                 {
-                    throw new System.Exception(ex.Message + ":" + this.cmdText);
+                    throw new Exception(ex.Message + ":" + this.cmdText);
                 } 
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserAllPrivileges : " + ex.Message);
+                throw new Exception("DAL.User.GetUserAllPrivileges : " + ex.Message);
             }           
         }
 
-        public System.Data.DataTable GetUserAllPrivilegesOfModule(string userID, int moduleID, byte privilegeStateFlag_Normal)
+        public DataTable GetUserAllPrivilegesOfModule(string userID, int moduleID, byte privilegeStateFlag_Normal)
         {
             try
             {                
@@ -534,48 +539,48 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 string tableRoles = Config.DBConfig.Tbfix + "Roles";
                 string tableRoleRPrivilege = Config.DBConfig.Tbfix + "Role_R_Privilege";
                 string tablePrivileges = Config.DBConfig.Tbfix + "Privileges";
-                System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
+                List<string> roles = new List<string>();
 
-                System.Data.DataTable roleTable = this.GetUserRoles(userID);
-                foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
+                DataTable roleTable = this.GetUserRoles(userID);
+                foreach (DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
                 if (roles.Contains("administrators".ToLower()))
                 {
                     this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.ModuleID,p.Icon,p.GroupNum,p.IsDevPriv " +
                         "FROM " + tablePrivileges + " p " +
                         "WHERE p.ModuleID=" + moduleID + " AND p.StateFlag=" + privilegeStateFlag_Normal.ToString("d") + " ORDER BY p.SOrtIndex ASC";
-                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText).Tables[0];
+                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText).Tables[0];
                 }
 
-                this.parms = new System.Data.SqlClient.SqlParameter[]
+                this.parms = new SqlParameter[]
 				{
-					DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID),
-                    DBUtility.SqlHelper.MakeInParam("@ModuleID", System.Data.SqlDbType.Int, 4, moduleID)
+					DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID),
+                    DBUtility.SqlHelper.MakeInParam("@ModuleID", SqlDbType.Int, 4, moduleID)
 				};
                 this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.Icon,p.GroupNum,rp.ModuleID " +
                     "FROM " + tableUsers + " u," + tableUserRRole + " ur," + tableRoles + " r," + tableRoleRPrivilege + " rp," + tablePrivileges + " p " +
                     "WHERE u.UserID=ur.UserID AND ur.RoleID=r.RoleID AND r.RoleID=rp.RoleID AND rp.PrivilegeID=p.PrivilegeID AND u.UserID=@UserID AND rp.ModuleID=@ModuleID AND p.StateFlag=" + privilegeStateFlag_Normal.ToString("d") + " AND IsDevPriv<>'1' order by p.SortIndex ASC";
                 try
                 {
-                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
                 }
-                catch (System.Exception ex)
+                catch (Exception ex)
                 {
-                    throw new System.Exception(ex.Message + ":" + this.cmdText);
+                    throw new Exception(ex.Message + ":" + this.cmdText);
                 } 
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserAllPrivilegesOfModule : " + ex.Message);
+                throw new Exception("DAL.User.GetUserAllPrivilegesOfModule : " + ex.Message);
             }
         }
 
-        public System.Data.DataTable GetUserPrivilegesOfPage(string userID, byte privilegeType_Page, byte privilegeStateFlag_Normal)
+        public DataTable GetUserPrivilegesOfPage(string userID, byte privilegeType_Page, byte privilegeStateFlag_Normal)
         {
             try
             {
-                this.parms = new System.Data.SqlClient.SqlParameter[]
+                this.parms = new SqlParameter[]
 				{
-					DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID),
+					DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID),
 				};
                 string tableUsers = Config.DBConfig.Tbfix + "Users";
                 string tableUserRRole = Config.DBConfig.Tbfix + "User_R_Role";
@@ -584,22 +589,22 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 string tablePrivileges = Config.DBConfig.Tbfix + "Privileges";
                 this.cmdText = "SELECT DISTINCT p.PageURL FROM " + tableUsers + " u," + tableUserRRole + " ur," + tableRoles + " r," + tableRoleRPrivilege + " rp," + tablePrivileges + " p " + 
                     "WHERE u.UserID=ur.UserID AND ur.RoleID=r.RoleID AND r.RoleID=rp.RoleID AND rp.PrivilegeID=p.PrivilegeID AND u.UserID=@UserID AND p.PrivilegeType=" + privilegeType_Page.ToString() + " AND p.StateFlag=" + privilegeStateFlag_Normal.ToString("d");
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserPrivilegesOfPage : " + ex.Message);
+                throw new Exception("DAL.User.GetUserPrivilegesOfPage : " + ex.Message);
             }
         }
 
-        public System.Data.DataTable GetUserPrivilegesOfBtnByPage(string userID, string pageURL, byte privilegeType_Button, byte privilegeStateFlag_Normal)
+        public DataTable GetUserPrivilegesOfBtnByPage(string userID, string pageURL, byte privilegeType_Button, byte privilegeStateFlag_Normal)
         {
             try
             {
-                this.parms = new System.Data.SqlClient.SqlParameter[]
+                this.parms = new SqlParameter[]
 				{
-					DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID),
-					DBUtility.SqlHelper.MakeInParam("@PageURL", System.Data.SqlDbType.VarChar, 300, pageURL)};
+					DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID),
+					DBUtility.SqlHelper.MakeInParam("@PageURL", SqlDbType.VarChar, 300, pageURL)};
                 string tableUsers = Config.DBConfig.Tbfix + "Users";
                 string tableUserRRole = Config.DBConfig.Tbfix + "User_R_Role";
                 string tableRoles = Config.DBConfig.Tbfix + "Roles";
@@ -607,33 +612,33 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 string tablePrivileges = Config.DBConfig.Tbfix + "Privileges";
                 this.cmdText = "SELECT p.PageURL,p.BtnID FROM " + tableUsers + " u," + tableUserRRole + " ur," + tableRoles + " r," + tableRoleRPrivilege + " rp," + tablePrivileges + " p " + 
                     "WHERE u.UserID=ur.UserID AND ur.RoleID=r.RoleID AND r.RoleID=rp.RoleID AND rp.PrivilegeID=p.PrivilegeID AND u.UserID=@UserID AND p.PageURL=@PageURL AND p.PrivilegeType=" + privilegeType_Button.ToString() + " AND p.StateFlag=" + privilegeStateFlag_Normal.ToString("d");
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserPrivilegesOfBtnByPage : " + ex.Message);
+                throw new Exception("DAL.User.GetUserPrivilegesOfBtnByPage : " + ex.Message);
             }
         }
         
-        public System.Data.DataTable GetUserPrivilegesOfNode(string userID, byte privilegeType_Node, byte privilegeStateFlag_Normal)
+        public DataTable GetUserPrivilegesOfNode(string userID, byte privilegeType_Node, byte privilegeStateFlag_Normal)
         {
             try
             {
-                System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
+                List<string> roles = new List<string>();
 
-                System.Data.DataTable roleTable = this.GetUserRoles(userID);
-                foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
+                DataTable roleTable = this.GetUserRoles(userID);
+                foreach (DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
                 if (roles.Contains("administrators".ToLower()))
                 {
                     this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.DefaultPageURL,p.ModuleID,p.Target,p.Icon,p.GroupNum,p.IsDevPriv,p.SortIndex " +
                        "FROM " + Config.DBConfig.Tbfix + "Privileges p " +
                        "WHERE PrivilegeType=" + privilegeType_Node.ToString() + " AND p.StateFlag=" + privilegeStateFlag_Normal.ToString("d") + " ORDER BY p.SortIndex ASC";
-                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
                 }
 
-                this.parms = new System.Data.SqlClient.SqlParameter[]
+                this.parms = new SqlParameter[]
 				{
-					DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID)
+					DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID)
 				};
                 string tableUsers = Config.DBConfig.Tbfix + "Users";
                 string tableUserRRole = Config.DBConfig.Tbfix + "User_R_Role";
@@ -643,32 +648,32 @@ namespace Evvilio.CN.SysMembership.Components.DAL
                 this.cmdText = "SELECT p.PrivilegeID,p.ParentID,p.PrivilegePath,p.PrivilegeName,p.PrivilegeDesc,p.PageURL,p.BtnID,p.PrivilegeType,p.DefaultPageURL,p.Target,p.Icon,p.GroupNum,p.SortIndex,rp.ModuleID " +
                     "FROM " + tableUsers + " u," + tableUserRRole + " ur," + tableRoles + " r," + tableRoleRPrivilege + " rp," + tablePrivileges + " p " +
                     "WHERE u.UserID=ur.UserID AND ur.RoleID=r.RoleID AND r.RoleID=rp.RoleID AND rp.PrivilegeID=p.PrivilegeID AND u.UserID=@UserID AND PrivilegeType=" + privilegeType_Node.ToString() + " AND p.StateFlag=" + privilegeStateFlag_Normal.ToString("d") + " AND IsDevPriv<>'1' ORDER BY p.SortIndex ASC ";
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserPrivilegeTree : " + ex.Message);
+                throw new Exception("DAL.User.GetUserPrivilegeTree : " + ex.Message);
             }
         }
 
-        public System.Data.DataTable GetUserCanLoginShops(string userID)
+        public DataTable GetUserCanLoginShops(string userID)
         {
             try
             {
-                System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
+                List<string> roles = new List<string>();
 
-                System.Data.DataTable roleTable = this.GetUserRoles(userID);
-                foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
+                DataTable roleTable = this.GetUserRoles(userID);
+                foreach (DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
                 if (roles.Contains("administrators".ToLower()))
                 {
                     this.cmdText = "SELECT Shop_Code,Shop_Name from va_Shop_Dict Where Status='1' ORDER BY Shop_Code ASC";                    
-                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText).Tables[0];
+                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText).Tables[0];
                 }
 
                 Model.UserInfo user = this.GetUserInfo(userID);
-                this.parms = new System.Data.SqlClient.SqlParameter[]
+                this.parms = new SqlParameter[]
                 {
-                    DBUtility.SqlHelper.MakeInParam("@EmployeeNo", System.Data.SqlDbType.VarChar, 50, user.EmployeeNo ?? string.Empty)
+                    DBUtility.SqlHelper.MakeInParam("@EmployeeNo", SqlDbType.VarChar, 50, user.EmployeeNo ?? string.Empty)
                 };
                 if(user.ShopPriv == "1")
                 {
@@ -688,20 +693,20 @@ SELECT sd.Shop_code,sd.Shop_Name,e.Employee_Code FROM va_Employees e INNER JOIN 
                 }
                 else
                 {
-                    return new System.Data.DataTable();
+                    return new DataTable();
                 }
                 try
                 {
-                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                    return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
                 }
-                catch (System.Exception ex)
+                catch (Exception ex)
                 {
-                    throw new System.Exception(ex.Message + ":" + this.cmdText);
+                    throw new Exception(ex.Message + ":" + this.cmdText);
                 } 
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserCanLoginShops : " + ex.Message);
+                throw new Exception("DAL.User.GetUserCanLoginShops : " + ex.Message);
             }           
         }
 
@@ -710,21 +715,21 @@ SELECT sd.Shop_code,sd.Shop_Name,e.Employee_Code FROM va_Employees e INNER JOIN 
         /// </summary>
         /// <param name="userID">用户ID</param>
         /// <returns></returns>
-        public System.Data.DataTable GetUserModules(string userID)
+        public DataTable GetUserModules(string userID)
         {
-            System.Collections.Generic.List<string> roles = new System.Collections.Generic.List<string>();
+            List<string> roles = new List<string>();
 
-            System.Data.DataTable roleTable = this.GetUserRoles(userID);
-            foreach (System.Data.DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
+            DataTable roleTable = this.GetUserRoles(userID);
+            foreach (DataRow roleRow in roleTable.Rows) roles.Add(roleRow["RoleName"].ToString().ToLower());
             if (roles.Contains("administrators".ToLower()))
             {
                 this.cmdText = "SELECT ModuleID,ModuleName,Icon FROM " + Config.DBConfig.Tbfix + "Modules ORDER BY SortIndex ASC";
-                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+                return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
             }
 
-            this.parms = new System.Data.SqlClient.SqlParameter[]
+            this.parms = new SqlParameter[]
             {
-                DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID)
+                DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID)
             };
             string tableUsers = Config.DBConfig.Tbfix + "Users";
             string tableUserRRole = Config.DBConfig.Tbfix + "User_R_Role";
@@ -733,7 +738,7 @@ SELECT sd.Shop_code,sd.Shop_Name,e.Employee_Code FROM va_Employees e INNER JOIN 
             this.cmdText = "SELECT m.ModuleID,m.ModuleName,m.SortIndex,m.Icon " +
                 "FROM " + tableUsers + " u," + tableUserRRole + " ur," + tableRoleRPrivilege + " rp," + tableModules + " m " +
                 "WHERE u.UserID=ur.UserID AND ur.RoleID=rp.RoleID AND rp.ModuleID=m.ModuleID AND u.UserID=@UserID GROUP BY m.ModuleID,m.ModuleName,m.SortIndex,m.Icon ORDER BY m.SortIndex ASC";
-            return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms).Tables[0];
+            return DBUtility.SqlHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms).Tables[0];
         }
 
         #region userCanLoginShop        
@@ -747,12 +752,12 @@ SELECT sd.Shop_code,sd.Shop_Name,e.Employee_Code FROM va_Employees e INNER JOIN 
             bool hasGlobalDataPrivs = false;
             try
             {
-                this.parms = new System.Data.SqlClient.SqlParameter[]
+                this.parms = new SqlParameter[]
                 {
-                    DBUtility.SqlHelper.MakeInParam("@UserID", System.Data.SqlDbType.VarChar, 50, userID ?? string.Empty)
+                    DBUtility.SqlHelper.MakeInParam("@UserID", SqlDbType.VarChar, 50, userID ?? string.Empty)
                 };
                 this.cmdText = "SELECT HasGlobalDataPrivs from " + Config.DBConfig.Tbfix + "User_R_Role ur INNER JOIN " + Config.DBConfig.Tbfix + "Roles r ON ur.RoleID=r.RoleID WHERE ur.UserID=@UserID AND HasGlobalDataPrivs='1'";                
-                System.Data.SqlClient.SqlDataReader reader = DBUtility.SqlHelper.ExecuteReader(Config.DBConfig.ConnectionString, System.Data.CommandType.Text, this.cmdText, this.parms);
+                SqlDataReader reader = DBUtility.SqlHelper.ExecuteReader(Config.DBConfig.ConnectionString, CommandType.Text, this.cmdText, this.parms);
                 if (reader.Read())
                 {                    
                     hasGlobalDataPrivs = true;
@@ -760,9 +765,9 @@ SELECT sd.Shop_code,sd.Shop_Name,e.Employee_Code FROM va_Employees e INNER JOIN 
                 reader.Close();
                 return hasGlobalDataPrivs;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                throw new System.Exception("DAL.User.GetUserPrivilegeTree : " + ex.Message);
+                throw new Exception("DAL.User.GetUserPrivilegeTree : " + ex.Message);
             }
         }
         #endregion
