@@ -79,7 +79,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     try
                     {
                         ddlSex.ClearSelection();
-                        ddlSex.Items.FindByValue(employeeInfo.Sex.ToString()).Selected = true;
+                        ddlSex.Items.FindByValue(employeeInfo.Sex).Selected = true;
                     }
                     catch
                     {
@@ -100,13 +100,13 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     try
                     {
                         ddlDepartments.ClearSelection();
-                        ddlDepartments.Items.FindByValue(employeeInfo.Department.ToString()).Selected = true;
+                        ddlDepartments.Items.FindByValue(employeeInfo.Department).Selected = true;
                     }
                     catch
                     {
                         // A department no longer in the list is added, so that a save keeps it.
-                        ddlDepartments.Items.Add(employeeInfo.Department.ToString());
-                        ddlDepartments.SelectedValue = employeeInfo.Department.ToString();
+                        ddlDepartments.Items.Add(employeeInfo.Department);
+                        ddlDepartments.SelectedValue = employeeInfo.Department;
 
                     }
 

@@ -88,7 +88,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     try
                     {
                         ddlSex.ClearSelection();
-                        ddlSex.Items.FindByValue(employeeInfo.Sex.ToString()).Selected = true;
+                        ddlSex.Items.FindByValue(employeeInfo.Sex).Selected = true;
                     }
                     catch
                     {
@@ -106,13 +106,13 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     try
                     {
                         ddlDepartments.ClearSelection();
-                        ddlDepartments.Items.FindByValue(employeeInfo.Department.ToString()).Selected = true;
+                        ddlDepartments.Items.FindByValue(employeeInfo.Department).Selected = true;
                     }
                     catch
                     {
                         // A department no longer in the list is added, so that a save keeps it.
-                        ddlDepartments.Items.Add(employeeInfo.Department.ToString());
-                        ddlDepartments.SelectedValue = employeeInfo.Department.ToString();
+                        ddlDepartments.Items.Add(employeeInfo.Department);
+                        ddlDepartments.SelectedValue = employeeInfo.Department;
                     }
                     txtContactMan.Text = StringHelper.HtmlDecode(employeeInfo.ContactMan);
                     txtRemark.Text = StringHelper.HtmlDecode(employeeInfo.Remark);
@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             }
             catch (FormatException ex)
             {
-                ShowMsg(base.GetErrorMsg(flag, ex.Message));
+                ShowMsg(this.GetErrorMsg(flag, ex.Message));
                 return;
             }
 
@@ -188,13 +188,13 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     int addedEmployeeID = 0;
                     if (employee.Add(employeeInfo, out addedEmployeeID, out messages))
                     {
-                        ShowMsg(base.GetSudMsg(flag, employeeInfo.Name));
+                        ShowMsg(this.GetSudMsg(flag, employeeInfo.Name));
                         ClearControlContent();
                     }
                     else
                     {
                         if (messages != null && messages.Count > 0) strMsg = messages[0];
-                        ShowMsg(base.GetErrorMsg(flag, strMsg));
+                        ShowMsg(this.GetErrorMsg(flag, strMsg));
                     }
                 }
                 else
@@ -202,12 +202,12 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     bool result = employee.Update(employeeInfo, oldName, out messages);
                     if (result)
                     {
-                        ShowMsg(base.GetSudMsg(flag, employeeInfo.Name));
+                        ShowMsg(this.GetSudMsg(flag, employeeInfo.Name));
                     }
                     else
                     {
                         if (messages != null && messages.Count > 0) strMsg = messages[0];
-                        ShowMsg(base.GetErrorMsg(flag, strMsg));
+                        ShowMsg(this.GetErrorMsg(flag, strMsg));
                     }
                 }
             }
@@ -216,7 +216,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             }
             catch (Exception ex)
             {
-                ShowMsg(base.GetErrorMsg(flag, ex.Message));
+                ShowMsg(this.GetErrorMsg(flag, ex.Message));
             }
         }
 

@@ -68,7 +68,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     try
                     {
                         this.ddlSex.ClearSelection();
-                        this.ddlSex.Items.FindByValue(employeeInfo.Sex.ToString()).Selected = true;
+                        this.ddlSex.Items.FindByValue(employeeInfo.Sex).Selected = true;
                     }
                     catch
                     {
@@ -90,13 +90,13 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     {
                         this.ddlDepartments.ClearSelection();
                         // A department name no longer in the list leaves the dropdown unselected.
-                        this.ddlDepartments.Items.FindByValue(employeeInfo.Department.ToString()).Selected = true;
+                        this.ddlDepartments.Items.FindByValue(employeeInfo.Department).Selected = true;
                     }
                     catch
                     {
                         // A department no longer in the list is added, so that a save keeps it.
-                        this.ddlDepartments.Items.Add(employeeInfo.Department.ToString());
-                        this.ddlDepartments.SelectedValue = employeeInfo.Department.ToString();
+                        this.ddlDepartments.Items.Add(employeeInfo.Department);
+                        this.ddlDepartments.SelectedValue = employeeInfo.Department;
                     }
                     this.txtContactMan.Text = StringHelper.HtmlDecode(employeeInfo.ContactMan);
                     this.txtRemark.Text = StringHelper.HtmlDecode(employeeInfo.Remark);

@@ -47,34 +47,34 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             EmployeeInfo entity = new EmployeeInfo();
             try
             {
-                entity.Name = StringHelper.HtmlEncode(base.Request.Form["txtName"]);
-                entity.Sex = base.Request.Form["ddlSex"];
-                entity.Age = (base.Request.Form["txtAge"].Trim() == "") ? 0 : int.Parse(base.Request.Form["txtAge"].Trim());
-                entity.BirthDate = (base.Request.Form["txtBirthDate"].Trim() == "") ? DateHelper.NULL_DATE : DateTime.Parse(base.Request.Form["txtBirthDate"].Trim());
-                entity.Salary = (base.Request.Form["txtSalary"].Trim() == "") ? decimal.Zero : decimal.Parse(base.Request.Form["txtSalary"].Trim());
-                string str = base.Request.Form["province1"];
-                string str2 = base.Request.Form["city1"];
-                string str3 = base.Request.Form["zone1"];
-                if (!string.IsNullOrEmpty(str))
+                entity.Name = StringHelper.HtmlEncode(this.Request.Form["txtName"]);
+                entity.Sex = this.Request.Form["ddlSex"];
+                entity.Age = (this.Request.Form["txtAge"].Trim() == "") ? 0 : int.Parse(this.Request.Form["txtAge"].Trim());
+                entity.BirthDate = (this.Request.Form["txtBirthDate"].Trim() == "") ? DateHelper.NULL_DATE : DateTime.Parse(this.Request.Form["txtBirthDate"].Trim());
+                entity.Salary = (this.Request.Form["txtSalary"].Trim() == "") ? decimal.Zero : decimal.Parse(this.Request.Form["txtSalary"].Trim());
+                string province = this.Request.Form["province1"];
+                string city = this.Request.Form["city1"];
+                string zone = this.Request.Form["zone1"];
+                if (!string.IsNullOrEmpty(province))
                 {
-                    entity.Province = str.Split(new char[] { '|' })[1];
+                    entity.Province = province.Split('|')[1];
                 }
-                if (!string.IsNullOrEmpty(str2))
+                if (!string.IsNullOrEmpty(city))
                 {
-                    entity.City = str2.Split(new char[] { '|' })[1];
+                    entity.City = city.Split('|')[1];
                 }
-                if (!string.IsNullOrEmpty(str3))
+                if (!string.IsNullOrEmpty(zone))
                 {
-                    entity.Area = str3.Split(new char[] { '|' })[0];
-                    entity.Area = str3.Split(new char[] { '|' })[1];
+                    entity.Area = zone.Split('|')[0];
+                    entity.Area = zone.Split('|')[1];
                 }
-                entity.Address = StringHelper.HtmlEncode(base.Request.Form["txtAddress"].Trim());
-                entity.Mobile = base.Request.Form["txtMobile"].Trim();
-                entity.Phone = base.Request.Form["txtPhone"].Trim();
-                entity.Email = base.Request.Form["txtEmail"].Trim();
-                entity.Department = base.Request.Form["ddlDepartments"].Trim();
-                entity.ContactMan = StringHelper.HtmlEncode(base.Request.Form["txtContactMan"].Trim());
-                entity.Remark = StringHelper.HtmlEncode(base.Request.Form["txtRemark"].Trim());
+                entity.Address = StringHelper.HtmlEncode(this.Request.Form["txtAddress"].Trim());
+                entity.Mobile = this.Request.Form["txtMobile"].Trim();
+                entity.Phone = this.Request.Form["txtPhone"].Trim();
+                entity.Email = this.Request.Form["txtEmail"].Trim();
+                entity.Department = this.Request.Form["ddlDepartments"].Trim();
+                entity.ContactMan = StringHelper.HtmlEncode(this.Request.Form["txtContactMan"].Trim());
+                entity.Remark = StringHelper.HtmlEncode(this.Request.Form["txtRemark"].Trim());
                 if (string.IsNullOrEmpty(entity.Name))
                 {
                     errorInfo = "01|姓名不能为空!";
@@ -90,22 +90,22 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             {
                 entity.Status = "1";
                 List<string> propNameList = null;
-                string str4 = null;
+                string errorMsg = null;
                 int identity = 0;
-                if (this.employee.Add(entity, out identity, out propNameList, new object[0]))
+                if (this.employee.Add(entity, out identity, out propNameList))
                 {
                     return true;
                 }
                 if ((propNameList != null) && (propNameList.Count > 0))
                 {
-                    str4 = propNameList[0];
+                    errorMsg = propNameList[0];
                 }
-                errorInfo = str4;
+                errorInfo = errorMsg;
                 return false;
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                errorInfo = "数据添加失败：" + exception2.Message;
+                errorInfo = "数据添加失败：" + exception.Message;
                 return false;
             }
         }
@@ -113,12 +113,12 @@ namespace PRINENOR.Modules.DevTemplate.表单页
         private bool Update(out string errorInfo)
         {
             errorInfo = string.Empty;
-            string str = base.Request.Form["hfKey"];
+            string key = this.Request.Form["hfKey"];
             string originalObjectKey = null;
             EmployeeInfo entity = null;
             try
             {
-                entity = this.employee.GetEntity(int.Parse(str));
+                entity = this.employee.GetEntity(int.Parse(key));
             }
             catch (Exception exception)
             {
@@ -128,88 +128,88 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             originalObjectKey = entity.Name;
             try
             {
-                entity.Name = StringHelper.HtmlEncode(base.Request.Form["txtName"]);
-                entity.Sex = base.Request.Form["ddlSex"];
-                entity.Age = (base.Request.Form["txtAge"].Trim() == "") ? 0 : int.Parse(base.Request.Form["txtAge"].Trim());
-                entity.BirthDate = (base.Request.Form["txtBirthDate"].Trim() == "") ? DateHelper.NULL_DATE : DateTime.Parse(base.Request.Form["txtBirthDate"].Trim());
-                entity.Salary = (base.Request.Form["txtSalary"].Trim() == "") ? decimal.Zero : decimal.Parse(base.Request.Form["txtSalary"].Trim());
-                string str2 = base.Request.Form["province1"];
-                string str3 = base.Request.Form["city1"];
-                string str4 = base.Request.Form["zone1"];
-                if (!string.IsNullOrEmpty(str2))
+                entity.Name = StringHelper.HtmlEncode(this.Request.Form["txtName"]);
+                entity.Sex = this.Request.Form["ddlSex"];
+                entity.Age = (this.Request.Form["txtAge"].Trim() == "") ? 0 : int.Parse(this.Request.Form["txtAge"].Trim());
+                entity.BirthDate = (this.Request.Form["txtBirthDate"].Trim() == "") ? DateHelper.NULL_DATE : DateTime.Parse(this.Request.Form["txtBirthDate"].Trim());
+                entity.Salary = (this.Request.Form["txtSalary"].Trim() == "") ? decimal.Zero : decimal.Parse(this.Request.Form["txtSalary"].Trim());
+                string province = this.Request.Form["province1"];
+                string city = this.Request.Form["city1"];
+                string zone = this.Request.Form["zone1"];
+                if (!string.IsNullOrEmpty(province))
                 {
-                    entity.Province = str2.Split(new char[] { '|' })[1];
+                    entity.Province = province.Split('|')[1];
                 }
-                if (!string.IsNullOrEmpty(str3))
+                if (!string.IsNullOrEmpty(city))
                 {
-                    entity.City = str3.Split(new char[] { '|' })[1];
+                    entity.City = city.Split('|')[1];
                 }
-                if (!string.IsNullOrEmpty(str4))
+                if (!string.IsNullOrEmpty(zone))
                 {
-                    entity.Area = str4.Split(new char[] { '|' })[0];
-                    entity.Area = str4.Split(new char[] { '|' })[1];
+                    entity.Area = zone.Split('|')[0];
+                    entity.Area = zone.Split('|')[1];
                 }
-                entity.Address = StringHelper.HtmlEncode(base.Request.Form["txtAddress"].Trim());
-                entity.Mobile = base.Request.Form["txtMobile"].Trim();
-                entity.Phone = base.Request.Form["txtPhone"].Trim();
-                entity.Email = base.Request.Form["txtEmail"].Trim();
-                entity.Department = base.Request.Form["ddlDepartments"].Trim();
-                entity.ContactMan = StringHelper.HtmlEncode(base.Request.Form["txtContactMan"].Trim());
-                entity.Remark = StringHelper.HtmlEncode(base.Request.Form["txtRemark"].Trim());
+                entity.Address = StringHelper.HtmlEncode(this.Request.Form["txtAddress"].Trim());
+                entity.Mobile = this.Request.Form["txtMobile"].Trim();
+                entity.Phone = this.Request.Form["txtPhone"].Trim();
+                entity.Email = this.Request.Form["txtEmail"].Trim();
+                entity.Department = this.Request.Form["ddlDepartments"].Trim();
+                entity.ContactMan = StringHelper.HtmlEncode(this.Request.Form["txtContactMan"].Trim());
+                entity.Remark = StringHelper.HtmlEncode(this.Request.Form["txtRemark"].Trim());
                 if (string.IsNullOrEmpty(entity.Name))
                 {
                     errorInfo = "01|姓名不能为空!";
                     return false;
                 }
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                errorInfo = "数据赋值及校验失败：" + exception2.Message;
+                errorInfo = "数据赋值及校验失败：" + exception.Message;
                 return false;
             }
             try
             {
                 List<string> propNameList = null;
-                string str5 = null;
-                if (this.employee.Update(entity, originalObjectKey, out propNameList, new object[0]))
+                string errorMsg = null;
+                if (this.employee.Update(entity, originalObjectKey, out propNameList))
                 {
                     return true;
                 }
                 if ((propNameList != null) && (propNameList.Count > 0))
                 {
-                    str5 = propNameList[0];
+                    errorMsg = propNameList[0];
                 }
-                errorInfo = str5;
+                errorInfo = errorMsg;
                 return false;
             }
-            catch (Exception exception3)
+            catch (Exception exception)
             {
-                errorInfo = "数据更新失败：" + exception3.Message;
+                errorInfo = "数据更新失败：" + exception.Message;
                 return false;
             }
         }
 
         private void ResponseOk()
         {
-            base.Response.Write("ok");
-            base.Response.End();
+            this.Response.Write("ok");
+            this.Response.End();
         }
 
         private void ResponseError(string errorInfo)
         {
-            base.Response.Write(errorInfo);
-            base.Response.End();
+            this.Response.Write(errorInfo);
+            this.Response.End();
         }
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            string str = base.Request.QueryString["act"];
-            if (!string.IsNullOrEmpty(str))
+            string act = this.Request.QueryString["act"];
+            if (!string.IsNullOrEmpty(act))
             {
-                str = str.ToLower();
+                act = act.ToLower();
                 bool flag = false;
                 string errorInfo = null;
-                string key = str;
+                string key = act;
                 if (key != null)
                 {
                     if (!(key == "update"))
@@ -230,21 +230,21 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                 }
                 else
                 {
-                    if ((str != "add") && (str != "update"))
+                    if ((act != "add") && (act != "update"))
                     {
-                        errorInfo = "未知的参数值：act=" + base.Server.HtmlEncode(str);
+                        errorInfo = "未知的参数值：act=" + this.Server.HtmlEncode(act);
                     }
                     this.ResponseError(errorInfo);
                 }
             }
             else
             {
-                this.employeeID = base.context.GetIntFromQueryString("EmployeeID");
+                this.employeeID = this.context.GetIntFromQueryString("EmployeeID");
                 if ((this.employeeID != -1) && (this.employeeID > 0))
                 {
                     this.flag = 1;
                 }
-                if (!base.Page.IsPostBack)
+                if (!this.Page.IsPostBack)
                 {
                     DataTable dataList = new Department().GetDataList("", "DepartmentID ASC");
                     this.ddlDepartments.DataSource = dataList;
@@ -256,14 +256,14 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                         this.employeeInfo = this.employee.GetEntity(this.employeeID);
                         if (this.employeeInfo.EmployeeID == 0)
                         {
-                            base.Response.Write("该记录不存在或已经删除!");
-                            base.Response.End();
+                            this.Response.Write("该记录不存在或已经删除!");
+                            this.Response.End();
                         }
                         this.txtName.Text = StringHelper.HtmlDecode(this.employeeInfo.Name);
                         try
                         {
                             this.ddlSex.ClearSelection();
-                            this.ddlSex.Items.FindByValue(this.employeeInfo.Sex.ToString()).Selected = true;
+                            this.ddlSex.Items.FindByValue(this.employeeInfo.Sex).Selected = true;
                         }
                         catch
                         {
@@ -279,13 +279,13 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                         try
                         {
                             this.ddlDepartments.ClearSelection();
-                            this.ddlDepartments.Items.FindByValue(this.employeeInfo.Department.ToString()).Selected = true;
+                            this.ddlDepartments.Items.FindByValue(this.employeeInfo.Department).Selected = true;
                         }
                         catch
                         {
                             // A department no longer in the list is added, so that a save keeps it.
-                            this.ddlDepartments.Items.Add(this.employeeInfo.Department.ToString());
-                            this.ddlDepartments.SelectedValue = this.employeeInfo.Department.ToString();
+                            this.ddlDepartments.Items.Add(this.employeeInfo.Department);
+                            this.ddlDepartments.SelectedValue = this.employeeInfo.Department;
                         }
                         this.txtContactMan.Text = StringHelper.HtmlDecode(this.employeeInfo.ContactMan);
                         this.txtRemark.Text = StringHelper.HtmlDecode(this.employeeInfo.Remark);

@@ -57,12 +57,12 @@ namespace PRINENOR.Modules.DevTemplate.表单页
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            this.employeeID = base.context.GetIntFromQueryString("EmployeeID");
+            this.employeeID = this.context.GetIntFromQueryString("EmployeeID");
             if ((this.employeeID != -1) && (this.employeeID > 0))
             {
                 this.flag = 1;
             }
-            if (!base.Page.IsPostBack)
+            if (!this.Page.IsPostBack)
             {
                 DataTable dataList = new Department().GetDataList("", "DepartmentID ASC");
                 this.ddlDepartments.DataSource = dataList;
@@ -74,14 +74,14 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     this.employeeInfo = this.employee.GetEntity(this.employeeID);
                     if (this.employeeInfo.EmployeeID == 0)
                     {
-                        base.Response.Write("该记录不存在或已经删除!");
-                        base.Response.End();
+                        this.Response.Write("该记录不存在或已经删除!");
+                        this.Response.End();
                     }
                     this.txtName.Text = StringHelper.HtmlDecode(this.employeeInfo.Name);
                     try
                     {
                         this.ddlSex.ClearSelection();
-                        this.ddlSex.Items.FindByValue(this.employeeInfo.Sex.ToString()).Selected = true;
+                        this.ddlSex.Items.FindByValue(this.employeeInfo.Sex).Selected = true;
                     }
                     catch
                     {
@@ -97,13 +97,13 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     try
                     {
                         this.ddlDepartments.ClearSelection();
-                        this.ddlDepartments.Items.FindByValue(this.employeeInfo.Department.ToString()).Selected = true;
+                        this.ddlDepartments.Items.FindByValue(this.employeeInfo.Department).Selected = true;
                     }
                     catch
                     {
                         // A department no longer in the list is added, so that a save keeps it.
-                        this.ddlDepartments.Items.Add(this.employeeInfo.Department.ToString());
-                        this.ddlDepartments.SelectedValue = this.employeeInfo.Department.ToString();
+                        this.ddlDepartments.Items.Add(this.employeeInfo.Department);
+                        this.ddlDepartments.SelectedValue = this.employeeInfo.Department;
                     }
                     this.txtContactMan.Text = StringHelper.HtmlDecode(this.employeeInfo.ContactMan);
                     this.txtRemark.Text = StringHelper.HtmlDecode(this.employeeInfo.Remark);

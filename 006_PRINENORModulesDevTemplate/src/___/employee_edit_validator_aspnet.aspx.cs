@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
 
         public void btnSubmit_Click(object sender, EventArgs e)
         {
-            string str = null;
+            string oldName = null;
             if (this.flag == 0)
             {
                 this.employeeInfo = new EmployeeInfo();
@@ -55,7 +55,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             else
             {
                 this.employeeInfo = (EmployeeInfo)this.ViewState["EmployeeInfo"];
-                str = this.employeeInfo.Name;
+                oldName = this.employeeInfo.Name;
             }
             this.employeeInfo.Name = StringHelper.HtmlEncode(this.txtName.Text.Trim());
             this.employeeInfo.Sex = this.ddlSex.SelectedValue;
@@ -67,24 +67,24 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             }
             catch (FormatException ex)
             {
-                this.ShowMsg(base.GetErrorMsg(this.flag, ex.Message));
+                this.ShowMsg(this.GetErrorMsg(this.flag, ex.Message));
                 return;
             }
-            string str2 = base.Request.Form["province1"];
-            string str3 = base.Request.Form["city1"];
-            string str4 = base.Request.Form["zone1"];
-            if (!string.IsNullOrEmpty(str2))
+            string province = this.Request.Form["province1"];
+            string city = this.Request.Form["city1"];
+            string zone = this.Request.Form["zone1"];
+            if (!string.IsNullOrEmpty(province))
             {
-                this.employeeInfo.Province = str2.Split(new char[] { '|' })[1];
+                this.employeeInfo.Province = province.Split('|')[1];
             }
-            if (!string.IsNullOrEmpty(str3))
+            if (!string.IsNullOrEmpty(city))
             {
-                this.employeeInfo.City = str3.Split(new char[] { '|' })[1];
+                this.employeeInfo.City = city.Split('|')[1];
             }
-            if (!string.IsNullOrEmpty(str4))
+            if (!string.IsNullOrEmpty(zone))
             {
-                this.employeeInfo.Area = str4.Split(new char[] { '|' })[0];
-                this.employeeInfo.Area = str4.Split(new char[] { '|' })[1];
+                this.employeeInfo.Area = zone.Split('|')[0];
+                this.employeeInfo.Area = zone.Split('|')[1];
             }
             this.employeeInfo.Address = StringHelper.HtmlEncode(this.txtAddress.Text.Trim());
             this.employeeInfo.Mobile = this.txtMobile.Text.Trim();
@@ -96,35 +96,35 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             try
             {
                 List<string> propNameList = null;
-                string str5 = null;
+                string errorMsg = null;
                 if (this.flag == 0)
                 {
                     int num;
                     this.employeeInfo.Status = "1";
-                    if (this.employee.Add(this.employeeInfo, out num, out propNameList, new object[0]))
+                    if (this.employee.Add(this.employeeInfo, out num, out propNameList))
                     {
-                        this.ShowMsg(base.GetSudMsg(this.flag, this.employeeInfo.Name));
+                        this.ShowMsg(this.GetSudMsg(this.flag, this.employeeInfo.Name));
                         this.ClearControlContent();
                         return;
                     }
                     if ((propNameList != null) && (propNameList.Count > 0))
                     {
-                        str5 = propNameList[0];
+                        errorMsg = propNameList[0];
                     }
-                    this.ShowMsg(base.GetErrorMsg(this.flag, str5));
+                    this.ShowMsg(this.GetErrorMsg(this.flag, errorMsg));
                 }
                 else
                 {
-                    if (this.employee.Update(this.employeeInfo, str, out propNameList, new object[0]))
+                    if (this.employee.Update(this.employeeInfo, oldName, out propNameList))
                     {
-                        this.ShowMsg(base.GetSudMsg(this.flag, this.employeeInfo.Name));
+                        this.ShowMsg(this.GetSudMsg(this.flag, this.employeeInfo.Name));
                         return;
                     }
                     if ((propNameList != null) && (propNameList.Count > 0))
                     {
-                        str5 = propNameList[0];
+                        errorMsg = propNameList[0];
                     }
-                    this.ShowMsg(base.GetErrorMsg(this.flag, str5));
+                    this.ShowMsg(this.GetErrorMsg(this.flag, errorMsg));
                 }
             }
             catch (ThreadAbortException)
@@ -132,7 +132,7 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             }
             catch (Exception exception)
             {
-                this.ShowMsg(base.GetErrorMsg(this.flag, exception.Message));
+                this.ShowMsg(this.GetErrorMsg(this.flag, exception.Message));
             }
         }
 
@@ -153,12 +153,12 @@ namespace PRINENOR.Modules.DevTemplate.表单页
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            this.employeeID = base.context.GetIntFromQueryString("EmployeeID");
+            this.employeeID = this.context.GetIntFromQueryString("EmployeeID");
             if ((this.employeeID != -1) && (this.employeeID > 0))
             {
                 this.flag = 1;
             }
-            if (!base.Page.IsPostBack)
+            if (!this.Page.IsPostBack)
             {
                 DataTable dataList = new Department().GetDataList("", "DepartmentID ASC");
                 this.ddlDepartments.DataSource = dataList;
@@ -170,14 +170,14 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     this.employeeInfo = this.employee.GetEntity(this.employeeID);
                     if (this.employeeInfo.EmployeeID == 0)
                     {
-                        base.Response.Write("该记录不存在或已经删除!");
-                        base.Response.End();
+                        this.Response.Write("该记录不存在或已经删除!");
+                        this.Response.End();
                     }
                     this.txtName.Text = StringHelper.HtmlDecode(this.employeeInfo.Name);
                     try
                     {
                         this.ddlSex.ClearSelection();
-                        this.ddlSex.Items.FindByValue(this.employeeInfo.Sex.ToString()).Selected = true;
+                        this.ddlSex.Items.FindByValue(this.employeeInfo.Sex).Selected = true;
                     }
                     catch
                     {
@@ -193,13 +193,13 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                     try
                     {
                         this.ddlDepartments.ClearSelection();
-                        this.ddlDepartments.Items.FindByValue(this.employeeInfo.Department.ToString()).Selected = true;
+                        this.ddlDepartments.Items.FindByValue(this.employeeInfo.Department).Selected = true;
                     }
                     catch
                     {
                         // A department no longer in the list is added, so that a save keeps it.
-                        this.ddlDepartments.Items.Add(this.employeeInfo.Department.ToString());
-                        this.ddlDepartments.SelectedValue = this.employeeInfo.Department.ToString();
+                        this.ddlDepartments.Items.Add(this.employeeInfo.Department);
+                        this.ddlDepartments.SelectedValue = this.employeeInfo.Department;
                     }
                     this.txtContactMan.Text = StringHelper.HtmlDecode(this.employeeInfo.ContactMan);
                     this.txtRemark.Text = StringHelper.HtmlDecode(this.employeeInfo.Remark);
