@@ -150,9 +150,9 @@ namespace PRINENOR.Modules.DevTemplate.superlisttable
         {           
             string sortExpression = VA.FX.Core.Config.DBConfig.DBVersion == FX.Core.Config.DBVersion.SQL2000 ? "cast(EmployeeID as int) DESC" : "EmployeeID DESC";
             DataTable tbl = employeeObj.GetDataList(currPage,pageSize,SqlCondition,sortExpression);
-            int num = tbl.Rows.Count;
-            this.chkNum = num;
-            if (num == 0)
+            int rowCount = tbl.Rows.Count;
+            this.chkNum = rowCount;
+            if (rowCount == 0)
             {
                 this.myRepeater.Visible = false;
                 if (!this.IfSearch)

@@ -77,17 +77,17 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                 //以下为省市区三级联动下拉菜单的操作代码
                 string province = Request.Form["province1"];
                 string city = Request.Form["city1"];
-                string zoon = Request.Form["zone1"];
+                string zone = Request.Form["zone1"];
                 // The cascade dropdowns post "code|name" pairs, and index 1 keeps the part after
                 // the bar. A value with no bar throws and is caught below.
                 if (!string.IsNullOrEmpty(province))
                     employeeInfo.Province = province.Split('|')[1];
                 if (!string.IsNullOrEmpty(city))
                     employeeInfo.City = city.Split('|')[1];
-                if (!string.IsNullOrEmpty(zoon))
+                if (!string.IsNullOrEmpty(zone))
                 {
-                    employeeInfo.Area = zoon.Split('|')[0];
-                    employeeInfo.Area = zoon.Split('|')[1];
+                    employeeInfo.Area = zone.Split('|')[0];
+                    employeeInfo.Area = zone.Split('|')[1];
                 }
 
                 // Trim on a field absent from the form throws NullReferenceException, which the
@@ -184,15 +184,15 @@ namespace PRINENOR.Modules.DevTemplate.表单页
 
                 string province = Request.Form["province1"];
                 string city = Request.Form["city1"];
-                string zoon = Request.Form["zone1"];
+                string zone = Request.Form["zone1"];
                 if (!string.IsNullOrEmpty(province))
                     employeeInfo.Province = province.Split('|')[1];
                 if (!string.IsNullOrEmpty(city))
                     employeeInfo.City = city.Split('|')[1];
-                if (!string.IsNullOrEmpty(zoon))
+                if (!string.IsNullOrEmpty(zone))
                 {
-                    employeeInfo.Area = zoon.Split('|')[0];
-                    employeeInfo.Area = zoon.Split('|')[1];
+                    employeeInfo.Area = zone.Split('|')[0];
+                    employeeInfo.Area = zone.Split('|')[1];
                 }
 
                 employeeInfo.Address = StringHelper.HtmlEncode(Request.Form["txtAddress"].Trim());

@@ -207,24 +207,23 @@ namespace PRINENOR.Modules.DevTemplate.表单页
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                bool flag = false;
+                bool succeeded = false;
                 string errorInfo = null;
-                string key = act;
-                if (key != null)
+                if (act != null)
                 {
-                    if (!(key == "update"))
+                    if (act != "update")
                     {
-                        if (key == "add")
+                        if (act == "add")
                         {
-                            flag = this.Add(out errorInfo);
+                            succeeded = this.Add(out errorInfo);
                         }
                     }
                     else
                     {
-                        flag = this.Update(out errorInfo);
+                        succeeded = this.Update(out errorInfo);
                     }
                 }
-                if (flag)
+                if (succeeded)
                 {
                     this.ResponseOk();
                 }

@@ -99,9 +99,9 @@ namespace PRINENOR.Modules.DevTemplate.表单页
                 string errorMsg = null;
                 if (this.flag == 0)
                 {
-                    int num;
+                    int identity;
                     this.employeeInfo.Status = "1";
-                    if (this.employee.Add(this.employeeInfo, out num, out propNameList))
+                    if (this.employee.Add(this.employeeInfo, out identity, out propNameList))
                     {
                         this.ShowMsg(this.GetSudMsg(this.flag, this.employeeInfo.Name));
                         this.ClearControlContent();

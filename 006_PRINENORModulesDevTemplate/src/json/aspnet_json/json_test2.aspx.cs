@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.DevTemplate.json.aspnet_json
 
             string jsonstring = Jss.Serialize(UserInfo);
 
-            Response.Write("序列化后的字符串：" + jsonstring.ToString());
+            Response.Write("序列化后的字符串：" + jsonstring);
             Response.Write("<br />");
             UserInfo UserInfo2 = Jss.Deserialize<UserInfo>(jsonstring);
             Response.Write("UserName:" + UserInfo2.UserName);
@@ -45,7 +45,7 @@ namespace PRINENOR.Modules.DevTemplate.json.aspnet_json
 
             string jsonstring = Jss.Serialize(list);
 
-            Response.Write("序列化后的字符串：" + jsonstring.ToString());
+            Response.Write("序列化后的字符串：" + jsonstring);
 
             UserInfo UserInfo2 = Jss.Deserialize<List<UserInfo>>(jsonstring)[0];
             Response.Write("UserName:" + UserInfo2.UserName);
