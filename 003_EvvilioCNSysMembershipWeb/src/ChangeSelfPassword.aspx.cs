@@ -64,13 +64,13 @@ namespace Evvilio.CN.SysMembership.Web
 
             // All three fields are trimmed, so leading or trailing spaces are never part of a
             // stored or compared password.
-            string oldPassword1 = txtPassword.Text.Trim();
-            string newPassword1 = txtNewPassword.Text.Trim();
-            string newPassword2 = txtReNewPassword.Text.Trim();
+            string oldPassword = txtPassword.Text.Trim();
+            string newPassword = txtNewPassword.Text.Trim();
+            string reNewPassword = txtReNewPassword.Text.Trim();
 
             // The match check runs only when a new password was typed. An empty new password goes
             // on to ChangeSelfPassword, which decides what to do with it.
-            if ((newPassword1.Length > 0) && (newPassword1 != newPassword2))
+            if ((newPassword.Length > 0) && (newPassword != reNewPassword))
             {
                 JsHelper.Alert(Page, "两次输入的密码不一致!");
                 return;
@@ -81,7 +81,7 @@ namespace Evvilio.CN.SysMembership.Web
                 string errorMsg = string.Empty;
                 // On failure errorMsg holds the text shown to the user. An exception gets the
                 // generic failure message instead.
-                if(Components.User.ChangeSelfPassword(userID, oldPassword1, newPassword1, ref errorMsg))
+                if(Components.User.ChangeSelfPassword(userID, oldPassword, newPassword, ref errorMsg))
                 {
                     JsHelper.Alert(Page, "密码已修改！");
                 }

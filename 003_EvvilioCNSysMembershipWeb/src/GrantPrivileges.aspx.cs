@@ -82,11 +82,11 @@ namespace Evvilio.CN.SysMembership.Web
                 }
                 if (ModuleID == -1)
                 {
-                    DataTable moduleListTable_1 = Module.GetModuleDataList();
-                    int moduleCount_1 = moduleListTable_1.Rows.Count;
-                    if (moduleCount_1 == 1)
+                    DataTable moduleListTable = Module.GetModuleDataList();
+                    int moduleCount = moduleListTable.Rows.Count;
+                    if (moduleCount == 1)
                     {
-                        Response.Redirect(Request.CurrentExecutionFilePath + "?RoleID=" + roleID.ToString() + "&ModuleID=" + moduleListTable_1.Rows[0]["ModuleID"].ToString(), true);
+                        Response.Redirect(Request.CurrentExecutionFilePath + "?RoleID=" + roleID.ToString() + "&ModuleID=" + moduleListTable.Rows[0]["ModuleID"].ToString(), true);
                     }
                     else
                     {
@@ -103,7 +103,7 @@ namespace Evvilio.CN.SysMembership.Web
 
                     if (UserAllPrivilegesOfModule.Rows.Count > 0)
                     {
-                        LoadRootNotes();
+                        LoadRootNodes();
                         lblModuleInfo.Text = "[" + Module.GetModuleNameByID(ModuleID) + "]模块下的节点权限数据";
                         btnSubmit.Visible = true;
                     }
@@ -133,7 +133,7 @@ namespace Evvilio.CN.SysMembership.Web
 
 
 
-        private void AddChildNotes(int parentID, TreeNode parentNode)
+        private void AddChildNodes(int parentID, TreeNode parentNode)
         {
             DataRow[] list = UserAllPrivilegesOfModule.Select(" ParentID=" + parentID);
             int count = list.Length;
@@ -164,12 +164,12 @@ namespace Evvilio.CN.SysMembership.Web
                     }
 
                     parentNode.ChildNodes.Add(tn);
-                    AddChildNotes(int.Parse(tn.Value), tn);
+                    AddChildNodes(int.Parse(tn.Value), tn);
                 }
             }
         }
 
-        private void LoadRootNotes()
+        private void LoadRootNodes()
         {
             DataRow[] list = UserAllPrivilegesOfModule.Select(" ParentID=0");
             int count = list.Length;
@@ -189,7 +189,7 @@ namespace Evvilio.CN.SysMembership.Web
                         tn.Checked = true;
                     }
                     this.TreeView1.Nodes.Add(tn);
-                    AddChildNotes(int.Parse(tn.Value), tn);
+                    AddChildNodes(int.Parse(tn.Value), tn);
                 }
             }
         }

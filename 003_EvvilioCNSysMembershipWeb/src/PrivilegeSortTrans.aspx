@@ -1,1 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="PrivilegeSort.2.aspx.cs" Inherits="Evvilio.CN.SysMembership.Web.PrivilegeSortTrans" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="PrivilegeSortTrans.aspx.cs" Inherits="Evvilio.CN.SysMembership.Web.PrivilegeSortTrans" %>

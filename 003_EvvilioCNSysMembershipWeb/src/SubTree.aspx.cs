@@ -49,11 +49,11 @@ namespace Evvilio.CN.SysMembership.Web
 
             if (!Page.IsPostBack)
             {
-                LoadRootNotes();
+                LoadRootNodes();
             }
         }
 
-        private void AddChildNotes(int parentID, Components.Controls.AspTreeNode parentNode)
+        private void AddChildNodes(int parentID, Components.Controls.AspTreeNode parentNode)
         {
             // Only page and button types are loaded. Node-type children are left out, so the tree
             // stays inside this node's own permissions.
@@ -85,7 +85,7 @@ namespace Evvilio.CN.SysMembership.Web
 
                     // Unlike Tree, the children are filled in before the node is added to its
                     // parent.
-                    AddChildNotes(int.Parse(node.Value), node);
+                    AddChildNodes(int.Parse(node.Value), node);
                     parentNode.Nodes.Add(node);
 
                 }
@@ -93,7 +93,7 @@ namespace Evvilio.CN.SysMembership.Web
         }
 
 
-        private void LoadRootNotes()
+        private void LoadRootNodes()
         {
             // The root is the parentID row itself, so at most one node is expected. Its delete
             // button is hidden so only its children can be removed here.
@@ -128,7 +128,7 @@ namespace Evvilio.CN.SysMembership.Web
                         node.NodeIcon = "icon-btn.gif";
                     }
 
-                    AddChildNotes(int.Parse(node.Value), node);
+                    AddChildNodes(int.Parse(node.Value), node);
                     aspTreeView1.Nodes.Add(node);
                 }
             }

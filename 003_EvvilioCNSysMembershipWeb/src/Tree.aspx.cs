@@ -40,13 +40,13 @@ namespace Evvilio.CN.SysMembership.Web
 
             if (!Page.IsPostBack)
             {
-                LoadRootNotes();
+                LoadRootNodes();
             }
         }
 
-        private void AddChildNotes(int parentID, Components.Controls.AspTreeNode parentNode)
+        private void AddChildNodes(int parentID, Components.Controls.AspTreeNode parentNode)
         {
-            // Uses the same filter as LoadRootNotes, but for any parent rather than 0.
+            // Uses the same filter as LoadRootNodes, but for any parent rather than 0.
             DataTable dataTable = Components.Privilege.GetPrivilegeDataList("WHERE ModuleID=" + moduleID.ToString() + " AND ParentID=" + parentID + " AND PrivilegeType=" + ((int)Components.Privilege.PrivilegeType.节点权限).ToString("d") + " AND StateFlag=" + ((int)Components.Privilege.StateFlag.有效).ToString("d"));
             int count = dataTable.Rows.Count;
             if (count > 0)
@@ -61,7 +61,7 @@ namespace Evvilio.CN.SysMembership.Web
                     parentNode.Nodes.Add(node);
                     // Recursion goes depth-first, one query per node. It ends when a node has no
                     // children.
-                    AddChildNotes(int.Parse(node.Value), node);
+                    AddChildNodes(int.Parse(node.Value), node);
                 }
             }
         }
@@ -70,7 +70,7 @@ namespace Evvilio.CN.SysMembership.Web
         /// <summary>
         /// Roots are the nodes with ParentID 0, and each one brings in its own subtree.
         /// </summary>
-        private void LoadRootNotes()
+        private void LoadRootNodes()
         {
             DataTable dataTable = Components.Privilege.GetPrivilegeDataList("WHERE ModuleID=" + moduleID.ToString() + " AND ParentID=0 AND PrivilegeType=" + ((int)Components.Privilege.PrivilegeType.节点权限).ToString("d") + " AND StateFlag=" + ((int)Components.Privilege.StateFlag.有效).ToString("d"));
             int count = dataTable.Rows.Count;
@@ -84,7 +84,7 @@ namespace Evvilio.CN.SysMembership.Web
                     node.Text = dr["PrivilegeName"].ToString();
                     node.Path = dr["PrivilegePath"].ToString();
                     aspTreeView1.Nodes.Add(node);
-                    AddChildNotes(int.Parse(node.Value), node);
+                    AddChildNodes(int.Parse(node.Value), node);
                 }
             }
         }

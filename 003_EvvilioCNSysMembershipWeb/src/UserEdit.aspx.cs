@@ -132,10 +132,10 @@ namespace Evvilio.CN.SysMembership.Web
                     }
 
                     //绑定员工
-                    DataTable dt2 = Employee.GetEmployeeDataList("Employee_Code='" + SqlEscape(userInfo.EmployeeNo) + "'", "Employee_Code ASC");
-                    if (dt2 != null && dt2.Rows.Count > 0)
+                    DataTable employeeTable = Employee.GetEmployeeDataList("Employee_Code='" + SqlEscape(userInfo.EmployeeNo) + "'", "Employee_Code ASC");
+                    if (employeeTable != null && employeeTable.Rows.Count > 0)
                     {
-                        string shopsCode = dt2.Rows[0]["Shop_Code"].ToString();
+                        string shopsCode = employeeTable.Rows[0]["Shop_Code"].ToString();
                         ddlShops.ClearSelection();
                         // A shop or employee left out of the lists (shop '000', employee '0000') is
                         // not selected; the update keeps the employee number from ViewState.
