@@ -105,10 +105,10 @@ namespace Evvilio.CN.SysMembership.Web.Privilege1
                 for (int i = 0; i < count; i++)
                 {
                     DataRow dr = dataTable.Rows[i];
-                    ListItem matchRow = new ListItem();
-                    matchRow.Text = FormatDropDownItemText(dr["PrivilegeName"].ToString(), (int)dr["PrivilegeDepth"]);
-                    matchRow.Value = dr["PrivilegeID"].ToString();
-                    ddlPrivilegeList.Items.Add(matchRow);
+                    ListItem item = new ListItem();
+                    item.Text = FormatDropDownItemText(dr["PrivilegeName"].ToString(), (int)dr["PrivilegeDepth"]);
+                    item.Value = dr["PrivilegeID"].ToString();
+                    ddlPrivilegeList.Items.Add(item);
                     LoadPrivilegeTree(int.Parse(dr["PrivilegeID"].ToString()));
                 }
             }
@@ -137,10 +137,10 @@ namespace Evvilio.CN.SysMembership.Web.Privilege1
             {
                 string id = dataTable.Rows[i]["ModuleID"].ToString();
                 string name = dataTable.Rows[i]["ModuleName"].ToString();
-                ListItem matchRow = new ListItem();
-                matchRow.Text = name;
-                matchRow.Value = id.ToString();
-                ddlModuleList.Items.Add(matchRow);
+                ListItem item = new ListItem();
+                item.Text = name;
+                item.Value = id;
+                ddlModuleList.Items.Add(item);
             }
             // The placeholder has an empty value so the required validator rejects it. It sits at
             // index 0, which the selection handler skips.
