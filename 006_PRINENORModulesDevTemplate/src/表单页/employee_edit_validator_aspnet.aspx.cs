@@ -4,7 +4,6 @@ namespace PRINENOR.Modules.DevTemplate.表单页
     using System.Collections.Generic;
     using System.Data;
     using System.Globalization;
-    using System.Runtime.CompilerServices;
     using System.Threading;
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
