@@ -100,9 +100,10 @@ namespace Evvilio.CN.SysMembership.Web
                 catch
                 {
                     // A parent left out of the list (e.g. disabled) is added, so that a save keeps it.
-                    DataRow parentRow = Privilege.GetPrivilegeRow(int.Parse(dr["ParentID"].ToString()));
-                    ddlPrivilegeList.Items.Add(new ListItem(parentRow == null ? dr["ParentID"].ToString() : parentRow["PrivilegeName"].ToString(), dr["ParentID"].ToString()));
-                    ddlPrivilegeList.SelectedValue = dr["ParentID"].ToString();
+                    string parentID = dr["ParentID"].ToString();
+                    DataRow parentRow = Privilege.GetPrivilegeRow(int.Parse(parentID));
+                    ddlPrivilegeList.Items.Add(new ListItem(parentRow == null ? parentID : parentRow["PrivilegeName"].ToString(), parentID));
+                    ddlPrivilegeList.SelectedValue = parentID;
                 }
 
                 txtPrivilegeName.Text = Server.HtmlDecode(dr["PrivilegeName"].ToString());
