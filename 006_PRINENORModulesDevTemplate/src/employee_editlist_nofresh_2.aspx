@@ -33,7 +33,7 @@ window.onload = function () { PageTo(CurrPage()); };
     <div id="list">
     <asp:Repeater ID="myRepeater" runat="server">
         <HeaderTemplate><table class="listTable"><tr><th></th><th>编号</th><th>姓名</th><th>性别</th><th>年龄</th><th>部门</th><th>手机</th><th>操作</th></tr></HeaderTemplate>
-        <ItemTemplate><tr><td><input type="checkbox" name="ckb_dataItem" value="<%# Eval("EmployeeID") %>" /></td><td><%# Eval("EmployeeID") %></td><td><%# Eval("Name") %></td><td><%# Eval("Sex") %></td><td><%# Eval("Age") %></td><td><%# Eval("Department") %></td><td><%# Eval("Mobile") %></td><td><a href="表单页/employee_edit_4.aspx?EmployeeID=<%# Eval("EmployeeID") %>">编辑</a></td></tr></ItemTemplate>
+        <ItemTemplate><tr><td><input type="checkbox" name="ckb_dataItem" value="<%# Eval("EmployeeID") %>" /></td><td><%# Eval("EmployeeID") %></td><td><%# Eval("Name") %></td><td><%# Eval("Sex") %></td><td><%# Eval("Age") %></td><td><%# Eval("Department") %></td><td><%# Eval("Mobile") %></td><td><a href="___/employee_edit_4.aspx?EmployeeID=<%# Eval("EmployeeID") %>">编辑</a></td></tr></ItemTemplate>
         <FooterTemplate></table><%= pageInfo %></FooterTemplate>
     </asp:Repeater>
     </div>

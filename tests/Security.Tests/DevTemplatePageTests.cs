@@ -32,15 +32,15 @@ namespace Security.Tests
         {
             var site = new Site().SignIn();
             string name = "员工" + DateTime.Now.Ticks % 100000000;
-            site.Get("/devtemplate/表单页/employee_edit_4.aspx");
-            site.Post("/devtemplate/表单页/employee_edit_4.aspx", Form(name, "btnSubmit", "保存"));
+            site.Get("/devtemplate/___/employee_edit_4.aspx");
+            site.Post("/devtemplate/___/employee_edit_4.aspx", Form(name, "btnSubmit", "保存"));
             Assert.Contains("添加[" + name + "]成功！", site.Html);
 
-            site.Get("/devtemplate/表单页smartdropdownlist_datasrc/get_employees.aspx?keywords=" + Uri.EscapeDataString(name));
+            site.Get("/devtemplate/___smartdropdownlist_datasrc/get_employees.aspx?keywords=" + Uri.EscapeDataString(name));
             string id = Regex.Match(site.Html, @"^1\|.*?<td>(\d+)</td><td>" + name + "</td>").Groups[1].Value;
             Assert.NotEqual("", id);
 
-            string edit = "/devtemplate/表单页/employee_edit_4.aspx?EmployeeID=" + id;
+            string edit = "/devtemplate/___/employee_edit_4.aspx?EmployeeID=" + id;
             site.Get(edit);
             Assert.Contains("value=\"" + name + "\"", site.Html);
             site.Post(edit, Form(name + "改", "btnSubmit", "保存"));
@@ -63,7 +63,7 @@ namespace Security.Tests
             for (int i = 0; i < 11; i++)
             {
                 site.Html = "__VIEWSTATE";
-                site.Post("/devtemplate/表单页/dataact.aspx?act=add", Form(word + i));
+                site.Post("/devtemplate/___/dataact.aspx?act=add", Form(word + i));
             }
             foreach (string list in new[] { "employee_editlist.aspx", "employee_editlist2.aspx", "normallisttable/employee_editlist2.aspx", "superlisttable/employee_editlist2.aspx" })
             {
@@ -80,7 +80,7 @@ namespace Security.Tests
             var site = new Site().SignIn();
             string name = "离职" + DateTime.Now.Ticks % 100000000;
             site.Html = "__VIEWSTATE";
-            site.Post("/devtemplate/表单页/dataact.aspx?act=add", Form(name));
+            site.Post("/devtemplate/___/dataact.aspx?act=add", Form(name));
             Site.Sql("UPDATE va_Employees SET Status='0' WHERE Name='" + name + "'");
             foreach (string list in new[] { "employee_editlist.aspx", "employee_editlist2.aspx", "normallisttable/employee_editlist2.aspx", "superlisttable/employee_editlist2.aspx" })
                 Assert.Contains(name, site.Get("/devtemplate/" + list + "?status=0"));
@@ -108,28 +108,28 @@ namespace Security.Tests
         {
             var site = new Site().SignIn();
             string name = "联系" + DateTime.Now.Ticks % 100000000;
-            site.Get("/devtemplate/表单页/employee_edit_4.aspx");
-            site.Post("/devtemplate/表单页/employee_edit_4.aspx", Form(name, "txtContactMan", "A&B", "btnSubmit", "保存"));
+            site.Get("/devtemplate/___/employee_edit_4.aspx");
+            site.Post("/devtemplate/___/employee_edit_4.aspx", Form(name, "txtContactMan", "A&B", "btnSubmit", "保存"));
             // A department that has left the list since the employee was saved.
             Site.Sql("UPDATE va_Employees SET Department='旧部门' WHERE Name='" + name + "'");
-            site.Get("/devtemplate/表单页smartdropdownlist_datasrc/get_employees.aspx?keywords=" + Uri.EscapeDataString(name));
+            site.Get("/devtemplate/___smartdropdownlist_datasrc/get_employees.aspx?keywords=" + Uri.EscapeDataString(name));
             string id = Regex.Match(site.Html, @"<td>(\d+)</td><td>" + name + "</td>").Groups[1].Value;
             foreach (string page in EditPages)
             {
-                site.Get("/devtemplate/表单页/" + page + "?EmployeeID=" + id);
+                site.Get("/devtemplate/___/" + page + "?EmployeeID=" + id);
                 Assert.Matches("name=\"txtContactMan\"[^>]*value=\"A&amp;B\"|value=\"A&amp;B\"[^>]*name=\"txtContactMan\"", site.Html);
                 Assert.Contains("<option selected=\"selected\" value=\"旧部门\">", site.Html);
             }
 
             foreach (string page in new[] { "employee_edit_validator_js.aspx", "employee_edit_3.aspx", "employee_edit_4.aspx", "employee_edit_validator_aspnet.aspx", "employee_edit_ajax3.aspx" })
             {
-                site.Get("/devtemplate/表单页/" + page);
-                site.Post("/devtemplate/表单页/" + page, Form(name + "龄", "txtAge", "abc", "btnSubmit", "保存"));
+                site.Get("/devtemplate/___/" + page);
+                site.Post("/devtemplate/___/" + page, Form(name + "龄", "txtAge", "abc", "btnSubmit", "保存"));
                 Assert.Equal(HttpStatusCode.OK, site.Status);
                 Assert.Contains("失败：", site.Html);
             }
-            site.Get("/devtemplate/表单页/employee_edit_ajax3.aspx");
-            site.Post("/devtemplate/表单页/employee_edit_ajax3.aspx", Form(name + "龄", "txtAge", "abc", "__CALLBACKID", "__Page", "__CALLBACKPARAM", "Add"));
+            site.Get("/devtemplate/___/employee_edit_ajax3.aspx");
+            site.Post("/devtemplate/___/employee_edit_ajax3.aspx", Form(name + "龄", "txtAge", "abc", "__CALLBACKID", "__Page", "__CALLBACKPARAM", "Add"));
             Assert.StartsWith("0|", site.Html);
         }
 
@@ -137,8 +137,8 @@ namespace Security.Tests
         public void TheSeededEmployeesOpenForEditing()
         {
             var site = new Site().SignIn();
-            Assert.Contains("value=\"管理员\"", site.Get("/devtemplate/表单页/employee_edit_4.aspx?EmployeeID=1"));
-            Assert.Contains("value=\"张三\"", site.Get("/devtemplate/表单页/employee_edit_4.aspx?EmployeeID=2"));
+            Assert.Contains("value=\"管理员\"", site.Get("/devtemplate/___/employee_edit_4.aspx?EmployeeID=1"));
+            Assert.Contains("value=\"张三\"", site.Get("/devtemplate/___/employee_edit_4.aspx?EmployeeID=2"));
         }
 
         [Fact]
@@ -156,9 +156,9 @@ namespace Security.Tests
             var site = new Site().SignIn();
             // A page state marker makes Post send only the given fields, as the edit pages' script does.
             site.Html = "__VIEWSTATE";
-            Assert.Equal("ok", site.Post("/devtemplate/表单页/dataact.aspx?act=add", Form("员工" + DateTime.Now.Ticks % 100000000)));
+            Assert.Equal("ok", site.Post("/devtemplate/___/dataact.aspx?act=add", Form("员工" + DateTime.Now.Ticks % 100000000)));
             site.Html = "__VIEWSTATE";
-            Assert.Equal("01|姓名不能为空!", site.Post("/devtemplate/表单页/dataact.aspx?act=add", Form("")));
+            Assert.Equal("01|姓名不能为空!", site.Post("/devtemplate/___/dataact.aspx?act=add", Form("")));
         }
     }
 }

@@ -1,9 +1,20 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="employee_edit_4.aspx.cs" Inherits="PRINENOR.Modules.DevTemplate.表单页.employee_edit_4" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="employee_edit_autofocus1.aspx.cs" Inherits="PRINENOR.Modules.DevTemplate.表单页.employee_edit_autofocus1" %>
 <%@ Register TagPrefix="P" Namespace="PRINENOR.Controls" Assembly="PRINENOR.Modules.DevTemplate" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>员工信息</title>
 <script type="text/javascript" src="region.js"></script>
+<script type="text/javascript">
+// Enter in a text box moves to the next field instead of sending the form.
+document.addEventListener("keydown", function (e) {
+    var t = e.target, f = t.form;
+    if (e.keyCode != 13 || !f || t.tagName == "TEXTAREA" || t.type == "button" || t.type == "submit") return;
+    e.preventDefault();
+    for (var i = Array.prototype.indexOf.call(f.elements, t) + 1; i < f.elements.length; i++)
+        if (f.elements[i].type != "hidden") { f.elements[i].focus(); break; }
+});
+</script>
+<script type="text/javascript" src="save.js"></script>
 </head>
 <body>
 <form id="Form1" runat="server">
@@ -20,10 +31,11 @@
 <tr><td>电话</td><td><P:TextBox ID="txtPhone" runat="server" /></td></tr>
 <tr><td>Email</td><td><P:TextBox ID="txtEmail" runat="server" ValidationExpression="[\w.+-]+@[\w-]+(\.[\w-]+)+" ErrorMessage="Email格式不正确" /></td></tr>
 <tr><td>部门</td><td><asp:DropDownList ID="ddlDepartments" runat="server" /></td></tr>
-<tr><td>联系人</td><td><asp:TextBox ID="txtContactMan" runat="server" /><asp:HiddenField ID="txtContactMan_hiddenValue" runat="server" /><P:SmartDropDownList ID="SmartDropDownList1" runat="server" TargetControlID="txtContactMan" ValueControlID="txtContactMan_hiddenValue" DataSrc="~/表单页smartdropdownlist_datasrc/get_employees.aspx" /></td></tr>
+<tr><td>联系人</td><td><asp:TextBox ID="txtContactMan" runat="server" /><asp:HiddenField ID="txtContactMan_hiddenValue" runat="server" /><P:SmartDropDownList ID="SmartDropDownList1" runat="server" TargetControlID="txtContactMan" ValueControlID="txtContactMan_hiddenValue" DataSrc="~/___smartdropdownlist_datasrc/get_employees.aspx" /></td></tr>
 <tr><td>备注</td><td><P:TextBox ID="txtRemark" runat="server" TextMode="MultiLine" /></td></tr>
-<tr><td></td><td><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /> <asp:Label ID="lblResult" runat="server" /></td></tr>
+<tr><td></td><td><input type="button" value="保存" onclick="Save('dataact.aspx')" /> <asp:Label ID="lblResult" runat="server" /></td></tr>
 </table>
+<asp:HiddenField ID="hfKey" runat="server" />
 <P:Hint ID="Hint1" runat="server" Text="带*的项目必须填写，填写完按回车转到下一项。" />
 <P:ValidationSummary ID="ValidationSummary1" runat="server" />
 </form>

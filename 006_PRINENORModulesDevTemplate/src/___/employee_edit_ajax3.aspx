@@ -1,9 +1,18 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="employee_edit_3.aspx.cs" Inherits="PRINENOR.Modules.DevTemplate.表单页.employee_edit_3" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="employee_edit_ajax3.aspx.cs" Inherits="PRINENOR.Modules.DevTemplate.表单页.employee_edit_ajax3" %>
 <%@ Register TagPrefix="P" Namespace="PRINENOR.Controls" Assembly="PRINENOR.Modules.DevTemplate" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>员工信息</title>
 <script type="text/javascript" src="region.js"></script>
+<script type="text/javascript">
+// "Add" sends the form to the page's callback handler, which answers "ok" or the error text.
+// The form data that the callback posts is collected again first, so that it holds what was typed since the page loaded.
+function Callback(arg) {
+    __theFormPostData = ""; __theFormPostCollection = []; WebForm_InitCallback();
+    <%= ClientScript.GetCallbackEventReference(this, "arg", "ShowResult", "null") %>;
+}
+function ShowResult(text) { document.getElementById("lblResult").innerHTML = text == "ok" ? "添加成功！" : "添加失败：" + (text || ""); }
+</script>
 </head>
 <body>
 <form id="Form1" runat="server">
@@ -20,9 +29,9 @@
 <tr><td>电话</td><td><P:TextBox ID="txtPhone" runat="server" /></td></tr>
 <tr><td>Email</td><td><P:TextBox ID="txtEmail" runat="server" ValidationExpression="[\w.+-]+@[\w-]+(\.[\w-]+)+" ErrorMessage="Email格式不正确" /></td></tr>
 <tr><td>部门</td><td><asp:DropDownList ID="ddlDepartments" runat="server" /></td></tr>
-<tr><td>联系人</td><td><asp:TextBox ID="txtContactMan" runat="server" /><asp:HiddenField ID="txtContactMan_hiddenValue" runat="server" /><P:SmartDropDownList ID="SmartDropDownList1" runat="server" TargetControlID="txtContactMan" ValueControlID="txtContactMan_hiddenValue" DataSrc="~/表单页smartdropdownlist_datasrc/get_employees.aspx" /></td></tr>
+<tr><td>联系人</td><td><asp:TextBox ID="txtContactMan" runat="server" /><asp:HiddenField ID="txtContactMan_hiddenValue" runat="server" /><P:SmartDropDownList ID="SmartDropDownList1" runat="server" TargetControlID="txtContactMan" ValueControlID="txtContactMan_hiddenValue" DataSrc="~/___smartdropdownlist_datasrc/get_employees.aspx" /></td></tr>
 <tr><td>备注</td><td><P:TextBox ID="txtRemark" runat="server" TextMode="MultiLine" /></td></tr>
-<tr><td></td><td><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /> <asp:Label ID="lblResult" runat="server" /></td></tr>
+<tr><td></td><td><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /> <input type="button" value="Ajax添加" onclick="if (PRINENOR_Validate()) Callback('Add')" /> <asp:Label ID="lblResult" runat="server" /></td></tr>
 </table>
 <P:Hint ID="Hint1" runat="server" Text="带*的项目必须填写，填写完按回车转到下一项。" />
 <P:ValidationSummary ID="ValidationSummary1" runat="server" />

@@ -20,7 +20,7 @@
 <tr><td>电话</td><td><VA:TextBox ID="txtPhone" runat="server" /></td></tr>
 <tr><td>Email</td><td><VA:TextBox ID="txtEmail" runat="server" ValidationExpression="[\w.+-]+@[\w-]+(\.[\w-]+)+" ErrorMessage="Email格式不正确" /></td></tr>
 <tr><td>部门</td><td><asp:DropDownList ID="ddlDepartments" runat="server" /></td></tr>
-<tr><td>联系人</td><td><asp:TextBox ID="txtContactMan" runat="server" /><asp:HiddenField ID="txtContactMan_hiddenValue" runat="server" /><VA:SmartDropDownList ID="SmartDropDownList1" runat="server" TargetControlID="txtContactMan" ValueControlID="txtContactMan_hiddenValue" DataSrc="~/表单页smartdropdownlist_datasrc/get_employees.aspx" /></td></tr>
+<tr><td>联系人</td><td><asp:TextBox ID="txtContactMan" runat="server" /><asp:HiddenField ID="txtContactMan_hiddenValue" runat="server" /><VA:SmartDropDownList ID="SmartDropDownList1" runat="server" TargetControlID="txtContactMan" ValueControlID="txtContactMan_hiddenValue" DataSrc="~/___smartdropdownlist_datasrc/get_employees.aspx" /></td></tr>
 <tr><td>备注</td><td><VA:TextBox ID="txtRemark" runat="server" TextMode="MultiLine" /></td></tr>
 <tr><td></td><td><asp:Button ID="btnSubmit" runat="server" Text="保存" OnClick="btnSubmit_Click" /> <asp:Label ID="lblResult" runat="server" /></td></tr>
 </table>
