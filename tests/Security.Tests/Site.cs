@@ -16,6 +16,8 @@ namespace Security.Tests
         {
             client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
             { Timeout = TimeSpan.FromMinutes(3) };
+            // A browser's User-Agent: with none, Mono serves a down-level page with other hidden fields and script.
+            client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (X11; Linux x86_64; rv:128.0) Gecko/20100101 Firefox/128.0");
         }
 
         public string Location { get; private set; }
